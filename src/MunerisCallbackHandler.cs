@@ -34,6 +34,7 @@ public class MunerisCallbackHandler : MonoBehaviour, ITakeoverCallback, IBannerA
         // Keeps this object alive across scene loads, so the SDK's callbacks still have a receiver
         // after a level change.
         DontDestroyOnLoad(this);
+        Callbacks.add(this);
 
         Application.targetFrameRate = 60;
     }

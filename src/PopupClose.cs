@@ -1,12 +1,12 @@
 /*
- * Passes an Onclick call on to the assigned popup's ClosePressed.
+ * Passes a click on to the assigned popup's ClosePressed.
  */
 using UnityEngine;
 
 public class PopupClose : MonoBehaviour {
 	public PopupController popController;
 
-	public void Onclick() {
+	public void OnClick() {
 		popController.ClosePressed();
 	}
 }

@@ -152,6 +152,7 @@ namespace AlvaVo.ThorDefense {
 		// The name passed here matches EndFadeOut below, and the one in LoadSceneWithLoadingScreen
 		// matches EndFadeIn; keep them in step if either method is renamed.
 		Manager.PanelManager.FadeOut(this.gameObject, "EndFadeOut");
+		if(CurrentScene == Scene.Loading) LoadNextScene();
 	}
 
 	public void LoadSceneWithLoadingScreen(Scene scene){

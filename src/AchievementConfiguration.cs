@@ -1,0 +1,5 @@
+/*
+ * The table of the achievements.
+ */
+public class AchievementConfiguration : Configuration {
+}

@@ -1,0 +1,5 @@
+/*
+ * The table of the game's starting settings.
+ */
+public class GameConfiguration : Configuration {
+}

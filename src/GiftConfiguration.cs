@@ -1,0 +1,5 @@
+/*
+ * The table of the gifts.
+ */
+public class GiftConfiguration : Configuration {
+}

@@ -1,0 +1,5 @@
+/*
+ * The table of the items.
+ */
+public class ItemConfiguration : Configuration {
+}

@@ -1,0 +1,5 @@
+/*
+ * The table of the stages' settings.
+ */
+public class LevelConfiguration : Configuration {
+}

@@ -1,0 +1,5 @@
+/*
+ * The table of the shop packages.
+ */
+public class PackageConfiguration : Configuration {
+}

@@ -1,0 +1,10 @@
+/*
+ * What a popup answers its caller's handler: a button pressed, or its show or hide animation ended.
+ */
+public enum PopupResponse {
+    Confirm,
+    Cancel,
+    Close,
+    FinishShow,
+    FinishHide
+}

@@ -1,0 +1,9 @@
+/*
+ * Popup kinds. The number is the key of the popup prefab in PopupManager's table and the Key of a
+ * Definition handed to ShowPopup: 1 is the message popup.
+ */
+public enum PopupType {
+    None = 0,
+    Massage = 1,
+    Unlock = 2
+}

@@ -1,0 +1,5 @@
+/*
+ * The table of the special skills.
+ */
+public class SpecialAttackConfiguration : Configuration {
+}

@@ -1,0 +1,5 @@
+/*
+ * The table of the tutorial steps.
+ */
+public class TutorialConfiguration : Configuration {
+}

@@ -1,0 +1,147 @@
+/*
+ * One hero's progress, read from the key-pair config that UserProfileManager keeps in PlayerPrefs:
+ * "<hero>_<object key>" holds an object's level ("<hero>_<hero>" the hero's own),
+ * "<hero>_CoinTotal" the hero's coins, "GemTotal" the gems that all heroes share,
+ * "<hero>_<item>_ItemQty" an item's count, "<hero>_LastDungeon" and "<hero>_LastStage_<dungeon>"
+ * how far the hero has got. RestoreDefault writes the starting values; ReloadUserProfile reads
+ * them again. GameMode, CurrentDungeon and CurrentStage only describe the game about to be played.
+ */
+using System.Collections.Generic;
+using Entity;
+
+public class UserProfile {
+    private UserProfileManager manager;
+    private string heroKey;
+
+    public GamePlayMode GameMode;
+    public int CurrentDungeon = 1;
+    public int CurrentStage = 1;
+
+    public int HeroLevel;
+    public int Coins;
+    public int MPLevel;
+    public int SpSlotLimit;
+    public int SummonLimit;
+
+    public Dictionary<string, ObjectLevelDefinition> AllAutoHeroLevel = new Dictionary<string, ObjectLevelDefinition>();
+    public Dictionary<string, ObjectLevelDefinition> AllArmyLevel = new Dictionary<string, ObjectLevelDefinition>();
+    public Dictionary<string, ObjectLevelDefinition> SPLevel = new Dictionary<string, ObjectLevelDefinition>();
+    public Dictionary<string, ObjectLevelDefinition> AllSupportLevel = new Dictionary<string, ObjectLevelDefinition>();
+    public Dictionary<string, int> BeforeGameItemQty = new Dictionary<string, int>();
+    public Dictionary<string, int> InGameItemQty = new Dictionary<string, int>();
+
+    public UserProfile(UserProfileManager manager, string heroKey) {
+        this.manager = manager;
+        this.heroKey = heroKey;
+        ReloadUserProfile();
+    }
+
+    /// <summary>
+    /// Shared by all heroes, so it is read from and written to the saved total.
+    /// </summary>
+    public int Gems {
+        get { return ReadInt("GemTotal", 0); }
+        set { manager.AddKeyPairConfig("GemTotal", value.ToString()); }
+    }
+
+    public string HeroKey {
+        get { return heroKey; }
+    }
+
+    /// <summary>
+    /// Writes the starting values: hero level 1, the game's starting coins, each object at its
+    /// table's defaultLevel (-1, not owned, when it has none), no items and no progress past
+    /// stage 1. Data not saved yet reads as these values too.
+    /// </summary>
+    public void RestoreDefault() {
+        manager.AddKeyPairConfig(heroKey + "_" + heroKey, "1");
+        manager.AddKeyPairConfig(heroKey + "_CoinTotal", Manager.GameConfig.GetDefinitionByInternalKey("Default").GetAttributeValue("startCoins"));
+        foreach (Configuration config in LevelConfigs()) {
+            foreach (Definition def in config.Definitions) {
+                if (def.GetAttributeValue("type") != "Hero") {
+                    manager.AddKeyPairConfig(heroKey + "_" + def.Key, DefaultLevel(def));
+                }
+            }
+        }
+        foreach (Definition def in Manager.ItemConfig.Definitions) {
+            manager.AddKeyPairConfig(heroKey + "_" + def.Key + "_ItemQty", "0");
+        }
+        manager.AddKeyPairConfig(heroKey + "_LastDungeon", "1");
+        manager.AddKeyPairConfig(heroKey + "_LastStage_1", "1");
+        ReloadUserProfile();
+    }
+
+    public void ReloadUserProfile() {
+        HeroLevel = ReadInt(heroKey + "_" + heroKey, 1);
+        Coins = ReadInt(heroKey + "_CoinTotal", 0);
+        foreach (Configuration config in LevelConfigs()) {
+            foreach (Definition def in config.Definitions) {
+                string type = def.GetAttributeValue("type");
+                if (type == "Hero") {
+                    continue;
+                }
+                ObjectLevelDefinition level = config.GetSpecificLevel(def.Key, ReadInt(heroKey + "_" + def.Key, int.Parse(DefaultLevel(def))));
+                if (type == "AutoHero") {
+                    AllAutoHeroLevel[def.Key] = level;
+                } else if (type == "Unit") {
+                    AllArmyLevel[def.Key] = level;
+                } else if (config is SpecialAttackConfiguration) {
+                    SPLevel[def.Key] = level;
+                } else {
+                    AllSupportLevel[def.Key] = level;
+                }
+            }
+        }
+        if (AllSupportLevel.ContainsKey("mpGeneratorLevel")) {
+            MPLevel = int.Parse(AllSupportLevel["mpGeneratorLevel"].LevelNum);
+            SpSlotLimit = int.Parse(AllSupportLevel["SPSlotLimit"].GetAttributeValue("size"));
+            SummonLimit = int.Parse(AllSupportLevel["summonSlotLimit"].GetAttributeValue("size"));
+        }
+        foreach (Definition def in Manager.ItemConfig.Definitions) {
+            int qty = ReadInt(heroKey + "_" + def.Key + "_ItemQty", 0);
+            ItemType it = (ItemType)System.Enum.Parse(typeof(ItemType), def.GetAttributeValue("itemType") ?? "0");
+            if (it == ItemType.BeforeGame) {
+                BeforeGameItemQty[def.Key] = qty;
+            } else {
+                InGameItemQty[def.Key] = qty;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The current level of an object of the given table: the hero's own level for the hero,
+    /// otherwise the level held in the map of that object's kind.
+    /// </summary>
+    public ObjectLevelDefinition GetCurrectLevel(Configuration config, string key) {
+        if (key == heroKey) {
+            return config.GetSpecificLevel(key, HeroLevel);
+        }
+        foreach (Dictionary<string, ObjectLevelDefinition> levels in new Dictionary<string, ObjectLevelDefinition>[] { AllAutoHeroLevel, AllArmyLevel, SPLevel, AllSupportLevel }) {
+            if (levels.ContainsKey(key)) {
+                return levels[key];
+            }
+        }
+        return config.GetSpecificLevel(key, -1);
+    }
+
+    public int GetLastDungeon() {
+        return ReadInt(heroKey + "_LastDungeon", 1);
+    }
+
+    public int GetLastStage(int dungeon) {
+        return ReadInt(heroKey + "_LastStage_" + dungeon, 1);
+    }
+
+    private Configuration[] LevelConfigs() {
+        return new Configuration[] { Manager.ArmyUnitConfig, Manager.SpConfig, Manager.EnvUnitConfig };
+    }
+
+    private static string DefaultLevel(Definition def) {
+        return def.GetAttributeValue("defaultLevel") ?? "-1";
+    }
+
+    private int ReadInt(string key, int defaultValue) {
+        string value = manager.GetKeyPairConfig(key);
+        return string.IsNullOrEmpty(value) ? defaultValue : int.Parse(value);
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * The data-version service on a child of the Manager object.
+ */
+using UnityEngine;
+
+public class VersionControl : MonoBehaviour {
+}

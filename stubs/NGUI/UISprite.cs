@@ -1,0 +1,14 @@
+// Stand-in for NGUI's UISprite: a widget that shows one named sprite of an atlas.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	[SerializeField] UIAtlas mAtlas;
+	[SerializeField] string mSpriteName;
+
+	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+
+	public override void MakePixelPerfect() { }
+}

@@ -1,0 +1,41 @@
+// Stand-in for Unity's legacy Animation component: Play only records the clip asked for; nothing moves.
+namespace UnityEngine
+{
+    public class Animation : Behaviour
+    {
+        bool m_Playing;
+
+        /// <summary>Stand-in only: the name of the clip last passed to Play (null before any).</summary>
+        public string lastPlayedClip;
+
+        public bool playAutomatically = true;
+
+        public bool isPlaying
+        {
+            get { return m_Playing; }
+        }
+
+        public bool Play()
+        {
+            m_Playing = true;
+            return true;
+        }
+
+        public bool Play(string animation)
+        {
+            lastPlayedClip = animation;
+            m_Playing = true;
+            return true;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return m_Playing && lastPlayedClip == name;
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for Unity's Application (running as the Android player), with RuntimePlatform and NetworkReachability.
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public static class Application
+    {
+        static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        public static bool runInBackground;
+        public static int targetFrameRate = -1;
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        /// <summary>The host may set it (for instance NotReachable to play offline).</summary>
+        public static NetworkReachability internetReachability
+        {
+            get { return reachability; }
+            set { reachability = value; }
+        }
+
+        public static string loadedLevelName
+        {
+            get { return SceneManagement.SceneManager.GetActiveScene().name; }
+        }
+
+        public static int loadedLevel
+        {
+            get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL: " + url);
+        }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+        }
+
+        internal static void ResetAll()
+        {
+            reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            runInBackground = false;
+            targetFrameRate = -1;
+        }
+    }
+}

@@ -1,0 +1,313 @@
+// Stand-in for Unity's GameObject: a named node of the scene that holds a Transform and other components.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal bool m_IsAsset;
+        internal bool m_DontDestroy;
+        internal string m_Tag = "Untagged";
+
+        public int layer;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+        {
+            m_Name = name;
+            m_Transform = new Transform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+            Engine.sceneObjects.Add(this);
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            for (int i = 0; i < components.Length; i++) AddComponent(components[i]);
+        }
+
+        public Transform transform
+        {
+            get { return m_Transform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public string tag
+        {
+            get { return m_Tag; }
+            set { m_Tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return m_Tag == tag;
+        }
+
+        // ---- Active state ----
+
+        public bool activeSelf
+        {
+            get { return m_ActiveSelf; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                Transform t = m_Transform;
+                while (t != null)
+                {
+                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                    t = t.m_Parent;
+                }
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Activating sends Awake (first time) and OnEnable to the behaviours that become active,
+        /// parent before children; deactivating sends OnDisable and stops their coroutines.
+        /// </summary>
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value) return;
+            bool was = activeInHierarchy;
+            m_ActiveSelf = value;
+            bool now = activeInHierarchy;
+            if (was == now || m_IsAsset || m_Destroyed) return;
+            if (now) Engine.ActivateTree(this);
+            else Engine.DeactivateTree(this);
+        }
+
+        // ---- Components ----
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)Engine.AddComponent(this, typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            return Engine.AddComponent(this, componentType);
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(Type type)
+        {
+            for (int i = 0; i < m_Components.Count; i++)
+            {
+                if (type.IsInstanceOfType(m_Components[i])) return m_Components[i];
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return Engine.Cast<T>(GetComponents(typeof(T)));
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> found = new List<Component>();
+            for (int i = 0; i < m_Components.Count; i++)
+            {
+                if (type.IsInstanceOfType(m_Components[i])) found.Add(m_Components[i]);
+            }
+            return found.ToArray();
+        }
+
+        /// <summary>Depth first, this object first; only objects active in the hierarchy.</summary>
+        public T GetComponentInChildren<T>()
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentInChildren(type, false);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            List<Component> found = new List<Component>();
+            Engine.CollectInChildren(this, type, includeInactive, found, true);
+            return found.Count > 0 ? found[0] : null;
+        }
+
+        /// <summary>Depth first, this object first; inactive objects only when includeInactive.</summary>
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return Engine.Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
+        }
+
+        public Component[] GetComponentsInChildren(Type type)
+        {
+            return GetComponentsInChildren(type, false);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> found = new List<Component>();
+            Engine.CollectInChildren(this, type, includeInactive, found, false);
+            return found.ToArray();
+        }
+
+        /// <summary>This object, then its parents; only objects active in the hierarchy.</summary>
+        public T GetComponentInParent<T>()
+        {
+            return (T)(object)GetComponentInParent(typeof(T));
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                GameObject go = t.m_GameObject;
+                if (!go.activeInHierarchy) continue;
+                Component c = go.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        // ---- Messages ----
+
+        /// <summary>Calls the named method (any access, none or one argument) on every MonoBehaviour of this object.</summary>
+        public void SendMessage(string methodName)
+        {
+            Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, 0);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver, 0);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            Engine.SendMessage(this, methodName, value, options, 0);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            Engine.SendMessage(this, methodName, null, options, 0);
+        }
+
+        /// <summary>Like SendMessage, on this object and its active children.</summary>
+        public void BroadcastMessage(string methodName)
+        {
+            Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, 1);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter)
+        {
+            Engine.SendMessage(this, methodName, parameter, SendMessageOptions.RequireReceiver, 1);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            Engine.SendMessage(this, methodName, parameter, options, 1);
+        }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            Engine.SendMessage(this, methodName, null, options, 1);
+        }
+
+        /// <summary>Like SendMessage, on this object and its parents.</summary>
+        public void SendMessageUpwards(string methodName)
+        {
+            Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, -1);
+        }
+
+        public void SendMessageUpwards(string methodName, object value)
+        {
+            Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver, -1);
+        }
+
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        {
+            Engine.SendMessage(this, methodName, value, options, -1);
+        }
+
+        // ---- Find ----
+
+        /// <summary>
+        /// The first active scene object with this name (a name with '/' is a path of names down the hierarchy).
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            GameObject[] objects = Engine.sceneObjects.ToArray();
+            if (name.IndexOf('/') < 0)
+            {
+                for (int i = 0; i < objects.Length; i++)
+                {
+                    GameObject go = objects[i];
+                    if (!go.m_Destroyed && go.m_Name == name && go.activeInHierarchy) return go;
+                }
+                return null;
+            }
+            bool fromRoot = name.StartsWith("/");
+            string[] parts = name.Trim('/').Split('/');
+            string rest = string.Join("/", parts, 1, parts.Length - 1);
+            for (int i = 0; i < objects.Length; i++)
+            {
+                GameObject go = objects[i];
+                if (go.m_Destroyed || go.m_Name != parts[0]) continue;
+                if (fromRoot && go.m_Transform.m_Parent != null) continue;
+                Transform t = rest.Length > 0 ? go.m_Transform.Find(rest) : go.m_Transform;
+                if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            GameObject[] all = FindGameObjectsWithTag(tag);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            return FindWithTag(tag);
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> found = new List<GameObject>();
+            GameObject[] objects = Engine.sceneObjects.ToArray();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                GameObject go = objects[i];
+                if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) found.Add(go);
+            }
+            return found.ToArray();
+        }
+    }
+}

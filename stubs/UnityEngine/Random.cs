@@ -1,0 +1,49 @@
+// Stand-in for Unity's Random: a seeded generator (the same sequence on every run and after a host reset).
+namespace UnityEngine
+{
+    public static class Random
+    {
+        const int DefaultSeed = 12345;
+        static int currentSeed = DefaultSeed;
+        static System.Random generator = new System.Random(DefaultSeed);
+
+        public static int seed
+        {
+            get { return currentSeed; }
+            set
+            {
+                currentSeed = value;
+                generator = new System.Random(value);
+            }
+        }
+
+        public static void InitState(int seed)
+        {
+            Random.seed = seed;
+        }
+
+        /// <summary>A float from 0 to 1, both included.</summary>
+        public static float value
+        {
+            get { return (float)generator.NextDouble(); }
+        }
+
+        /// <summary>min included, max included.</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * (float)generator.NextDouble();
+        }
+
+        /// <summary>min included, max excluded (min when max &lt;= min).</summary>
+        public static int Range(int min, int max)
+        {
+            if (max <= min) return min;
+            return generator.Next(min, max);
+        }
+
+        internal static void ResetAll()
+        {
+            seed = DefaultSeed;
+        }
+    }
+}
