@@ -23,7 +23,7 @@ public class SoundControl {
     }
 
     public void PlayCommonSFX(CommonSFX sfx) {
-        AudioClip clip = (AudioClip)Resources.Load("Audio/SFX/" + sfx, typeof(AudioClip));
-        sfxSource.PlayOneShot(clip, sfxSource.volume);
+        sfxSource.clip = (AudioClip)Resources.Load("Audio/SFX/" + sfx, typeof(AudioClip));
+        sfxSource.Play();
     }
 }

@@ -1,0 +1,127 @@
+/*
+ * Starts the game for a test as the player does, on a PlayerPrefs file of its own, and builds what
+ * scenes and prefabs would hold: objects put into a scene when it loads, and the message popup
+ * prefab with its widgets and buttons. Private serialized fields are set as the inspector would.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class TestGame {
+    /// <summary>What each scene holds, by scene name; put into the scene when it loads.</summary>
+    public static Dictionary<string, Action> Scenes;
+
+    public static void Start() {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+        Restart();
+    }
+
+    /// <summary>A later launch on the same saved data.</summary>
+    public static void Restart() {
+        EngineHost.Reset();
+        Muneris.Callbacks.Clear();
+        Muneris.Appevent.AppEvents.Reported.Clear();
+        Muneris.Takeover.Takeovers.Available.Clear();
+        Scenes = new Dictionary<string, Action>();
+        SceneManager.sceneLoaded += delegate(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode) {
+            Action build;
+            if (Scenes.TryGetValue(scene.name, out build)) {
+                build();
+            }
+        };
+        Program.Start();
+    }
+
+    public static void Run(float seconds) {
+        for (float t = 0f; t < seconds; t += Program.FrameTime) {
+            EngineHost.Step(Program.FrameTime);
+        }
+    }
+
+    /// <summary>Loads a scene at once, as the game's direct loads do, and waits for its fade.</summary>
+    public static void Load(string sceneName) {
+        SceneManager.LoadScene(sceneName);
+        Run(1f);
+    }
+
+    /// <summary>A scene object named PopupRoot that preloads the given popup prefabs.</summary>
+    public static void PopupRoot(params PopupController[] popups) {
+        new GameObject("PopupRoot").AddComponent<PopupRoot>().preloadPopupList = popups;
+    }
+
+    public static MessagePopup MessagePopupPrefab(PopupType type) {
+        GameObject root = new GameObject("MessagePopup");
+        root.SetActive(false);
+        root.AddComponent<UIPanel>();
+        MessagePopup popup = root.AddComponent<MessagePopup>();
+        Set(popup, "popupType", type);
+        Set(popup, "screenPlane", Widget<UISprite>(root, "ScreenPlane"));
+        GameObject body = ManagerPrefab.Child(root, "Body");
+        TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
+        tween.from = Vector3.zero;
+        tween.duration = 0.3f;
+        tween.enabled = false;
+        Set(popup, "animationObject", tween);
+        foreach (string sprite in new string[] { "icon", "image", "imageBG", "banner" }) {
+            Set(popup, sprite, Widget<UISprite>(body, sprite));
+        }
+        Set(popup, "title", Widget<UILabel>(ManagerPrefab.Child(body, "TitleBar"), "title"));
+        foreach (string label in new string[] { "message", "imageText", "bannerText" }) {
+            Set(popup, label, Widget<UILabel>(body, label));
+        }
+        Button<PopupConfirm>(body, popup, "okButton", "okButtonLabel");
+        Button<PopupCancel>(body, popup, "cancelButton", "cancelButtonLabel");
+        Button<PopupClose>(body, popup, "closeButton", null);
+        EngineHost.MakePrefab(root);
+        return popup;
+    }
+
+    private static void Button<T>(GameObject parent, MessagePopup popup, string name, string labelField) where T : MonoBehaviour {
+        GameObject go = ManagerPrefab.Child(parent, name);
+        go.AddComponent<BoxCollider>();
+        UIImageButton button = go.AddComponent<UIImageButton>();
+        button.target = go.AddComponent<UISprite>();
+        Set(go.AddComponent<T>(), "popController", popup);
+        if (labelField != null) {
+            Set(popup, labelField, Widget<UILabel>(go, "Label"));
+        }
+        Set(popup, name, button);
+    }
+
+    public static T Widget<T>(GameObject parent, string name) where T : Component {
+        return ManagerPrefab.Child(parent, name).AddComponent<T>();
+    }
+
+    /// <summary>The object named name under root, at any depth.</summary>
+    public static GameObject Find(GameObject root, string name) {
+        foreach (Transform t in root.GetComponentsInChildren<Transform>(true)) {
+            if (t.name == name) {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    public static void Set(object target, string field, object value) {
+        Field(target.GetType(), field).SetValue(target, value);
+    }
+
+    public static T Get<T>(object target, string field) {
+        return (T)Field(target.GetType(), field).GetValue(target);
+    }
+
+    private static FieldInfo Field(Type type, string name) {
+        for (; type != null; type = type.BaseType) {
+            FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (field != null) {
+                return field;
+            }
+        }
+        throw new MissingFieldException(name);
+    }
+}
