@@ -93,8 +93,17 @@ public static class TestGame {
         Set(popup, name, button);
     }
 
+    /// <summary>A widget on a new child; a label gets the font prefab that labels use.</summary>
     public static T Widget<T>(GameObject parent, string name) where T : Component {
-        return ManagerPrefab.Child(parent, name).AddComponent<T>();
+        T widget = ManagerPrefab.Child(parent, name).AddComponent<T>();
+        UILabel label = widget as UILabel;
+        if (label != null) {
+            GameObject font = new GameObject("ThorTxt_Small");
+            font.SetActive(false);
+            label.font = font.AddComponent<UIFont>();
+            EngineHost.MakePrefab(font);
+        }
+        return widget;
     }
 
     /// <summary>The object named name under root, at any depth.</summary>

@@ -1,0 +1,122 @@
+/*
+ * PopupManager with MessagePopup prefabs from the scene's PopupRoot: set-up from the attribute
+ * map, the stack and its tickets, the buttons reaching the caller once shown, and scenes with and
+ * without a PopupRoot.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PopupTests {
+    private List<PopupResponse> responses = new List<PopupResponse>();
+
+    private void OpenSceneWithPopups() {
+        TestGame.Start();
+        MessagePopup prefab = TestGame.MessagePopupPrefab(PopupType.Massage);
+        TestGame.Scenes["Map"] = delegate { TestGame.PopupRoot(prefab); };
+        TestGame.Load("Map");
+    }
+
+    public static Definition Message(Hashtable attributes) {
+        Definition def = new Definition(((int)PopupType.Massage).ToString());
+        def.AttributeMap = attributes;
+        return def;
+    }
+
+    [Fact]
+    public void ShowsTheMessageFromItsAttributesAndAnswersOnceShown() {
+        OpenSceneWithPopups();
+        Hashtable para = new Hashtable();
+        para.Add("Title", "Hello");
+        para.Add("Message", "A message");
+        para.Add("Image", "icon_gem");
+        para.Add("ImageText", "X 10");
+        para.Add("OKButtonLabel", "Yes");
+        para.Add("CancelButtonLabel", "No");
+        para.Add("CloseButtonVisible", "False");
+        PopupController popup = Manager.PopupManager.ShowPopup(responses.Add, Message(para));
+
+        GameObject go = popup.gameObject;
+        Assert.Equal("Hello", TestGame.Find(go, "title").GetComponent<UILabel>().text);
+        Assert.Equal("A message", TestGame.Find(go, "message").GetComponent<UILabel>().text);
+        Assert.Equal("icon_gem", TestGame.Find(go, "image").GetComponent<UISprite>().spriteName);
+        Assert.Equal("X 10", TestGame.Find(go, "imageText").GetComponent<UILabel>().text);
+        Assert.Equal("No", TestGame.Find(TestGame.Find(go, "cancelButton"), "Label").GetComponent<UILabel>().text);
+        Assert.Equal(new Vector3(240f, 28f, 0f), TestGame.Find(go, "okButton").transform.localPosition);
+        Assert.False(TestGame.Find(go, "closeButton").activeSelf);
+        Assert.False(TestGame.Find(go, "icon").GetComponent<UISprite>().enabled);
+
+        UICamera.Click(TestGame.Find(go, "okButton"));
+        Assert.Empty(responses);
+        TestGame.Run(0.5f);
+        Assert.Equal(new PopupResponse[] { PopupResponse.FinishShow }, responses.ToArray());
+
+        UICamera.Click(TestGame.Find(go, "okButton"));
+        TestGame.Run(0.5f);
+        Assert.Equal(new PopupResponse[] { PopupResponse.FinishShow, PopupResponse.Confirm, PopupResponse.FinishHide }, responses.ToArray());
+        Assert.True(go == null);
+        Assert.False(Manager.PopupManager.IsShowing);
+    }
+
+    [Fact]
+    public void CancelAndCloseAnswerCloseAndCloseSounds() {
+        OpenSceneWithPopups();
+        Hashtable para = new Hashtable();
+        para.Add("OKButtonLabel", "OK");
+        para.Add("CancelButtonLabel", "Back");
+        PopupController first = Manager.PopupManager.ShowPopup(responses.Add, Message(para));
+        TestGame.Run(0.5f);
+        UICamera.Click(TestGame.Find(first.gameObject, "cancelButton"));
+        TestGame.Run(0.5f);
+
+        PopupController second = Manager.PopupManager.ShowPopup(responses.Add, Message(new Hashtable()));
+        TestGame.Run(0.5f);
+        UICamera.Click(TestGame.Find(second.gameObject, "closeButton"));
+        Assert.Equal("PopupClose", GameObject.Find("Manager(Clone)").GetComponents<AudioSource>()[1].clip.name);
+        Assert.Equal(2, responses.FindAll(delegate(PopupResponse r) { return r == PopupResponse.Close; }).Count);
+    }
+
+    [Fact]
+    public void StacksPopupsWithTicketsAndRefusesATypedShowWhileOneOpens() {
+        OpenSceneWithPopups();
+        PopupManager manager = Manager.PopupManager;
+        PopupController first = manager.ShowPopup(null, Message(new Hashtable()));
+        PopupController second = manager.ShowPopup(null, Message(new Hashtable()));
+        Assert.Equal(100, first.showTicket);
+        Assert.Equal(101, second.showTicket);
+        Assert.Equal(-10f, second.transform.localPosition.z);
+
+        Hashtable para = new Hashtable();
+        para.Add("Title", "Typed");
+        Assert.Null(manager.ShowPopup(PopupType.Massage, null, null, Message(para)));
+        TestGame.Run(0.5f);
+        PopupController typed = manager.ShowPopup(PopupType.Massage, null, null, Message(para));
+        Assert.Equal(102, typed.showTicket);
+        Assert.Same(first, manager.GetPopupByType(PopupType.Massage));
+
+        Assert.True(manager.HideLastPopup());
+        Assert.Null(manager.GetPopupByTicket(102));
+        manager.HidePopup(100);
+        Assert.Equal(1, manager.NumOfPopupOnTop());
+        Assert.Same(second, manager.GetPopupByTicket(101));
+        Assert.True(manager.ForceHidePopup(PopupType.Massage));
+        Assert.False(manager.HideLastPopup());
+    }
+
+    [Fact]
+    public void ASceneWithItsOwnRootResetsTheStackAndOneWithoutTurnsPopupsOff() {
+        OpenSceneWithPopups();
+        MessagePopup prefab = TestGame.MessagePopupPrefab(PopupType.Massage);
+        TestGame.Scenes["Upgrade"] = delegate { TestGame.PopupRoot(prefab); };
+        Manager.PopupManager.ShowPopup(null, Message(new Hashtable()));
+
+        TestGame.Load("Upgrade");
+        Assert.Equal(0, Manager.PopupManager.NumOfPopupOnTop());
+        Assert.NotNull(Manager.PopupManager.ShowPopup(null, Message(new Hashtable())));
+
+        TestGame.Load("Title");
+        Assert.False(Manager.PopupManager.enabled);
+        Assert.Null(Manager.PopupManager.ShowPopup(null, Message(new Hashtable())));
+    }
+}
