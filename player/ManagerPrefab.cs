@@ -1,8 +1,8 @@
 /*
  * Builds the Manager prefab as the engine would load it from Resources: the Manager object with
  * its service components, the configuration tables and the profile and network services on
- * children, and the screen plane whose child fades the screen. Register puts it under the path
- * that Manager.LoadManager asks for.
+ * children, the screen plane whose child fades the screen, and the language tables with blank
+ * placeholders of their fonts. Register puts it under the path that Manager.LoadManager asks for.
  */
 using UnityEngine;
 
@@ -25,7 +25,7 @@ public static class ManagerPrefab {
         manager.AddComponent<MunerisController>();
         manager.AddComponent<MunerisCallbackHandler>();
         Localization localization = manager.AddComponent<Localization>();
-        localization.languages = new TextAsset[] { (TextAsset)Resources.Load("Languages/English", typeof(TextAsset)) };
+        localization.languages = new TextAsset[] { Language("English"), Language("French") };
         localization.startingLanguage = "English";
 
         GameObject configs = Child(manager, "Configurations");
@@ -52,6 +52,19 @@ public static class ManagerPrefab {
 
         EngineHost.RegisterPrefab(Path, manager);
         return manager;
+    }
+
+    /// <summary>
+    /// A language table, and a blank placeholder of the small font that it names.
+    /// </summary>
+    private static TextAsset Language(string name) {
+        TextAsset table = (TextAsset)Resources.Load("Languages/" + name, typeof(TextAsset));
+        string fontPath = new ByteReader(table).ReadDictionary()["ThorTxt_Small_en"];
+        GameObject font = new GameObject(fontPath.Substring(fontPath.LastIndexOf('/') + 1));
+        font.SetActive(false);
+        font.AddComponent<UIFont>();
+        EngineHost.RegisterPrefab(fontPath, font);
+        return table;
     }
 
     public static GameObject Child(GameObject parent, string name) {

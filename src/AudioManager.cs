@@ -1,6 +1,7 @@
 /*
- * Added to the Manager object on first use. Creates the background-music and sound-effect sources,
- * starts the default music, and hands out the SoundControl that plays through them. The default
+ * Added to the Manager object on first use. Creates the background-music and sound-effect sources
+ * at the saved volumes, starts the default music, and hands out the SoundControl that plays
+ * through them. The default
  * music stops while an ad takes over the screen and resumes after it.
  */
 using UnityEngine;
@@ -16,9 +17,18 @@ public class AudioManager : MonoBehaviour {
                 bgm.loop = true;
                 bgm.Play();
                 soundControl = new SoundControl(bgm, gameObject.AddComponent<AudioSource>());
+                ReloadSoundVolume();
             }
             return soundControl;
         }
+    }
+
+    /// <summary>
+    /// Applies the saved volumes to the music and the effects.
+    /// </summary>
+    public void ReloadSoundVolume() {
+        SoundControl.BGMSource.volume = Manager.UserProfileManager.BackgroundMusicVolume;
+        SoundControl.SFXSource.volume = Manager.UserProfileManager.SoundEffectVolume;
     }
 
     public void StopDefaultMusicAsync() {

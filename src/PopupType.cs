@@ -5,5 +5,6 @@
 public enum PopupType {
     None = 0,
     Massage = 1,
-    Unlock = 2
+    Unlock = 2,
+    Popup_Confirm = 3
 }

@@ -7,7 +7,9 @@ using UnityEngine;
 
 public class SoundControl {
     public enum CommonSFX {
-        PopupClose
+        PopupClose,
+        Warning,
+        Message
     }
 
     private AudioSource bgmSource;
@@ -22,8 +24,37 @@ public class SoundControl {
         get { return bgmSource; }
     }
 
+    public AudioSource SFXSource {
+        get { return sfxSource; }
+    }
+
     public void PlayCommonSFX(CommonSFX sfx) {
         sfxSource.clip = (AudioClip)Resources.Load("Audio/SFX/" + sfx, typeof(AudioClip));
         sfxSource.Play();
+    }
+
+    /// <summary>
+    /// Plays at the given volume, for instance to preview a new effects volume.
+    /// </summary>
+    public void PlayCommonSFX(CommonSFX sfx, float volume) {
+        sfxSource.volume = volume;
+        PlayCommonSFX(sfx);
+    }
+
+    public void PlayBGMWithVolume(float volume) {
+        bgmSource.volume = volume;
+        bgmSource.Play();
+    }
+
+    /// <summary>
+    /// Plays sound number index (the heroes' voice lines are 0 to 2) on an object of its own, which
+    /// the caller may destroy to cut it short.
+    /// </summary>
+    public AudioSource PlaySFX(int index) {
+        AudioSource source = new GameObject("SFX " + index).AddComponent<AudioSource>();
+        source.clip = (AudioClip)Resources.Load("Audio/SFX/" + index, typeof(AudioClip));
+        source.volume = sfxSource.volume;
+        source.Play();
+        return source;
     }
 }

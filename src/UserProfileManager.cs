@@ -11,7 +11,48 @@ public class UserProfileManager : MonoBehaviour {
     private const string KEY_SELECTED_HERO = "SelectedHero";
     private const string KEY_PASSED_TUTORIAL = "PassedTutorial";
 
+    private const string KEY_SFX_VOLUME = "SoundEffectVolume";
+    private const string KEY_BGM_VOLUME = "BackgroundMusicVolume";
+    private const string KEY_LANGUAGE = "CurrentLanguage";
+    private const string KEY_ACTIVE_TUTORIAL = "ActiveTutorial";
+    private const string KEY_WELCOME_GIFT = "ReceivedWelcomeGift";
+
     private Dictionary<string, UserProfile> profiles = new Dictionary<string, UserProfile>();
+
+    /// <summary>
+    /// Localization starts in the saved language.
+    /// </summary>
+    public void Awake() {
+        Localization.instance.currentLanguage = System.Enum.GetName(typeof(GameLanguage), CurrentLanguage);
+    }
+
+    public float SoundEffectVolume {
+        get { return PlayerPrefs.GetFloat(KEY_SFX_VOLUME, 1f); }
+        set { PlayerPrefs.SetFloat(KEY_SFX_VOLUME, value); PlayerPrefs.Save(); }
+    }
+
+    public float BackgroundMusicVolume {
+        get { return PlayerPrefs.GetFloat(KEY_BGM_VOLUME, 1f); }
+        set { PlayerPrefs.SetFloat(KEY_BGM_VOLUME, value); PlayerPrefs.Save(); }
+    }
+
+    public GameLanguage CurrentLanguage {
+        get { return (GameLanguage)PlayerPrefs.GetInt(KEY_LANGUAGE, 0); }
+        set { PlayerPrefs.SetInt(KEY_LANGUAGE, (int)value); PlayerPrefs.Save(); }
+    }
+
+    /// <summary>
+    /// Asks the game scene to play the tutorial.
+    /// </summary>
+    public bool ActiveTutorial {
+        get { return PlayerPrefs.GetInt(KEY_ACTIVE_TUTORIAL, 0) == 1; }
+        set { PlayerPrefs.SetInt(KEY_ACTIVE_TUTORIAL, value ? 1 : 0); PlayerPrefs.Save(); }
+    }
+
+    public bool ReceivedWelcomeGift {
+        get { return PlayerPrefs.GetInt(KEY_WELCOME_GIFT, 0) == 1; }
+        set { PlayerPrefs.SetInt(KEY_WELCOME_GIFT, value ? 1 : 0); PlayerPrefs.Save(); }
+    }
 
     public bool isPassedTutorial {
         get { return PlayerPrefs.GetInt(KEY_PASSED_TUTORIAL, 0) == 1; }
@@ -43,12 +84,17 @@ public class UserProfileManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The game settings of a new player: the starting gems, the tutorial not passed, and Hero1
-    /// selected.
+    /// The game settings of a new player: the starting gems, the tutorial not passed, no welcome
+    /// gift yet, full volumes, English, and Hero1 selected.
     /// </summary>
     public void RestoreGameConfig() {
         AddKeyPairConfig("GemTotal", Manager.GameConfig.GetDefinitionByInternalKey("Default").GetAttributeValue("startGems"));
         isPassedTutorial = false;
+        ActiveTutorial = false;
+        ReceivedWelcomeGift = false;
+        SoundEffectVolume = 1f;
+        BackgroundMusicVolume = 1f;
+        CurrentLanguage = GameLanguage.English;
         SetSelectedHero("Hero1");
         foreach (UserProfile profile in profiles.Values) {
             profile.ReloadUserProfile();
