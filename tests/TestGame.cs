@@ -93,6 +93,14 @@ public static class TestGame {
         Set(popup, name, button);
     }
 
+    /// <summary>A clickable button on a new child, whose clicks come out as dispatcher events.</summary>
+    public static GameObject DispatcherButton(GameObject parent, string name) {
+        GameObject go = ManagerPrefab.Child(parent, name);
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<UIButtonEventDispatcher>();
+        return go;
+    }
+
     /// <summary>A widget on a new child; a label gets the font prefab that labels use.</summary>
     public static T Widget<T>(GameObject parent, string name) where T : Component {
         T widget = ManagerPrefab.Child(parent, name).AddComponent<T>();
