@@ -96,7 +96,7 @@ public class UISpriteAnimationAdvanced : MonoBehaviour
                         }
                         break;
                     case AnimationMode.Reverse:
-                        if (--mIndex <= 0)
+                        if (--mIndex < 0)
                         {
                             // Without looping, the animation ends on index 0 and the component
                             // disables itself.

@@ -106,7 +106,7 @@ public static class TestGame {
         T widget = ManagerPrefab.Child(parent, name).AddComponent<T>();
         UILabel label = widget as UILabel;
         if (label != null) {
-            GameObject font = new GameObject("ThorTxt_Small");
+            GameObject font = new GameObject("ThorTxt_Small_en");
             font.SetActive(false);
             label.font = font.AddComponent<UIFont>();
             EngineHost.MakePrefab(font);
