@@ -1,7 +1,7 @@
 /*
  * Starts the game as the engine would: registers the Manager prefab, opens InitScene holding an
- * instance of it, and runs frames until the title scene is up and its fade has ended. The log goes
- * to standard output.
+ * instance of it named Manager, and runs frames until the title scene is up and its fade has
+ * ended. The log goes to standard output.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,7 +21,7 @@ public static class Program {
         ManagerPrefab.Register();
         SceneManager.sceneLoaded += delegate(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode) {
             if (scene.name == "InitScene") {
-                Object.Instantiate(Resources.Load(ManagerPrefab.Path));
+                Object.Instantiate(Resources.Load(ManagerPrefab.Path)).name = "Manager";
             }
         };
         SceneManager.LoadScene("InitScene");

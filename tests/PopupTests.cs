@@ -73,7 +73,7 @@ public class PopupTests {
         PopupController second = Manager.PopupManager.ShowPopup(responses.Add, Message(new Hashtable()));
         TestGame.Run(0.5f);
         UICamera.Click(TestGame.Find(second.gameObject, "closeButton"));
-        Assert.Equal("PopupClose", GameObject.Find("Manager(Clone)").GetComponents<AudioSource>()[1].clip.name);
+        Assert.Equal("PopupClose", GameObject.Find("Manager").GetComponents<AudioSource>()[1].clip.name);
         Assert.Equal(2, responses.FindAll(delegate(PopupResponse r) { return r == PopupResponse.Close; }).Count);
     }
 

@@ -16,7 +16,6 @@ namespace Muneris.Takeover
 	public class TakeoverEvent
 	{
 		private string eventName;
-		public bool usesRootView;
 
 		public TakeoverEvent(string eventName)
 		{
@@ -30,17 +29,13 @@ namespace Muneris.Takeover
 
 		public void useRootViewOrActivity()
 		{
-			usesRootView = true;
 		}
 	}
 
 	public class TakeoverResponse
 	{
-		public bool shown;
-
 		public void showBuiltInView()
 		{
-			shown = true;
 		}
 	}
 
@@ -108,17 +103,14 @@ namespace Muneris.Bannerad
 		}
 	}
 
-	// Keeps the state the game sets; nothing is drawn.
+	// Keeps whether it is shown and its y position; nothing is drawn.
 	public class BannerAdView
 	{
-		public int x;
 		public int y;
 		public bool shown;
-		public bool removed;
 
 		public void setPosition(int x, int y)
 		{
-			this.x = x;
 			this.y = y;
 		}
 
@@ -130,7 +122,6 @@ namespace Muneris.Bannerad
 		public void remove()
 		{
 			shown = false;
-			removed = true;
 		}
 	}
 }

@@ -1,18 +1,11 @@
 // Stand-in for NGUI's ByteReader: reads a text file's lines, and `key = value` tables.
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 public class ByteReader
 {
 	string[] mLines;
 	int mIndex = 0;
-
-	public ByteReader(byte[] bytes)
-	{
-		string text = (bytes != null) ? Encoding.UTF8.GetString(bytes) : "";
-		Split(text);
-	}
 
 	public ByteReader(TextAsset asset)
 	{

@@ -17,15 +17,4 @@ public class UIAtlas : MonoBehaviour
 		get { return sprites; }
 		set { sprites = value; }
 	}
-
-	public Sprite GetSprite(string name)
-	{
-		if (string.IsNullOrEmpty(name)) return null;
-		for (int i = 0; i < sprites.Count; ++i)
-		{
-			Sprite s = sprites[i];
-			if (s != null && s.name == name) return s;
-		}
-		return null;
-	}
 }

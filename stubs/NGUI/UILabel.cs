@@ -6,7 +6,6 @@ public class UILabel : UIWidget
 	[SerializeField] UIFont mFont;
 	[SerializeField] string mText = "";
 	[SerializeField] int mLineWidth = 0;
-	[SerializeField] bool mEncoding = true;
 
 	public UIFont font { get { return mFont; } set { mFont = value; } }
 
@@ -17,7 +16,4 @@ public class UILabel : UIWidget
 	}
 
 	public int lineWidth { get { return mLineWidth; } set { mLineWidth = value; } }
-
-	/// <summary>Whether [RRGGBB] colour tags in the text are read as colours.</summary>
-	public bool supportEncoding { get { return mEncoding; } set { mEncoding = value; } }
 }

@@ -9,7 +9,6 @@ public class UITable : MonoBehaviour
 	public Vector2 padding = Vector2.zero;
 	/// <summary>Orders the children by name before laying them out.</summary>
 	public bool sorted = false;
-	public bool hideInactive = true;
 	/// <summary>Set to lay the children out again on the next update.</summary>
 	public bool repositionNow = false;
 
@@ -37,7 +36,7 @@ public class UITable : MonoBehaviour
 			{
 				Transform child = myTrans.GetChild(i);
 				if (child == null) continue;
-				if (hideInactive && !child.gameObject.activeSelf) continue;
+				if (!child.gameObject.activeSelf) continue;
 				list.Add(child);
 			}
 			if (sorted) list.Sort(delegate(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); });

@@ -1,7 +1,6 @@
 // Stand-in for NGUI's UITweener: the base of the tweens, which move from one value to another over
 // duration seconds of frame time while enabled, forward (from -> to) or in reverse (to -> from).
 using UnityEngine;
-using AnimationOrTween;
 
 public abstract class UITweener : MonoBehaviour
 {
@@ -36,24 +35,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDelayLeft = 0f;
 	bool mStarted = false;
 
-	/// <summary>How far the factor moves per second: 1 / duration, negative in reverse.</summary>
-	public float amountPerDelta
-	{
-		get { return (duration > 0f) ? mSign / duration : mSign * 1000f; }
-	}
-
-	/// <summary>The tween's position between from (0) and to (1), before easing.</summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
-	public Direction direction
-	{
-		get { return (mSign < 0f) ? Direction.Reverse : Direction.Forward; }
-	}
-
 	bool atEnd
 	{
 		get { return (mSign > 0f) ? mFactor >= 1f : mFactor <= 0f; }
@@ -86,7 +67,8 @@ public abstract class UITweener : MonoBehaviour
 			mDelayLeft = 0f;
 		}
 
-		mFactor += amountPerDelta * delta;
+		// The factor moves 1 / duration per second, negatively in reverse.
+		mFactor += ((duration > 0f) ? mSign / duration : mSign * 1000f) * delta;
 
 		if (style == Style.Loop)
 		{
@@ -117,26 +99,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 
 		Sample(mFactor, false);
-	}
-
-	/// <summary>Sets the direction (forward: from -> to) and enables the tween.</summary>
-	public virtual void Play(bool forward)
-	{
-		mSign = forward ? 1f : -1f;
-		if (enabled)
-		{
-			if (style == Style.Once && atEnd) Reset();
-		}
-		else
-		{
-			enabled = true;
-		}
-	}
-
-	/// <summary>Plays the other way from where the tween is.</summary>
-	public void Toggle()
-	{
-		Play(mSign < 0f);
 	}
 
 	/// <summary>Rewinds to the beginning of the current direction and shows that value.</summary>

@@ -8,19 +8,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: the name of the clip last passed to Play (null before any).</summary>
         public string lastPlayedClip;
 
-        public bool playAutomatically = true;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
-        public bool Play()
-        {
-            m_Playing = true;
-            return true;
-        }
-
         public bool Play(string animation)
         {
             lastPlayedClip = animation;
@@ -31,11 +18,6 @@ namespace UnityEngine
         public bool IsPlaying(string name)
         {
             return m_Playing && lastPlayedClip == name;
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
         }
     }
 }

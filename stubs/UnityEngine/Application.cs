@@ -33,36 +33,11 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         /// <summary>The host may set it (for instance NotReachable to play offline).</summary>
         public static NetworkReachability internetReachability
         {
             get { return reachability; }
             set { reachability = value; }
-        }
-
-        public static string loadedLevelName
-        {
-            get { return SceneManagement.SceneManager.GetActiveScene().name; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; }
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("Application.OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
         }
 
         internal static void ResetAll()

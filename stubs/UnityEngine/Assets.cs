@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset types: TextAsset (text and bytes) and blank placeholders for art (Texture, Texture2D, Sprite, Material, Font, AudioClip).
+// Stand-in for Unity's asset types: TextAsset (its text) and blank placeholders for art (Texture, Texture2D, Sprite, Material, Font, AudioClip).
 using System.Text;
 
 namespace UnityEngine
@@ -27,11 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -40,9 +35,6 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width;
-        public int height;
-
         internal Texture()
         {
         }
@@ -53,19 +45,10 @@ namespace UnityEngine
         internal Texture2D()
         {
         }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
-
         internal Sprite()
         {
         }
@@ -74,7 +57,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
 
         internal Material()
         {
@@ -84,34 +66,17 @@ namespace UnityEngine
         {
             m_Name = source.name;
             mainTexture = source.mainTexture;
-            color = source.color;
         }
     }
 
     public class Font : Object
     {
-        public Material material;
-
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            m_Name = name;
-        }
     }
 
     public class AudioClip : Object
     {
         internal AudioClip()
         {
-        }
-
-        /// <summary>No sound is ever loaded: the length is 0.</summary>
-        public float length
-        {
-            get { return 0f; }
         }
     }
 }

@@ -7,10 +7,7 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
 
         /// <summary>True from Play until Stop or Pause.</summary>
         public bool isPlaying
@@ -23,11 +20,6 @@ namespace UnityEngine
             m_Playing = true;
         }
 
-        public void Play(ulong delay)
-        {
-            m_Playing = true;
-        }
-
         public void Stop()
         {
             m_Playing = false;
@@ -36,19 +28,6 @@ namespace UnityEngine
         public void Pause()
         {
             m_Playing = false;
-        }
-
-        public void UnPause()
-        {
-            m_Playing = true;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
         }
     }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal int m_YieldFrame;
@@ -45,15 +43,10 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
-        internal float m_Progress;
-
-        public bool allowSceneActivation = true;
-        public int priority;
 
         internal AsyncOperation(bool done)
         {
             m_IsDone = done;
-            m_Progress = done ? 1f : 0f;
         }
 
         public bool isDone
@@ -61,15 +54,9 @@ namespace UnityEngine
             get { return m_IsDone; }
         }
 
-        public float progress
-        {
-            get { return m_Progress; }
-        }
-
         internal void Complete()
         {
             m_IsDone = true;
-            m_Progress = 1f;
         }
     }
 }

@@ -10,24 +10,9 @@ namespace UnityEngine
             return message == null ? "Null" : message.ToString();
         }
 
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
         {
             Console.WriteLine(Text(message));
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
         }
 
         public static void LogWarning(object message)
@@ -35,29 +20,14 @@ namespace UnityEngine
             Console.WriteLine("Warning: " + Text(message));
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + Text(message));
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
     }
 }

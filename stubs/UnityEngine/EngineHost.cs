@@ -5,14 +5,14 @@ namespace UnityEngine
     {
         /// <summary>
         /// Runs one frame of dt seconds: time advances; pending scene loads are carried out; pending Starts;
-        /// FixedUpdate; Update; coroutines and Invokes; LateUpdate; WaitForEndOfFrame coroutines; the frame's destroys.
+        /// FixedUpdate; Update; coroutines; LateUpdate; WaitForEndOfFrame coroutines; the frame's destroys.
         /// </summary>
         public static void Step(float dt)
         {
             Engine.Step(dt);
         }
 
-        /// <summary>The key is down (GetKeyDown, GetKey) during the next step, and up (GetKeyUp) during the one after.</summary>
+        /// <summary>The key is down (GetKeyDown) during the next step, and up (GetKeyUp) during the one after.</summary>
         public static void PressKey(KeyCode key)
         {
             Input.Press(key);
@@ -47,7 +47,7 @@ namespace UnityEngine
         /// <summary>
         /// For tests: every object (scene and assets) is dropped and reads as destroyed, with no message; registered
         /// prefabs, pending loads and destroys, keys, time and frame counts, the active scene (empty name),
-        /// sceneLoaded handlers, reachability and the random seed go back to their start; PlayerPrefs are read
+        /// sceneLoaded handlers, reachability and the random generator go back to their start; PlayerPrefs are read
         /// again from their file (PLAYERPREFS_PATH) on next use.
         /// </summary>
         public static void Reset()

@@ -11,13 +11,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_DontDestroy;
-        internal string m_Tag = "Untagged";
-
-        public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -28,11 +21,6 @@ namespace UnityEngine
             Engine.sceneObjects.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            for (int i = 0; i < components.Length; i++) AddComponent(components[i]);
-        }
-
         public Transform transform
         {
             get { return m_Transform; }
@@ -41,17 +29,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return this; }
-        }
-
-        public string tag
-        {
-            get { return m_Tag; }
-            set { m_Tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
         }
 
         // ---- Active state ----
@@ -97,11 +74,6 @@ namespace UnityEngine
             return (T)Engine.AddComponent(this, typeof(T));
         }
 
-        public Component AddComponent(Type componentType)
-        {
-            return Engine.AddComponent(this, componentType);
-        }
-
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
@@ -137,16 +109,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             List<Component> found = new List<Component>();
@@ -165,34 +127,11 @@ namespace UnityEngine
             return Engine.Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> found = new List<Component>();
             Engine.CollectInChildren(this, type, includeInactive, found, false);
             return found.ToArray();
-        }
-
-        /// <summary>This object, then its parents; only objects active in the hierarchy.</summary>
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                GameObject go = t.m_GameObject;
-                if (!go.activeInHierarchy) continue;
-                Component c = go.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
         }
 
         // ---- Messages ----
@@ -219,40 +158,9 @@ namespace UnityEngine
         }
 
         /// <summary>Like SendMessage, on this object and its active children.</summary>
-        public void BroadcastMessage(string methodName)
-        {
-            Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, 1);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            Engine.SendMessage(this, methodName, parameter, SendMessageOptions.RequireReceiver, 1);
-        }
-
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             Engine.SendMessage(this, methodName, parameter, options, 1);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            Engine.SendMessage(this, methodName, null, options, 1);
-        }
-
-        /// <summary>Like SendMessage, on this object and its parents.</summary>
-        public void SendMessageUpwards(string methodName)
-        {
-            Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, -1);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver, -1);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            Engine.SendMessage(this, methodName, value, options, -1);
         }
 
         // ---- Find ----
@@ -285,29 +193,6 @@ namespace UnityEngine
                 if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            GameObject[] objects = Engine.sceneObjects.ToArray();
-            for (int i = 0; i < objects.Length; i++)
-            {
-                GameObject go = objects[i];
-                if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) found.Add(go);
-            }
-            return found.ToArray();
         }
     }
 }

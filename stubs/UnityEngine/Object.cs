@@ -35,11 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -89,17 +84,12 @@ namespace UnityEngine
         /// </summary>
         public static Object Instantiate(Object original)
         {
-            return Engine.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Instantiate(original, true, position, rotation);
+            return Engine.Instantiate(original);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Engine.Instantiate(original, false, Vector3.zero, Quaternion.identity);
+            return (T)Engine.Instantiate(original);
         }
 
         internal Object CloneShallow()
@@ -116,25 +106,8 @@ namespace UnityEngine
         /// <summary>Destroys the object at the end of the current frame.</summary>
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        /// <summary>Destroys the object at the end of the first frame at least t seconds from now.</summary>
-        public static void Destroy(Object obj, float t)
-        {
             if (IsNull(obj)) return;
-            Engine.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
+            Engine.QueueDestroy(obj);
         }
 
         /// <summary>Keeps the object's root game object (and everything under it) through scene loads.</summary>

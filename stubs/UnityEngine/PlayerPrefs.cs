@@ -159,17 +159,6 @@ namespace UnityEngine
             return Entries().ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (Entries().Remove(key)) Write();
-        }
-
-        public static void DeleteAll()
-        {
-            Entries().Clear();
-            Write();
-        }
-
         /// <summary>Every change is written at once; this writes the file again.</summary>
         public static void Save()
         {

@@ -4,29 +4,7 @@ namespace UnityEngine
     public static class Random
     {
         const int DefaultSeed = 12345;
-        static int currentSeed = DefaultSeed;
         static System.Random generator = new System.Random(DefaultSeed);
-
-        public static int seed
-        {
-            get { return currentSeed; }
-            set
-            {
-                currentSeed = value;
-                generator = new System.Random(value);
-            }
-        }
-
-        public static void InitState(int seed)
-        {
-            Random.seed = seed;
-        }
-
-        /// <summary>A float from 0 to 1, both included.</summary>
-        public static float value
-        {
-            get { return (float)generator.NextDouble(); }
-        }
 
         /// <summary>min included, max included.</summary>
         public static float Range(float min, float max)
@@ -43,7 +21,7 @@ namespace UnityEngine
 
         internal static void ResetAll()
         {
-            seed = DefaultSeed;
+            generator = new System.Random(DefaultSeed);
         }
     }
 }

@@ -58,11 +58,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         static TextAsset LoadTextFile(string key)
         {
             Object cached;
@@ -104,10 +99,6 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation(true);
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         internal static void ResetAll()

@@ -14,58 +14,16 @@ namespace UnityEngine.SceneManagement
     {
         internal int m_Handle;
         internal string m_Name;
-        internal int m_BuildIndex;
 
-        internal Scene(int handle, string name, int buildIndex)
+        internal Scene(int handle, string name)
         {
             m_Handle = handle;
             m_Name = name;
-            m_BuildIndex = buildIndex;
         }
 
         public string name
         {
             get { return m_Name == null ? "" : m_Name; }
-        }
-
-        public int buildIndex
-        {
-            get { return m_Handle == 0 ? -1 : m_BuildIndex; }
-        }
-
-        /// <summary>True for the active scene (only one scene is loaded at a time).</summary>
-        public bool isLoaded
-        {
-            get { return m_Handle != 0 && m_Handle == SceneManager.activeScene.m_Handle; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Handle != 0;
-        }
-
-        /// <summary>The root objects of the active scene that are not kept by DontDestroyOnLoad.</summary>
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> roots = new List<GameObject>();
-            if (!isLoaded) return roots.ToArray();
-            GameObject[] objects = Engine.sceneObjects.ToArray();
-            for (int i = 0; i < objects.Length; i++)
-            {
-                GameObject go = objects[i];
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroy) roots.Add(go);
-            }
-            return roots.ToArray();
-        }
-
-        public static bool operator ==(Scene lhs, Scene rhs)
-        {
-            return lhs.m_Handle == rhs.m_Handle;
-        }
-
-        public static bool operator !=(Scene lhs, Scene rhs)
-        {
-            return lhs.m_Handle != rhs.m_Handle;
         }
 
         public override bool Equals(object other)
@@ -109,18 +67,8 @@ namespace UnityEngine.SceneManagement
             Queue(sceneName);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Queue(sceneName);
-        }
-
         /// <summary>Like LoadScene; the operation's isDone turns true when the load has been carried out.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return Queue(sceneName);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             return Queue(sceneName);
         }
@@ -151,8 +99,7 @@ namespace UnityEngine.SceneManagement
                 index = buildIndices.Count;
                 buildIndices[p.name] = index;
             }
-            activeScene = new Scene(nextHandle++, p.name, index);
-            Time.LevelLoaded();
+            activeScene = new Scene(nextHandle++, p.name);
             UnityAction<Scene, LoadSceneMode> handler = sceneLoaded;
             if (handler != null) handler(activeScene, LoadSceneMode.Single);
             p.operation.Complete();

@@ -6,25 +6,16 @@ namespace UnityEngine
         static float scaledTime;
         static float unscaled;
         static float delta;
-        static float unscaledDelta;
         static float fixedDelta = 0.02f;
-        static float scale = 1f;
-        static float levelLoadTime;
         static int frames;
 
         internal static void Advance(float dt)
         {
             frames++;
-            unscaledDelta = dt;
             unscaled += dt;
-            delta = dt * scale;
+            delta = dt;
             scaledTime += delta;
             fixedDelta = dt;
-        }
-
-        internal static void LevelLoaded()
-        {
-            levelLoadTime = scaledTime;
         }
 
         public static float time
@@ -49,31 +40,9 @@ namespace UnityEngine
             get { return delta; }
         }
 
-        public static float unscaledTime
-        {
-            get { return unscaled; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return unscaledDelta; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return unscaled; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return scaledTime - levelLoadTime; }
-        }
-
-        /// <summary>Scales deltaTime and time (not realtimeSinceStartup or the unscaled values).</summary>
-        public static float timeScale
-        {
-            get { return scale; }
-            set { scale = value; }
         }
 
         public static int frameCount
@@ -91,10 +60,7 @@ namespace UnityEngine
             scaledTime = 0f;
             unscaled = 0f;
             delta = 0f;
-            unscaledDelta = 0f;
             fixedDelta = 0.02f;
-            scale = 1f;
-            levelLoadTime = 0f;
             frames = 0;
         }
     }

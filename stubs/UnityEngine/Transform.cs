@@ -26,11 +26,6 @@ namespace UnityEngine
             set { SetParent(value, false); }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         /// <summary>With worldPositionStays the world position and rotation are kept, otherwise the local ones.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -120,11 +115,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string name)
-        {
-            return Find(name);
-        }
-
         /// <summary>Iterates over a snapshot of the direct children.</summary>
         public IEnumerator GetEnumerator()
         {
@@ -143,12 +133,6 @@ namespace UnityEngine
         {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition; }
             set { m_LocalPosition = m_Parent == null ? value : value - m_Parent.position; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
         }
 
         public Quaternion rotation
