@@ -4,13 +4,10 @@
 using UnityEngine;
 
 public class PhotonNetworkManager {
-    private int roomsRequested;
-
     /// <summary>
-    /// Asks for a new room; the lobby opens it once the client is connected.
+    /// Asks for a new room for a versus game.
     /// </summary>
     public void CreateRoom() {
-        roomsRequested++;
-        Debug.Log("PhotonNetworkManager.CreateRoom " + roomsRequested);
+        Debug.Log("PhotonNetworkManager.CreateRoom");
     }
 }

@@ -51,7 +51,7 @@ public class UserProfile {
     /// <summary>
     /// Writes the starting values: hero level 1, the game's starting coins, each object at its
     /// table's defaultLevel (-1, not owned, when it has none), no items and no progress past
-    /// stage 1. Data not saved yet reads as these values too.
+    /// stage 1. Levels not saved yet read as these values too.
     /// </summary>
     public void RestoreDefault() {
         manager.AddKeyPairConfig(heroKey + "_" + heroKey, "1");
@@ -92,11 +92,9 @@ public class UserProfile {
                 }
             }
         }
-        if (AllSupportLevel.ContainsKey("mpGeneratorLevel")) {
-            MPLevel = int.Parse(AllSupportLevel["mpGeneratorLevel"].LevelNum);
-            SpSlotLimit = int.Parse(AllSupportLevel["SPSlotLimit"].GetAttributeValue("size"));
-            SummonLimit = int.Parse(AllSupportLevel["summonSlotLimit"].GetAttributeValue("size"));
-        }
+        MPLevel = int.Parse(AllSupportLevel["mpGeneratorLevel"].LevelNum);
+        SpSlotLimit = int.Parse(AllSupportLevel["SPSlotLimit"].GetAttributeValue("size"));
+        SummonLimit = int.Parse(AllSupportLevel["summonSlotLimit"].GetAttributeValue("size"));
         foreach (Definition def in Manager.ItemConfig.Definitions) {
             int qty = ReadInt(heroKey + "_" + def.Key + "_ItemQty", 0);
             ItemType it = (ItemType)System.Enum.Parse(typeof(ItemType), def.GetAttributeValue("itemType") ?? "0");
