@@ -120,6 +120,9 @@ public class WidgetTests {
         TestGame.Start();
         GameObject hero = new GameObject("DummyHero");
         hero.AddComponent<DummyHeroReceiver>();
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
         hero.SendMessage("PlayUnitSfx", 1);
         hero.SendMessage("FireMightyShot");
         hero.SendMessage("TriggerSpecialAttackEffect", 1);
@@ -127,6 +130,7 @@ public class WidgetTests {
         hero.SendMessage("DoMeleeDamage");
         hero.SendMessage("FireSpecialShot", 1);
         hero.SendMessage("FireShot", 1);
-        Assert.True(hero != null);
+        System.Console.SetOut(console);
+        Assert.Equal("", log.ToString());
     }
 }
