@@ -69,18 +69,18 @@ public class UserProfileManager : MonoBehaviour {
     }
 
     public UserProfile GetSelectedProfile() {
-        string heroKey = GetSelectedHero();
+        return GetProfile(GetSelectedHero());
+    }
+
+    public void RestoreDefaultProfile(string heroKey) {
+        GetProfile(heroKey).RestoreDefault();
+    }
+
+    private UserProfile GetProfile(string heroKey) {
         if (!profiles.ContainsKey(heroKey)) {
             profiles[heroKey] = new UserProfile(this, heroKey);
         }
         return profiles[heroKey];
-    }
-
-    public void RestoreDefaultProfile(string heroKey) {
-        if (!profiles.ContainsKey(heroKey)) {
-            profiles[heroKey] = new UserProfile(this, heroKey);
-        }
-        profiles[heroKey].RestoreDefault();
     }
 
     /// <summary>
@@ -96,9 +96,6 @@ public class UserProfileManager : MonoBehaviour {
         BackgroundMusicVolume = 1f;
         CurrentLanguage = GameLanguage.English;
         SetSelectedHero("Hero1");
-        foreach (UserProfile profile in profiles.Values) {
-            profile.ReloadUserProfile();
-        }
     }
 
     /// <summary>
