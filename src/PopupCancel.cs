@@ -1,5 +1,5 @@
 /*
- * Button script whose click closes its popup through ClosePressed, reporting Close.
+ * Button script whose click answers its popup through CancelPressed, reporting Cancel.
  */
 using UnityEngine;
 
@@ -7,6 +7,6 @@ public class PopupCancel : MonoBehaviour {
 	public PopupController popController;
 
 	public void OnClick() {
-		popController.ClosePressed();
+		popController.CancelPressed();
 	}
 }

@@ -4,7 +4,7 @@
  * "<hero>_CoinTotal" the hero's coins, "GemTotal" the gems that all heroes share,
  * "<hero>_<item>_ItemQty" an item's count, "<hero>_LastDungeon" and "<hero>_LastStage_<dungeon>"
  * how far the hero has got. RestoreDefault writes the starting values; ReloadUserProfile reads
- * them again. GameMode, CurrentDungeon and CurrentStage only describe the game about to be played.
+ * them again; SwitchHero makes the profile another hero's. GameMode, CurrentDungeon and CurrentStage only describe the game about to be played.
  */
 using System.Collections.Generic;
 using Entity;
@@ -46,6 +46,14 @@ public class UserProfile {
 
     public string HeroKey {
         get { return heroKey; }
+    }
+
+    /// <summary>
+    /// Makes this profile the given hero's, read from the saved data.
+    /// </summary>
+    public void SwitchHero(string heroKey) {
+        this.heroKey = heroKey;
+        ReloadUserProfile();
     }
 
     /// <summary>

@@ -17,7 +17,11 @@ public class UserProfileManager : MonoBehaviour {
     private const string KEY_ACTIVE_TUTORIAL = "ActiveTutorial";
     private const string KEY_WELCOME_GIFT = "ReceivedWelcomeGift";
 
-    private Dictionary<string, UserProfile> profiles = new Dictionary<string, UserProfile>();
+    /// <summary>
+    /// The one profile handed out; it follows the selected hero, so a caller that keeps it reads
+    /// and writes whichever hero is selected.
+    /// </summary>
+    private UserProfile selectedProfile;
 
     /// <summary>
     /// Localization starts in the saved language.
@@ -66,21 +70,23 @@ public class UserProfileManager : MonoBehaviour {
     public void SetSelectedHero(string heroKey) {
         PlayerPrefs.SetString(KEY_SELECTED_HERO, heroKey);
         PlayerPrefs.Save();
+        if (selectedProfile != null) {
+            selectedProfile.SwitchHero(heroKey);
+        }
     }
 
     public UserProfile GetSelectedProfile() {
-        return GetProfile(GetSelectedHero());
+        if (selectedProfile == null) {
+            selectedProfile = new UserProfile(this, GetSelectedHero());
+        }
+        return selectedProfile;
     }
 
     public void RestoreDefaultProfile(string heroKey) {
-        GetProfile(heroKey).RestoreDefault();
-    }
-
-    private UserProfile GetProfile(string heroKey) {
-        if (!profiles.ContainsKey(heroKey)) {
-            profiles[heroKey] = new UserProfile(this, heroKey);
+        new UserProfile(this, heroKey).RestoreDefault();
+        if (selectedProfile != null && selectedProfile.HeroKey == heroKey) {
+            selectedProfile.ReloadUserProfile();
         }
-        return profiles[heroKey];
     }
 
     /// <summary>

@@ -165,6 +165,7 @@ public class UserProfilePanel : MonoBehaviour {
     /// </summary>
     public bool SetupUserProfile(int summonIndex) {
         string heroKey = ConvertIndexToHeroName(summonIndex);
+        selectHeroIndex = summonIndex;
 
         userProfileMgr.SetSelectedHero(heroKey);
 

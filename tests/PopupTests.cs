@@ -60,21 +60,24 @@ public class PopupTests {
     }
 
     [Fact]
-    public void CancelAndCloseAnswerCloseAndCloseSounds() {
+    public void NoAnswersCancelWithTheCloseButtonHiddenAndCloseAnswersCloseWithItsSound() {
         OpenSceneWithPopups();
         Hashtable para = new Hashtable();
-        para.Add("OKButtonLabel", "OK");
-        para.Add("CancelButtonLabel", "Back");
+        para.Add("OKButtonLabel", "Yes");
+        para.Add("CancelButtonLabel", "No");
+        para.Add("CloseButtonVisible", "False");
         PopupController first = Manager.PopupManager.ShowPopup(responses.Add, Message(para));
         TestGame.Run(0.5f);
         UICamera.Click(TestGame.Find(first.gameObject, "cancelButton"));
         TestGame.Run(0.5f);
+        Assert.Equal(new PopupResponse[] { PopupResponse.FinishShow, PopupResponse.Cancel, PopupResponse.FinishHide }, responses.ToArray());
+        Assert.True(first == null);
 
         PopupController second = Manager.PopupManager.ShowPopup(responses.Add, Message(new Hashtable()));
         TestGame.Run(0.5f);
         UICamera.Click(TestGame.Find(second.gameObject, "closeButton"));
         Assert.Equal("PopupClose", GameObject.Find("Manager").GetComponents<AudioSource>()[1].clip.name);
-        Assert.Equal(2, responses.FindAll(delegate(PopupResponse r) { return r == PopupResponse.Close; }).Count);
+        Assert.Equal(PopupResponse.Close, responses[4]);
     }
 
     [Fact]

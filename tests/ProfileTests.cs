@@ -114,6 +114,20 @@ public class ProfileTests {
     }
 
     [Fact]
+    public void AHeroButtonThenContinuePlaysTheHeroShown() {
+        TestGame.Start();
+        OpenProfile();
+        Answer("okButton");
+        SelectHeroButton heroButton = TestGame.Widget<BoxCollider>(panel.gameObject, "SelectHero3").gameObject.AddComponent<SelectHeroButton>();
+        heroButton.summonIndex = 2;
+        heroButton.userProfilePanel = panel;
+        UICamera.Click(heroButton.gameObject);
+        UICamera.Click(GameObject.Find("continueButton"));
+        Assert.StartsWith("Ember|", Shown());
+        Assert.Equal("Hero3", PlayerPrefs.GetString("SelectedHero"));
+    }
+
+    [Fact]
     public void ResetRestoresTheHeroOnlyWhenConfirmed() {
         TestGame.Start();
         OpenProfile();

@@ -84,4 +84,16 @@ public class UpgradeTests {
         Assert.Equal("450", PlayerPrefs.GetString("Hero1_CoinTotal"));
         Assert.Equal("20", PlayerPrefs.GetString("GemTotal"));
     }
+
+    [Fact]
+    public void AProfileKeptBeforeAHeroSwitchBuysWithTheNewHerosCoins() {
+        TestGame.Start();
+        Assert.Equal(50, Manager.UpgradeManager.Purchase(BuyUnit.Coins, 450));
+        UserProfile kept = Manager.UserProfileManager.GetSelectedProfile();
+        Manager.UserProfileManager.SetSelectedHero("Hero2");
+        Assert.Equal(400, Manager.UpgradeManager.Purchase(BuyUnit.Coins, 100));
+        Assert.Equal(400, kept.Coins);
+        Assert.Equal("400", PlayerPrefs.GetString("Hero2_CoinTotal"));
+        Assert.Equal("50", PlayerPrefs.GetString("Hero1_CoinTotal"));
+    }
 }

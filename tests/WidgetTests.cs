@@ -42,6 +42,28 @@ public class WidgetTests {
     }
 
     [Fact]
+    public void ALabelComesBackToEnglishTextAndFontAfterFrench() {
+        TestGame.Start();
+        GameObject root = new GameObject("Widgets");
+        root.SetActive(false);
+        UILabel label = TestGame.Widget<UILabel>(root, "Label");
+        label.text = "txt_Warning";
+        label.gameObject.AddComponent<UIEnhancedLocalize>();
+        root.SetActive(true);
+        TestGame.Run(0.1f);
+        Localization.instance.currentLanguage = "French";
+        Assert.Equal("ThorTxt_Small_fr", label.font.name);
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        Localization.instance.currentLanguage = "English";
+        System.Console.SetOut(console);
+        Assert.Equal("Warning", label.text);
+        Assert.Equal("ThorTxt_Small_en", label.font.name);
+        Assert.DoesNotContain("fail to load Font", log.ToString());
+    }
+
+    [Fact]
     public void ImageButtonShowsEachStatesImage() {
         TestGame.Start();
         GameObject go = new GameObject("Button");
