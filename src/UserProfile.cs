@@ -4,7 +4,8 @@
  * "<hero>_CoinTotal" the hero's coins, "GemTotal" the gems that all heroes share,
  * "<hero>_<item>_ItemQty" an item's count, "<hero>_LastDungeon" and "<hero>_LastStage_<dungeon>"
  * how far the hero has got. RestoreDefault writes the starting values; ReloadUserProfile reads
- * them again; SwitchHero makes the profile another hero's. GameMode, CurrentDungeon and CurrentStage only describe the game about to be played.
+ * them again; SwitchHero makes the profile another hero's. GameMode, CurrentDungeon and
+ * CurrentStage only describe the game about to be played.
  */
 using System.Collections.Generic;
 using Entity;
