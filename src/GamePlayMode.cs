@@ -1,7 +1,10 @@
 /*
  * How the selected hero plays the next game: against the computer or against another player.
+ * None is a profile with no mode yet; FakePVP a versus game against a made-up opponent.
  */
 public enum GamePlayMode {
     PVE,
-    PVP
+    PVP,
+    None,
+    FakePVP
 }

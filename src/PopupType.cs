@@ -6,5 +6,9 @@ public enum PopupType {
     None = 0,
     Massage = 1,
     Unlock = 2,
-    Popup_Confirm = 3
+    Popup_Confirm = 3,
+    Lobby = 8,
+    UseEnergy = 9,
+    DailyReward = 10,
+    Option = 11
 }

@@ -9,7 +9,8 @@ public class SoundControl {
     public enum CommonSFX {
         PopupClose,
         Warning,
-        Message
+        Message,
+        Button02
     }
 
     private AudioSource bgmSource;
@@ -44,6 +45,11 @@ public class SoundControl {
     public void PlayBGMWithVolume(float volume) {
         bgmSource.volume = volume;
         bgmSource.Play();
+    }
+
+    public void PlaySFX(SFXName sfx) {
+        sfxSource.clip = (AudioClip)Resources.Load("Audio/SFX/" + sfx, typeof(AudioClip));
+        sfxSource.Play();
     }
 
     /// <summary>

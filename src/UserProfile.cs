@@ -122,6 +122,12 @@ public class UserProfile {
         return config.GetSpecificLevel(key, -1);
     }
 
+    public void SaveBeforeGameItemQty() {
+        foreach (KeyValuePair<string, int> item in BeforeGameItemQty) {
+            manager.AddKeyPairConfig(heroKey + "_" + item.Key + "_ItemQty", item.Value.ToString());
+        }
+    }
+
     public int GetLastDungeon() {
         return ReadInt(heroKey + "_LastDungeon", 1);
     }

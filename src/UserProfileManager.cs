@@ -16,6 +16,20 @@ public class UserProfileManager : MonoBehaviour {
     private const string KEY_LANGUAGE = "CurrentLanguage";
     private const string KEY_ACTIVE_TUTORIAL = "ActiveTutorial";
     private const string KEY_WELCOME_GIFT = "ReceivedWelcomeGift";
+    private const string KEY_PVP_POINT = "PvpPoint";
+    private const string KEY_PVP_AUTO_LOGIN = "PVPAutoLogin";
+
+    /// <summary>
+    /// A versus game costs this many PvP points; they go up to PVP_POINT_CAP.
+    /// </summary>
+    public const float PVP_GAME_COST = 30f;
+    public const float PVP_POINT_CAP = 90f;
+
+    /// <summary>
+    /// The opponent's card in a versus game. PendRewardList holds the gifts due, by key.
+    /// </summary>
+    public PVPProfile EnemyProfile;
+    public List<string> PendRewardList = new List<string>();
 
     private Dictionary<string, UserProfile> profiles = new Dictionary<string, UserProfile>();
 
@@ -57,6 +71,41 @@ public class UserProfileManager : MonoBehaviour {
     public bool isPassedTutorial {
         get { return PlayerPrefs.GetInt(KEY_PASSED_TUTORIAL, 0) == 1; }
         set { PlayerPrefs.SetInt(KEY_PASSED_TUTORIAL, value ? 1 : 0); PlayerPrefs.Save(); }
+    }
+
+    public float PvpPoint {
+        get { return PlayerPrefs.GetFloat(KEY_PVP_POINT, PVP_POINT_CAP); }
+        set { PlayerPrefs.SetFloat(KEY_PVP_POINT, value); PlayerPrefs.Save(); }
+    }
+
+    public bool EnoughPvpPoint() {
+        return PvpPoint >= PVP_GAME_COST;
+    }
+
+    /// <summary>
+    /// This player's card, as the opponent sees it.
+    /// </summary>
+    public PVPProfile PvpProfile {
+        get { return new PVPProfile(GetSelectedProfile()); }
+    }
+
+    public bool PVPAutoLogin {
+        get { return PlayerPrefs.GetInt(KEY_PVP_AUTO_LOGIN, 1) == 1; }
+        set { PlayerPrefs.SetInt(KEY_PVP_AUTO_LOGIN, value ? 1 : 0); PlayerPrefs.Save(); }
+    }
+
+    public void SaveOptionSetting() {
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// The options of a new player: full volumes, English and auto-login.
+    /// </summary>
+    public void RestoreSetting() {
+        SoundEffectVolume = 1f;
+        BackgroundMusicVolume = 1f;
+        CurrentLanguage = GameLanguage.English;
+        PVPAutoLogin = true;
     }
 
     public string GetSelectedHero() {

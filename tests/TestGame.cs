@@ -27,6 +27,8 @@ public static class TestGame {
         Muneris.Callbacks.Clear();
         Muneris.Appevent.AppEvents.Reported.Clear();
         Muneris.Takeover.Takeovers.Available.Clear();
+        ExitGames.Client.Photon.LoadBalancing.LoopbackServer.Reset();
+        typeof(Manager).GetField("photonNetworkManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Scenes = new Dictionary<string, Action>();
         SceneManager.sceneLoaded += delegate(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode) {
             Action build;

@@ -11,6 +11,9 @@ public class UISlider : MonoBehaviour
 	/// <summary>More than 1 snaps the value to that many evenly spaced steps, 0 and 1 included.</summary>
 	public int numberOfSteps = 0;
 
+	/// <summary>The handle that the player drags.</summary>
+	public Transform thumb;
+
 	/// <summary>The value before snapping to steps.</summary>
 	public float rawValue = 1f;
 
