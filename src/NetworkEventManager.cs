@@ -13,6 +13,10 @@ public class NetworkEventManager : MonoBehaviour {
     private const string KEY_PLAYER_NAME = "PlayerName";
     private const string KEY_ROOM_LEVEL = "Level";
     private const string APP_ID = "YOUR_PHOTON_APP_ID";
+    /// <summary>
+    /// The room properties that the lobby's room list shows, for the friend list.
+    /// </summary>
+    private static readonly string[] LISTED_PROPERTIES = { "HostPlayer", "HostPlayerID", "ClientPlayer", "ClientPlayerID", KEY_ROOM_LEVEL };
 
     /// <summary>
     /// Round trips longer than this (milliseconds) are too slow for a versus game.
@@ -27,10 +31,14 @@ public class NetworkEventManager : MonoBehaviour {
     public StartGameState ClientStartState = StartGameState.None;
     public bool ClientReady;
     public bool HostInLobby;
+    private string pendingMessage;
     /// <summary>
     /// An alert for the lobby to show when it next opens.
     /// </summary>
-    public string PendingMessage;
+    public string PendingMessage {
+        get { return pendingMessage; }
+        set { pendingMessage = value; }
+    }
 
     private Lobby lobby;
     public Lobby Lobby {
@@ -72,7 +80,7 @@ public class NetworkEventManager : MonoBehaviour {
         properties.Add("HostPlayer", PlayerName);
         properties.Add("HostPlayerID", PlayerName);
         properties.Add(KEY_ROOM_LEVEL, level);
-        Manager.PhotonNetworkManager.CreateRoom(properties);
+        Manager.PhotonNetworkManager.CreateRoom(properties, LISTED_PROPERTIES);
     }
 
     public void CreateRoom() {

@@ -31,11 +31,9 @@ public class PhotonNetworkManager : LoadBalancingClient {
     }
 
     /// <summary>
-    /// Opens a two-player room listed in the lobby with the given properties.
+    /// Opens a two-player room, whose listed properties the lobby's room list shows.
     /// </summary>
-    public void CreateRoom(Hashtable properties) {
-        string[] listed = new string[properties.Count];
-        properties.Keys.CopyTo(listed, 0);
+    public void CreateRoom(Hashtable properties, string[] listed) {
         OpCreateRoom(null, true, true, 2, properties, listed);
     }
 

@@ -83,7 +83,7 @@ public static class TestGame {
         return popup;
     }
 
-    private static void Button<T>(GameObject parent, MessagePopup popup, string name, string labelField) where T : MonoBehaviour {
+    public static void Button<T>(GameObject parent, PopupController popup, string name, string labelField) where T : MonoBehaviour {
         GameObject go = ManagerPrefab.Child(parent, name);
         go.AddComponent<BoxCollider>();
         UIImageButton button = go.AddComponent<UIImageButton>();
