@@ -29,6 +29,12 @@ public class UISlider : MonoBehaviour
 		}
 	}
 
+	/// <summary>As NGUI's slider does, it sends its value once when it starts.</summary>
+	void Start()
+	{
+		Send(sliderValue);
+	}
+
 	float Snap(float val)
 	{
 		val = Mathf.Clamp01(val);
