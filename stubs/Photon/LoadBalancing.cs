@@ -271,6 +271,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			return true;
 		}
 
+		/// <summary>Sets them on the room and the lobby's list; the other player's copy keeps its old ones.</summary>
 		public bool OpSetCustomPropertiesOfRoom(Hashtable properties)
 		{
 			LoopbackServer.GameRoom room = LoopbackServer.RoomOf(this);
