@@ -27,6 +27,8 @@ public static class TestGame {
         Muneris.Callbacks.Clear();
         Muneris.Appevent.AppEvents.Reported.Clear();
         Muneris.Takeover.Takeovers.Available.Clear();
+        ExitGames.Client.Photon.LoadBalancing.LoopbackServer.Reset();
+        typeof(Manager).GetField("photonNetworkManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Scenes = new Dictionary<string, Action>();
         SceneManager.sceneLoaded += delegate(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode) {
             Action build;
@@ -81,7 +83,7 @@ public static class TestGame {
         return popup;
     }
 
-    private static void Button<T>(GameObject parent, MessagePopup popup, string name, string labelField) where T : MonoBehaviour {
+    public static void Button<T>(GameObject parent, PopupController popup, string name, string labelField) where T : MonoBehaviour {
         GameObject go = ManagerPrefab.Child(parent, name);
         go.AddComponent<BoxCollider>();
         UIImageButton button = go.AddComponent<UIImageButton>();
