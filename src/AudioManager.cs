@@ -31,6 +31,14 @@ public class AudioManager : MonoBehaviour {
         SoundControl.SFXSource.volume = Manager.UserProfileManager.SoundEffectVolume;
     }
 
+    /// <summary>
+    /// Switches the background music to the clip.
+    /// </summary>
+    public void PlayBackgroundMusic(AudioClip clip) {
+        SoundControl.BGMSource.clip = clip;
+        SoundControl.BGMSource.Play();
+    }
+
     public void StopDefaultMusicAsync() {
         SoundControl.BGMSource.Pause();
     }

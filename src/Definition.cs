@@ -7,6 +7,7 @@ using System.Collections;
 
 public class Definition {
     private string key;
+    private int id;
     private Hashtable attributeMap = new Hashtable();
     private ArrayList levelArray = new ArrayList();
 
@@ -16,6 +17,15 @@ public class Definition {
 
     public string Key {
         get { return key; }
+    }
+
+    /// <summary>
+    /// The number of the object that a popup request is about, such as the dungeon of a dungeon
+    /// popup, whose Key is the popup's type.
+    /// </summary>
+    public int Id {
+        get { return id; }
+        set { id = value; }
     }
 
     public Hashtable AttributeMap {

@@ -6,5 +6,10 @@ public enum PopupType {
     None = 0,
     Massage = 1,
     Unlock = 2,
-    Popup_Confirm = 3
+    Popup_Confirm = 3,
+    Upgrade = 4,
+    FreeGems = 5,
+    Transfer = 8,
+    Shop = 9,
+    Dungeon = 10
 }

@@ -9,8 +9,14 @@ public class SoundControl {
     public enum CommonSFX {
         PopupClose,
         Warning,
-        Message
+        Message,
+        Button02
     }
+
+    /// <summary>
+    /// The number of the level-up sound, for PlaySFX.
+    /// </summary>
+    public const int LvupSFX = 3;
 
     private AudioSource bgmSource;
     private AudioSource sfxSource;
@@ -26,6 +32,13 @@ public class SoundControl {
 
     public AudioSource SFXSource {
         get { return sfxSource; }
+    }
+
+    /// <summary>
+    /// The background music now set, null if none.
+    /// </summary>
+    public AudioClip BgmSound {
+        get { return bgmSource.clip; }
     }
 
     public void PlayCommonSFX(CommonSFX sfx) {

@@ -15,7 +15,7 @@ public class UpgradePanel : MonoBehaviour {
         var _dungeonName = Manager.UserProfileManager.GetSelectedProfile().CurrentDungeon;
         var _stageName = Manager.UserProfileManager.GetSelectedProfile().CurrentStage;
         var _stageNum = Manager.DungeonConfig.GetStageLevel(_dungeonName, _stageName);
-        if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GameMode.SinglePlayer) {
+        if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE) {
             stageLabel.text = Localization.instance.Get("txt_StageNum") + " " + _stageNum;
         } else {
             stageLabel.enabled = false;
@@ -35,7 +35,7 @@ public class UpgradePanel : MonoBehaviour {
             }
         }
 
-        if (!Manager.M2Wrapper.HasOffers() || Manager.CurrentStore == Manager.Store.Amazon.ToString()) {
+        if (!Manager.MunerisController.HasOfferwall() || Manager.CurrentStore == Manager.Store.Amazon.ToString()) {
             freeCoinsBtn.enabled = false;
             freeCoinsLabel.enabled = false;
             freeCoinsBtn.transform.parent.parent.collider.enabled = false;
@@ -83,7 +83,7 @@ public class UpgradePanel : MonoBehaviour {
 
     public void FreeGemPressed() {
         Debug.Log("on FreeGemPressed!!!");
-        Manager.M2Wrapper.ShowOffers();
+        Manager.MunerisController.ShowOfferwall();
     }
 
     public void OnClickAmazon(GameObject sender) {

@@ -122,6 +122,13 @@ public class UserProfile {
         return config.GetSpecificLevel(key, -1);
     }
 
+    /// <summary>
+    /// A dungeon is open once the hero has got to it.
+    /// </summary>
+    public bool IsDungeonUnlocked(int dungeon) {
+        return dungeon <= GetLastDungeon();
+    }
+
     public int GetLastDungeon() {
         return ReadInt(heroKey + "_LastDungeon", 1);
     }

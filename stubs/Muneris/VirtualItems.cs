@@ -63,20 +63,20 @@ namespace Muneris.Virtualitem
 
 	public interface IReceiveVirtualItemBundleMessageCallback : ICallback
 	{
-		void onReceiveVirtualItemBundleMessage(Muneris.Messaging.VirtualItemBundleMessage message);
+		void onReceiveVirtualItemBundleMessage(global::Muneris.Messaging.VirtualItemBundleMessage message);
 	}
 
 	public interface ISendVirtualItemBundleAcknowledgmentCallback : ICallback
 	{
-		void onSendVirtualItemBundleAcknowledgment(Muneris.Messaging.VirtualItemBundleAcknowledgment acknowledgment,
-			Muneris.Messaging.VirtualItemBundleAcknowledgment outboxAcknowledgment,
+		void onSendVirtualItemBundleAcknowledgment(global::Muneris.Messaging.VirtualItemBundleAcknowledgment acknowledgment,
+			global::Muneris.Messaging.VirtualItemBundleAcknowledgment outboxAcknowledgment,
 			CallbackContext callbackContext, MunerisException exception);
 	}
 }
 
 namespace Muneris.Messaging
 {
-	using Muneris.Virtualitem;
+	using global::Muneris.Virtualitem;
 
 	public class VirtualItemBundleMessage
 	{

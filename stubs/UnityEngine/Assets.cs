@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset types: TextAsset (its text) and blank placeholders for art (Texture, Texture2D, Sprite, Material, Font, AudioClip).
+// Stand-in for Unity's asset types: TextAsset (its text) and blank placeholders for art (Texture, Texture2D, Sprite, Material, Shader, Font, AudioClip).
 using System.Text;
 
 namespace UnityEngine
@@ -66,6 +66,26 @@ namespace UnityEngine
         {
             m_Name = source.name;
             mainTexture = source.mainTexture;
+        }
+
+        public Material(Shader shader)
+        {
+            m_Name = shader.name;
+        }
+    }
+
+    public class Shader : Object
+    {
+        Shader()
+        {
+        }
+
+        /// <summary>Any shader is there: a blank one of that name.</summary>
+        public static Shader Find(string name)
+        {
+            Shader shader = new Shader();
+            shader.m_Name = name;
+            return shader;
         }
     }
 

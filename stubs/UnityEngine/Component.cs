@@ -15,6 +15,12 @@ namespace UnityEngine
             get { return (object)m_GameObject != null ? m_GameObject.m_Transform : null; }
         }
 
+        /// <summary>The old API: the Collider on this object, or null.</summary>
+        public Collider collider
+        {
+            get { return m_GameObject.GetComponent<Collider>(); }
+        }
+
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();

@@ -67,6 +67,16 @@ namespace UnityEngine
             else Engine.DeactivateTree(this);
         }
 
+        /// <summary>The old API: sets this object and every object under it active or inactive.</summary>
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform child in m_Transform)
+            {
+                child.gameObject.SetActiveRecursively(state);
+            }
+            SetActive(state);
+        }
+
         // ---- Components ----
 
         public T AddComponent<T>() where T : Component

@@ -1,0 +1,6 @@
+/*
+ * The upgrade entry of the hero and of each partner hero on the hero tab.
+ */
+public class UpgradeHeroButton : UpgradeButton
+{
+}

@@ -1,0 +1,6 @@
+/*
+ * The upgrade entry of a special skill on the hero tab.
+ */
+public class UpgradeSPButton : UpgradeButton
+{
+}
