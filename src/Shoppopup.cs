@@ -72,7 +72,7 @@ public class ShopPopup : PopupController {
     public override void ClosePressed()
     {
         Debug.Log("close popup");
-        Hide();
+        Manager.PopupManager.HidePopup(showTicket);
     }
 
     /// <summary>

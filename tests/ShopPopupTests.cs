@@ -193,6 +193,7 @@ public class ShopPopupTests {
         TestGame.Run(1f);
         Assert.True(popup == null);
         Assert.Equal("Default", Music());
+        Assert.False(Manager.PopupManager.IsShowing);
 
         Muneris.Takeover.Takeovers.Available["offerwall"] = 1;
         popup = Manager.PopupManager.ShowPopup(PopupType.FreeGems, null, null, null);
@@ -235,6 +236,7 @@ public class ShopPopupTests {
         TestGame.Run(1f);
         Assert.True(popup == null);
         Assert.Equal("Default", Music());
+        Assert.False(Manager.PopupManager.IsShowing);
 
         Muneris.Takeover.Takeovers.Available["offerwall"] = 1;
         Manager.CurrentStore = "Forgame";
