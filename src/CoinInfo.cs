@@ -12,21 +12,20 @@ public class CoinInfo : MonoBehaviour {
 
     public float duration = 0.5f;
 
-    private int fromGems, fromCoins, toGems, toCoins;
+    private int fromGems, fromCoins, gems, coins;
     private float elapsed;
 
     void Start() {
         UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-        fromGems = toGems = profile.Gems;
-        fromCoins = toCoins = profile.Coins;
-        elapsed = 0f;
+        fromGems = gems = profile.Gems;
+        fromCoins = coins = profile.Coins;
     }
 
     public void SetupCoinAnimation(int gems, int coins) {
-        fromGems = int.Parse(gemLabel.text);
-        fromCoins = int.Parse(coinLabel.text);
-        toGems = gems;
-        toCoins = coins;
+        fromGems = Shown(fromGems, this.gems);
+        fromCoins = Shown(fromCoins, this.coins);
+        this.gems = gems;
+        this.coins = coins;
         elapsed = 0f;
     }
 
@@ -35,8 +34,11 @@ public class CoinInfo : MonoBehaviour {
             return;
         }
         elapsed += Time.deltaTime;
-        float t = Mathf.Clamp01(elapsed / duration);
-        gemLabel.text = (fromGems + (int)((toGems - fromGems) * t)).ToString();
-        coinLabel.text = (fromCoins + (int)((toCoins - fromCoins) * t)).ToString();
+        gemLabel.text = Shown(fromGems, gems).ToString();
+        coinLabel.text = Shown(fromCoins, coins).ToString();
+    }
+
+    private int Shown(int from, int to) {
+        return from + (int)((to - from) * Mathf.Clamp01(elapsed / duration));
     }
 }
