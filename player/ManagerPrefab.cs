@@ -1,8 +1,8 @@
 /*
  * Builds the Manager prefab as the engine would load it from Resources: the Manager object with
  * its service components, the configuration tables and the profile and network services on
- * children, the screen plane whose child fades the screen, and the language tables with blank
- * placeholders of their fonts. Register puts it under the path that Manager.LoadManager asks for.
+ * children, the screen plane whose child fades the screen, and the language tables (one a
+ * GameLanguage, in its order) with blank placeholders of their fonts. Register puts it under the path that Manager.LoadManager asks for.
  */
 using UnityEngine;
 
@@ -25,7 +25,11 @@ public static class ManagerPrefab {
         manager.AddComponent<MunerisController>();
         manager.AddComponent<MunerisCallbackHandler>();
         Localization localization = manager.AddComponent<Localization>();
-        localization.languages = new TextAsset[] { Language("English"), Language("French") };
+        string[] names = System.Enum.GetNames(typeof(GameLanguage));
+        localization.languages = new TextAsset[names.Length];
+        for (int i = 0; i < names.Length; i++) {
+            localization.languages[i] = Language(names[i]);
+        }
         localization.startingLanguage = "English";
 
         GameObject configs = Child(manager, "Configurations");

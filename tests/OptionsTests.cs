@@ -137,7 +137,7 @@ public class OptionsTests {
         Assert.Equal("English", languageButtons[0].GetComponentInChildren<UILabel>().text);
         Assert.Equal("Français", languageButtons[1].GetComponentInChildren<UILabel>().text);
         Assert.Equal("ThorTxt_Small_fr", languageButtons[1].GetComponentInChildren<UILabel>().font.name);
-        Assert.False(languageButtons[2].activeSelf || languageButtons[6].activeSelf);
+        Assert.Equal("中文", languageButtons[6].GetComponentInChildren<UILabel>().text);
         Assert.Equal(new Vector3(0f, -40f, 0f), languageBar.cachedTransform.localPosition);
 
         UICamera.Click(languageButtons[1]);

@@ -230,6 +230,19 @@ public class UpgradeScreenTests {
     }
 
     [Fact]
+    public void AnEntrysIconShowsItsInfo() {
+        TestGame.Start();
+        OpenUpgrade();
+        Entry("Hero_Hero1").GetComponent<UpgradeButton>().OnClickIcon();
+        GameObject info = GameObject.Find("MessagePopup(Clone)");
+        Assert.Equal("icon_A01", TestGame.Find(info, "image").GetComponent<UISprite>().spriteName);
+        Assert.Equal("Thunder", TestGame.Find(info, "title").GetComponent<UILabel>().text);
+        Assert.Equal("A hard-hitting warrior.", TestGame.Find(info, "message").GetComponent<UILabel>().text);
+        Assert.Equal(new Vector3(20f, 20f, 1f), TestGame.Find(info, "message").transform.localScale);
+        Assert.False(TestGame.Find(info, "okButton").activeSelf);
+    }
+
+    [Fact]
     public void LockedAndMaxedEntriesOpenNothing() {
         TestGame.Start();
         OpenUpgrade();
