@@ -289,7 +289,10 @@ public class UpgradeScreenTests {
 
         TestGame.Run(0.5f);
         UICamera.Click(GameObject.Find("buyButton"));
-        Assert.NotNull(GameObject.Find("TransferPopup(Clone)"));
+        Manager.UpgradeManager.Purchase(BuyUnit.Coins, 550);
+        TestGame.Run(0.5f);
+        UICamera.Click(TestGame.Find(GameObject.Find("TransferPopup(Clone)"), "closeButton"));
+        Assert.Equal(Color.red, Label("Hero_Hero1", "buyAmountLabel").color);
     }
 
     [Fact]
