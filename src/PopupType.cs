@@ -7,8 +7,13 @@ public enum PopupType {
     Massage = 1,
     Unlock = 2,
     Popup_Confirm = 3,
-    Lobby = 8,
-    UseEnergy = 9,
-    DailyReward = 10,
-    Option = 11
+    Upgrade = 4,
+    FreeGems = 5,
+    Transfer = 8,
+    Shop = 9,
+    Dungeon = 10,
+    Lobby = 11,
+    UseEnergy = 12,
+    DailyReward = 13,
+    Option = 14
 }

@@ -13,6 +13,11 @@ public class SoundControl {
         Button02
     }
 
+    /// <summary>
+    /// The number of the level-up sound, for PlaySFX.
+    /// </summary>
+    public const int LvupSFX = 3;
+
     private AudioSource bgmSource;
     private AudioSource sfxSource;
 
@@ -27,6 +32,13 @@ public class SoundControl {
 
     public AudioSource SFXSource {
         get { return sfxSource; }
+    }
+
+    /// <summary>
+    /// The background music now set, null if none.
+    /// </summary>
+    public AudioClip BgmSound {
+        get { return bgmSource.clip; }
     }
 
     public void PlayCommonSFX(CommonSFX sfx) {
