@@ -3,5 +3,6 @@
  */
 public enum GamePlayMode {
     PVE,
-    PVP
+    PVP,
+    FakePVP
 }
