@@ -267,7 +267,7 @@ public class SelectionController : MonoBehaviour
         var slotDefinitionList = new List<Definition>();
         var selectedKeyList = new List<string>();
         int slotLimit = 1;
-        var cellConfig = Manager.ArmyUnitConfig;
+        Configuration cellConfig = Manager.ArmyUnitConfig;
 
         switch (this.currentTab)
         {

@@ -31,6 +31,17 @@ public class UserProfile {
     public Dictionary<string, int> BeforeGameItemQty = new Dictionary<string, int>();
     public Dictionary<string, int> InGameItemQty = new Dictionary<string, int>();
 
+    /// <summary>
+    /// The picks of the selection screen: allies, skills, the before-game item, and per mode
+    /// (1: versus) the in-game item row, which starts with the shared items. IngameHeroKey is
+    /// the hero who plays the coming stage.
+    /// </summary>
+    public List<string> SelectedArmy;
+    public List<string> SelectedSP;
+    public List<string> ActivatedItem;
+    public List<string>[] SlotItemKey;
+    public string IngameHeroKey;
+
     public UserProfile(UserProfileManager manager, string heroKey) {
         this.manager = manager;
         this.heroKey = heroKey;
@@ -113,6 +124,12 @@ public class UserProfile {
                 InGameItemQty[def.Key] = qty;
             }
         }
+        SelectedArmy = ReadList("SelectedArmy", "");
+        SelectedSP = ReadList("SelectedSP", "");
+        ActivatedItem = ReadList("UsedItem", "");
+        string sharedItems = string.Join(",", System.Array.ConvertAll(Manager.ItemConfig.GetSharedInGameItemList(), item => item.Key));
+        SlotItemKey = new List<string>[] { ReadList("SlotItemKey0", sharedItems), ReadList("SlotItemKey1", sharedItems) };
+        IngameHeroKey = heroKey;
     }
 
     /// <summary>
@@ -137,6 +154,40 @@ public class UserProfile {
 
     public int GetLastStage(int dungeon) {
         return ReadInt(heroKey + "_LastStage_" + dungeon, 1);
+    }
+
+    public void SaveSelectedArmy() {
+        SaveList("SelectedArmy", SelectedArmy);
+    }
+
+    public void SaveSelectedSP() {
+        SaveList("SelectedSP", SelectedSP);
+    }
+
+    public void SaveUsedItem() {
+        SaveList("UsedItem", ActivatedItem);
+    }
+
+    public void SaveSlotItemKey() {
+        for (int i = 0; i < SlotItemKey.Length; i++) {
+            SaveList("SlotItemKey" + i, SlotItemKey[i]);
+        }
+    }
+
+    /// <summary>
+    /// A list is saved as "<hero>_<name>", its keys joined by commas; an empty one reads as the
+    /// default.
+    /// </summary>
+    private List<string> ReadList(string name, string defaultValue) {
+        string value = manager.GetKeyPairConfig(heroKey + "_" + name);
+        if (string.IsNullOrEmpty(value)) {
+            value = defaultValue;
+        }
+        return new List<string>(value.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries));
+    }
+
+    private void SaveList(string name, List<string> keys) {
+        manager.AddKeyPairConfig(heroKey + "_" + name, string.Join(",", keys.ToArray()));
     }
 
     private Configuration[] LevelConfigs() {
