@@ -160,9 +160,11 @@ public class PanelManager : MonoBehaviour
 
     public void FadeIn(GameObject receiver, string function)
     {
+        // Shown even when a fade runs: a second load request has just hidden the plane, which
+        // would stop that fade for good.
+        this.screenPlaneClone.SetActiveRecursivelyLegacy(true);
         if (tweenAlpha && !tweenAlpha.enabled)
         {
-            this.screenPlaneClone.SetActiveRecursivelyLegacy(true);
             tweenAlpha.from = 0f;
             tweenAlpha.to = 1f;
             tweenAlpha.eventReceiver = receiver;
