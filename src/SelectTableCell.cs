@@ -41,8 +41,13 @@ public class SelectTableCell : MonoBehaviour {
         lockSprite.enabled = isLock;
     }
 
+    /// <summary>
+    /// A picked cell goes into a slot, so it is marked and locked, that it is not picked twice.
+    /// </summary>
     private void OnClick() {
         if (!locked && clickHandler != null) {
+            selectInSlot = true;
+            LockCell(true);
             clickHandler(this);
         }
     }

@@ -141,6 +141,7 @@ public class SelectionTests {
         Assert.Single(Cells());
 
         UICamera.Click(Cells()[0].gameObject);
+        UICamera.Click(Cells()[0].gameObject);
         Assert.Equal("icon_U01 - -", Row());
         Assert.Equal("Footman", Label("infoName"));
         Assert.Equal("Life 100\nAttack 10", Label("infoFigures"));
