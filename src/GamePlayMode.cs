@@ -3,6 +3,5 @@
  */
 public enum GamePlayMode {
     PVE,
-    PVP,
-    FakePVP
+    PVP
 }

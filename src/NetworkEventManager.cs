@@ -6,7 +6,6 @@ using UnityEngine;
 
 public class NetworkEventManager : MonoBehaviour {
     public StartGameState StartGameState = StartGameState.None;
-    public StartGameState ClientStartState = StartGameState.None;
 
     public void CreateRoom() {
         Manager.PhotonNetworkManager.CreateRoom();

@@ -119,13 +119,4 @@ public class UserProfileManager : MonoBehaviour {
     public string GetKeyPairConfig(string key) {
         return PlayerPrefs.GetString(key, string.Empty);
     }
-
-    /// <summary>
-    /// Versus energy; a match costs 30.
-    /// </summary>
-    public float PvpPoint;
-
-    public bool EnoughPvpPoint() {
-        return PvpPoint >= 30;
-    }
 }
