@@ -3,5 +3,9 @@
  */
 public enum GamePlayMode {
     PVE,
-    PVP
+    PVP,
+    FakePVP,
+    Local,
+    // The battle files' name for PVE.
+    Adventure = PVE
 }

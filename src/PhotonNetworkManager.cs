@@ -10,4 +10,12 @@ public class PhotonNetworkManager {
     public void CreateRoom() {
         Debug.Log("PhotonNetworkManager.CreateRoom");
     }
+
+    /// <summary>
+    /// True when this client decides for the game: the room's master, and always outside a room
+    /// (the client joins none yet).
+    /// </summary>
+    public bool IsHost() {
+        return true;
+    }
 }

@@ -46,7 +46,7 @@ namespace HutongGames.PlayMaker.Actions
 
             // Player units head right and units of any other owner head left. A Hero's direction
             // is left untouched.
-            if (character.UnitType != UnitType.Hero)
+            if (character.UnitType != UnitManager.UnitType.Hero)
             {
                 if (character.UnitOwner == UnitOwner.Player)
                 {

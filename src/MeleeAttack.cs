@@ -1,0 +1,5 @@
+/*
+ * A unit's close attack.
+ */
+public class MeleeAttack : AttackAction {
+}

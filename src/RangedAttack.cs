@@ -1,0 +1,5 @@
+/*
+ * A unit's shot at a distance.
+ */
+public class RangedAttack : AttackAction {
+}

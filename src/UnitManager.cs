@@ -1,0 +1,20 @@
+/*
+ * The battle's units, on the GameCore object: the counter of each side's live units, which the
+ * units' abilities search for targets.
+ */
+using UnityEngine;
+
+public class UnitManager : MonoBehaviour {
+    /// <summary>
+    /// The kind of a unit: a hero keeps the direction it is given, a mighty attack is not used
+    /// on an air unit.
+    /// </summary>
+    public enum UnitType {
+        Ground,
+        Air,
+        Hero,
+        BOSS
+    }
+
+    public UnitCounter UnitCounter = new UnitCounter();
+}
