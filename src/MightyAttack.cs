@@ -1,7 +1,7 @@
 /*
  * A unit's strongest attack, used on a target whenever it is ready, but never on an air unit.
  */
-using System.Collections.Generic;
+using UnityEngine;
 
 public class MightyAttack : AttackAction {
     public bool NeedToUse {
@@ -24,6 +24,6 @@ public class MightyAttack : AttackAction {
     }
 
     private float Distance(Character unit) {
-        return UnityEngine.Mathf.Abs(unit.transform.position.x - transform.position.x);
+        return Mathf.Abs(unit.transform.position.x - transform.position.x);
     }
 }
