@@ -29,6 +29,9 @@ namespace HutongGames.PlayMaker
 
         PlayMakerFSM owner;
         FsmState activeState;
+        // Counts state entries, so that a loop over a state's actions stops when any state (itself
+        // included) is entered.
+        int entries;
 
         /// <summary>Set by actions (in their Awake) that need OnFixedUpdate.</summary>
         public bool HandleFixedUpdate { get; set; }
@@ -105,11 +108,12 @@ namespace HutongGames.PlayMaker
                 for (int i = 0; i < activeState.Actions.Length; i++) activeState.Actions[i].OnExit();
             }
             activeState = state;
+            int entry = ++entries;
             for (int i = 0; i < state.Actions.Length; i++) state.Actions[i].Finished = false;
             for (int i = 0; i < state.Actions.Length; i++)
             {
                 state.Actions[i].OnEnter();
-                if (activeState != state) return;
+                if (entries != entry) return;
             }
             CheckFinished(state);
         }
@@ -119,12 +123,13 @@ namespace HutongGames.PlayMaker
         {
             FsmState state = activeState;
             if (state == null) return;
+            int entry = entries;
             for (int i = 0; i < state.Actions.Length; i++)
             {
                 if (state.Actions[i].Finished) continue;
                 if (message == UpdateMessage) state.Actions[i].OnUpdate();
                 else state.Actions[i].OnFixedUpdate();
-                if (activeState != state) return;
+                if (entries != entry) return;
             }
             CheckFinished(state);
         }
