@@ -6,5 +6,8 @@ public enum GamePlayMode {
     PVE,
     PVP,
     None,
-    FakePVP
+    FakePVP,
+    Local,
+    // The battle files' name for PVE.
+    Adventure = PVE
 }
