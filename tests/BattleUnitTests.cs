@@ -130,6 +130,27 @@ public class BattleUnitTests {
     }
 
     [Fact]
+    public void InAVersusRoomOnlyTheHostDecides() {
+        Battlefield();
+        ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient rival = new ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient();
+        rival.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Rival");
+        rival.Service();
+        rival.OpCreateRoom("Versus", true, true, 2, new System.Collections.Hashtable(), new string[0]);
+        rival.Service();
+        Manager.PhotonNetworkManager.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Me");
+        TestGame.Run(0.2f);
+        Manager.PhotonNetworkManager.JoinRoom("Versus");
+        TestGame.Run(0.2f);
+        Manager.UserProfileManager.GetSelectedProfile().GameMode = GamePlayMode.PVP;
+        Unit<Character>(UnitOwner.Enemy, 6f).gameObject.SetActive(true);
+        Character unit = Unit<Character>(UnitOwner.Player, 5f);
+        Ability<MeleeAttack>(unit, 2f);
+        PlayMakerFSM fsm = Fsm(unit, CheckStates(CheckTarget(), "Melee", "Wait", "Walk"));
+        TestGame.Run(0.2f);
+        Assert.Equal("Check", fsm.ActiveStateName);
+    }
+
+    [Fact]
     public void CheckTargetShootsWhenTheUnitHasNoMeleeAttack() {
         Battlefield();
         Manager.UserProfileManager.GetSelectedProfile().GameMode = GamePlayMode.Local;
