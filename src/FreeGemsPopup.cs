@@ -68,7 +68,7 @@ public class FreeGemsPopup : PopupController
     public override void ClosePressed()
     {
         Debug.Log("close popup");
-        Manager.PopupManager.HidePopup(showTicket);
+        base.ClosePressed();
     }
 
     public override void SetupPopUp(PopupController.PopupHandler pHandler, Definition pDef)

@@ -72,7 +72,7 @@ public class ShopPopup : PopupController {
     public override void ClosePressed()
     {
         Debug.Log("close popup");
-        Manager.PopupManager.HidePopup(showTicket);
+        base.ClosePressed();
     }
 
     /// <summary>

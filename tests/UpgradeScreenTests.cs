@@ -257,7 +257,7 @@ public class UpgradeScreenTests {
     }
 
     [Fact]
-    public void ShortGemsWarnThenOpenFreeGems() {
+    public void ShortGemsWarnThenOpenFreeGemsWhoseCloseRefreshesTheTab() {
         TestGame.Start();
         OpenUpgrade();
         Manager.UpgradeManager.Purchase(BuyUnit.Gems, 8);
@@ -269,6 +269,10 @@ public class UpgradeScreenTests {
         Confirm("MessagePopup(Clone)");
         Assert.NotNull(Manager.PopupManager.GetPopupByType(PopupType.FreeGems));
         Assert.Equal(2, Manager.UserProfileManager.GetSelectedProfile().Gems);
+        Manager.UpgradeManager.Purchase(BuyUnit.Gems, -10);
+        TestGame.Run(0.5f);
+        UICamera.Click(TestGame.Find(GameObject.Find("FreeGemsPopup(Clone)"), "closeButton"));
+        Assert.NotEqual(Color.red, Label("SpecialSkill_SP01", "buyAmountLabel").color);
     }
 
     [Fact]
