@@ -39,6 +39,22 @@ public class AudioManager : MonoBehaviour {
         SoundControl.BGMSource.Play();
     }
 
+    public void StopBackgroundMusic() {
+        SoundControl.BGMSource.Stop();
+    }
+
+    /// <summary>
+    /// Plays a clip once (a voice line) on an object of its own at the effects volume, and hands
+    /// back its source so that the caller can stop it.
+    /// </summary>
+    public AudioSource Play(AudioClip clip) {
+        AudioSource source = new GameObject("Play " + clip.name).AddComponent<AudioSource>();
+        source.clip = clip;
+        source.volume = SoundControl.SFXSource.volume;
+        source.Play();
+        return source;
+    }
+
     public void StopDefaultMusicAsync() {
         SoundControl.BGMSource.Pause();
     }

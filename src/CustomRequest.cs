@@ -4,5 +4,8 @@
 public enum CustomRequest : byte {
     PVPProfile = 1,
     SendStartGame = 2,
-    StartSetup = 3
+    StartSetup = 3,
+    Retry = 4,
+    HeroMove = 5,
+    SpecialAttack = 6
 }

@@ -4,5 +4,6 @@
 public enum CustomResponse : byte {
     PVPProfile = 1,
     StartGame = 2,
-    StartSetup = 3
+    StartSetup = 3,
+    SpecialAttack = 6
 }

@@ -31,6 +31,16 @@ public class DailyRewardManager : MonoBehaviour {
         PlayerPrefs.Save();
     }
 
+    /// <summary>
+    /// A gift given for an event rather than a day (8: a versus win) waits in the profile's
+    /// pending gifts until the lobby shows it, once however often it is earned meanwhile.
+    /// </summary>
+    public void ProcessOneOffReward(string rewardId) {
+        if (!Manager.UserProfileManager.PendRewardList.Contains(rewardId)) {
+            Manager.UserProfileManager.PendRewardList.Add(rewardId);
+        }
+    }
+
     public void ShowRewardPopup(string rewardId) {
         Manager.UserProfileManager.PendRewardList.Remove(rewardId);
         Definition gift = Manager.GiftConfig.GetDefinitionByInternalKey(rewardId);

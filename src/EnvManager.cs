@@ -1,6 +1,7 @@
 /*
  * The battlefield, on the GameCore object: the background's bounds, inside which the units are
- * kept.
+ * kept. Each versus player sees its own side on the left, so a position sent to the other is
+ * mirrored about the background's middle.
  */
 using UnityEngine;
 
@@ -18,5 +19,9 @@ public class EnvManager : MonoBehaviour {
         Vector3 position = go.transform.position;
         position.x = Mathf.Clamp(position.x, BgBound.x + left, BgBound.xMax + right);
         go.transform.position = position;
+    }
+
+    public Vector3 ConvertPositionToOtherSide(UnitOwner owner, Vector3 position) {
+        return new Vector3(BgBound.x + BgBound.xMax - position.x, position.y, position.z);
     }
 }

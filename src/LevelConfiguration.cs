@@ -7,6 +7,14 @@ using System.Collections;
 
 public class LevelConfiguration : Configuration {
     /// <summary>
+    /// The stage's own Level entry, with its "award" coins and "awardGems"; null for a stage the
+    /// table does not hold.
+    /// </summary>
+    public Definition GetLevelSetting(int dungeon, int stage) {
+        return GetSpecificLevel(dungeon.ToString(), stage);
+    }
+
+    /// <summary>
     /// The stage's attributes, each one whose value names a Preset also being a preset; a stage
     /// the table does not hold has none.
     /// </summary>

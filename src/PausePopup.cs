@@ -308,7 +308,7 @@ public class PausePopup : PopupController
 	/// </summary>
 	public void OnGUI2()
 	{
-		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GameMode.SinglePlayer)
+		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE)
 				{
 				GUI.color = new Color(0, 0, 0, 0);
 				if(GUI.Button(new Rect(Screen.width-100, Screen.height/2-50, 100, 100), "Win"))

@@ -9,11 +9,15 @@ public enum PopupType {
     Popup_Confirm = 3,
     Upgrade = 4,
     FreeGems = 5,
+    Result = 7,
     Transfer = 8,
     Shop = 9,
     Dungeon = 10,
     Lobby = 11,
     UseEnergy = 12,
     DailyReward = 13,
-    Option = 14
+    Option = 14,
+    Pause = 15,
+    Tutorial = 16,
+    AlertConfirmCancel = 17
 }

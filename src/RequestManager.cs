@@ -22,6 +22,18 @@ public class RequestManager : MonoBehaviour {
         SendRequest(CustomRequest.StartSetup, table);
     }
 
+    public void SendRequestRetryResult(Hashtable table) {
+        SendRequest(CustomRequest.Retry, table);
+    }
+
+    public void SendRequestHeroMove(Hashtable table) {
+        SendRequest(CustomRequest.HeroMove, table);
+    }
+
+    public void SendRequestSpecialAttack(Hashtable table) {
+        SendRequest(CustomRequest.SpecialAttack, table);
+    }
+
     public bool CheckCustomRequestCode(CustomRequest code, Hashtable table) {
         return table.ContainsKey(KEY_REQUEST_CODE) && table[KEY_REQUEST_CODE].Equals((byte)code);
     }

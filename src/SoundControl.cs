@@ -68,6 +68,12 @@ public class SoundControl {
     /// Plays sound number index (the heroes' voice lines are 0 to 2, and 9 to 11 when the hero of a
     /// stage is revealed) on an object of its own, which the caller may destroy to cut it short.
     /// </summary>
+    public AudioSource PlaySFX(int index, bool loop) {
+        AudioSource source = PlaySFX(index);
+        source.loop = loop;
+        return source;
+    }
+
     public AudioSource PlaySFX(int index) {
         AudioSource source = new GameObject("SFX " + index).AddComponent<AudioSource>();
         source.clip = (AudioClip)Resources.Load("Audio/SFX/" + index, typeof(AudioClip));

@@ -8,6 +8,11 @@ public class UnitCounter {
     public Dictionary<string, Character> PlayerSpawnList = new Dictionary<string, Character>();
     public Dictionary<string, Character> EnemySpawnList = new Dictionary<string, Character>();
 
+    /// <summary>
+    /// The versus bonus coins for each unit a side still has on the field at the end.
+    /// </summary>
+    public const int PVP_AWARD_PER_UNIT = 5;
+
     private int spawnCount = 0;
 
     public Dictionary<string, Character> GetSpawnList(UnitOwner owner) {
@@ -22,6 +27,10 @@ public class UnitCounter {
         string spawnId = spawnCount.ToString();
         GetSpawnList(character.UnitOwner)[spawnId] = character;
         return spawnId;
+    }
+
+    public int CalculatePVPAward(UnitOwner owner) {
+        return GetSpawnList(owner).Count * PVP_AWARD_PER_UNIT;
     }
 
     public void Remove(Character character, string spawnId) {

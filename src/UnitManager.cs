@@ -1,6 +1,6 @@
 /*
  * The battle's units, on the GameCore object: the counter of each side's live units, which the
- * units' abilities search for targets.
+ * units' abilities search for targets, and each side's hero once it has started.
  */
 using UnityEngine;
 
@@ -17,4 +17,7 @@ public class UnitManager : MonoBehaviour {
     }
 
     public UnitCounter UnitCounter = new UnitCounter();
+
+    public Hero SummonedHero;
+    public Hero SummonedEnemyHero;
 }

@@ -3,7 +3,9 @@
  * "<hero>_<object key>" holds an object's level ("<hero>_<hero>" the hero's own),
  * "<hero>_CoinTotal" the hero's coins, "GemTotal" the gems that all heroes share,
  * "<hero>_<item>_ItemQty" an item's count, "<hero>_LastDungeon" and "<hero>_LastStage_<dungeon>"
- * how far the hero has got. RestoreDefault writes the starting values; ReloadUserProfile reads
+ * how far the hero has got (Advance moves it on past a stage won for the first time; replaying a
+ * stage got past is a replay). SaveUserProfile writes the coins, item counts and picks back.
+ * RestoreDefault writes the starting values; ReloadUserProfile reads
  * them again; SwitchHero makes the profile another hero's. GameMode, CurrentDungeon and
  * CurrentStage only describe the game about to be played.
  */
@@ -58,6 +60,70 @@ public class UserProfile {
 
     public string HeroKey {
         get { return heroKey; }
+    }
+
+    /// <summary>
+    /// The battle files' name for SelectedArmy.
+    /// </summary>
+    public List<string> SelectedSummonArmy {
+        get { return SelectedArmy; }
+    }
+
+    /// <summary>
+    /// The last stage reached in each dungeon reached, by dungeon number.
+    /// </summary>
+    public Dictionary<string, int> LevelProgress {
+        get {
+            Dictionary<string, int> progress = new Dictionary<string, int>();
+            for (int dungeon = 1; dungeon <= GetLastDungeon(); dungeon++) {
+                progress[dungeon.ToString()] = GetLastStage(dungeon);
+            }
+            return progress;
+        }
+    }
+
+    public bool IsReplay() {
+        return CurrentDungeon < GetLastDungeon() || CurrentStage < GetLastStage(CurrentDungeon);
+    }
+
+    /// <summary>
+    /// After a first win of the current stage: opens its dungeon's next stage, or after the last
+    /// one the next dungeon's first.
+    /// </summary>
+    public void Advance() {
+        if (IsReplay()) {
+            return;
+        }
+        Definition dungeon = Manager.LevelConfig.GetDefinitionByInternalKey(CurrentDungeon.ToString());
+        if (dungeon != null && CurrentStage < dungeon.LevelArray.Count) {
+            manager.AddKeyPairConfig(heroKey + "_LastStage_" + CurrentDungeon, (CurrentStage + 1).ToString());
+        } else if (Manager.LevelConfig.GetDefinitionByInternalKey((CurrentDungeon + 1).ToString()) != null) {
+            manager.AddKeyPairConfig(heroKey + "_LastDungeon", (CurrentDungeon + 1).ToString());
+            manager.AddKeyPairConfig(heroKey + "_LastStage_" + (CurrentDungeon + 1), "1");
+        }
+    }
+
+    public void SaveUserProfile() {
+        SaveCoinsGem();
+        SaveBeforeGameItemQty();
+        SaveInGameQty();
+        SaveSelectedArmy();
+        SaveSelectedSP();
+        SaveUsedItem();
+        SaveSlotItemKey();
+    }
+
+    /// <summary>
+    /// The gems are saved as they change.
+    /// </summary>
+    public void SaveCoinsGem() {
+        manager.AddKeyPairConfig(heroKey + "_CoinTotal", Coins.ToString());
+    }
+
+    public void SaveInGameQty() {
+        foreach (KeyValuePair<string, int> item in InGameItemQty) {
+            manager.AddKeyPairConfig(heroKey + "_" + item.Key + "_ItemQty", item.Value.ToString());
+        }
     }
 
     /// <summary>

@@ -6,6 +6,11 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
+	public Transform cachedTransform
+	{
+		get { return transform; }
+	}
+
 	public Vector3 position
 	{
 		get { return transform.localPosition; }

@@ -51,7 +51,8 @@ public abstract class UITweener : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		float delta = Time.deltaTime;
+		// As NGUI's tweens ignore the time scale, a paused game's popups still move.
+		float delta = Time.unscaledDeltaTime;
 
 		if (!mStarted)
 		{

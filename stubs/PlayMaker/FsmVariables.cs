@@ -48,6 +48,7 @@ namespace HutongGames.PlayMaker
     {
         public FsmFloat[] FloatVariables = new FsmFloat[0];
         public FsmBool[] BoolVariables = new FsmBool[0];
+        public FsmInt[] IntVariables = new FsmInt[0];
 
         public FsmFloat GetFsmFloat(string name)
         {
@@ -57,6 +58,11 @@ namespace HutongGames.PlayMaker
         public FsmBool GetFsmBool(string name)
         {
             return Find(BoolVariables, name);
+        }
+
+        public FsmInt GetFsmInt(string name)
+        {
+            return Find(IntVariables, name);
         }
 
         static T Find<T>(T[] variables, string name) where T : NamedVariable

@@ -8,12 +8,15 @@ namespace UnityEngine
         static float delta;
         static float fixedDelta = 0.02f;
         static int frames;
+        static float scale = 1f;
+        static float unscaledDelta;
 
         internal static void Advance(float dt)
         {
             frames++;
             unscaled += dt;
-            delta = dt;
+            unscaledDelta = dt;
+            delta = dt * scale;
             scaledTime += delta;
             fixedDelta = dt;
         }
@@ -21,6 +24,18 @@ namespace UnityEngine
         public static float time
         {
             get { return scaledTime; }
+        }
+
+        /// <summary>How fast game time runs: 0 stops it (deltaTime, time), as a pause does.</summary>
+        public static float timeScale
+        {
+            get { return scale; }
+            set { scale = value; }
+        }
+
+        public static float unscaledDeltaTime
+        {
+            get { return unscaledDelta; }
         }
 
         public static float deltaTime
@@ -62,6 +77,7 @@ namespace UnityEngine
             delta = 0f;
             fixedDelta = 0.02f;
             frames = 0;
+            scale = 1f;
         }
     }
 }

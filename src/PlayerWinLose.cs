@@ -1,0 +1,8 @@
+/*
+ * How a battle ended for the player.
+ */
+public enum PlayerWinLose {
+    Win,
+    Lose,
+    Draw
+}

@@ -1,0 +1,32 @@
+// Stand-in for 2D Toolkit's tk2dSprite and tk2dSpriteCollectionData: a sprite keeps the collection
+// and the sprite id it is set to; a collection holds its sprites' names, whose index is the id.
+using System;
+using UnityEngine;
+
+public class tk2dSpriteCollectionData : MonoBehaviour
+{
+    public string[] spriteNames = new string[0];
+}
+
+public class tk2dSprite : MonoBehaviour
+{
+    public tk2dSpriteCollectionData Collection;
+    public int spriteId;
+
+    public void SetSprite(tk2dSpriteCollectionData collection, int id)
+    {
+        Collection = collection;
+        spriteId = id;
+    }
+
+    /// <summary>The id of the named sprite in the sprite's current collection, -1 if it has none.</summary>
+    public int GetSpriteIdByName(string name)
+    {
+        return Collection != null ? Array.IndexOf(Collection.spriteNames, name) : -1;
+    }
+
+    /// <summary>Nothing to rebuild: no mesh is drawn.</summary>
+    public void ForceBuild()
+    {
+    }
+}
