@@ -1,0 +1,314 @@
+/*
+ * The battle's flow: the GameCore FSM built as the battle scene holds it (start, hero control,
+ * result, rematch) with its managers, the battle screen's buttons and the player's hero, and the
+ * battle's pause, result and tutorial popups. A versus opponent is a second Photon client.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using ExitGames.Client.Photon.LoadBalancing;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using Xunit;
+
+public class BattleFlowTests {
+    private GameObject gameCore;
+    private PlayMakerFSM core;
+    private Hero hero;
+    private SkillButton[] skills = new SkillButton[2];
+    private HeroControlButton left, right;
+    private UserProfile profile;
+    private Rival rival;
+
+    /// <summary>The opponent's client: keeps the game's requests that reach it.</summary>
+    private class Rival : LoadBalancingClient {
+        public List<Hashtable> Received = new List<Hashtable>();
+
+        public override void OnEvent(ExitGames.Client.Photon.EventData ev) {
+            base.OnEvent(ev);
+            if (ev.Code == RequestManager.EVENT_REQUEST) Received.Add((Hashtable)ev[ParameterCode.CustomEventContent]);
+        }
+    }
+
+    /// <summary>
+    /// The battle scene in the given mode, with skills SP01 (5 s) and SP02 (8 s); in versus the
+    /// opponent's client shares the room, which the game hosts or joins.
+    /// </summary>
+    private void Battle(GamePlayMode mode, bool host) {
+        TestGame.Start();
+        profile = Manager.UserProfileManager.GetSelectedProfile();
+        profile.GameMode = mode;
+        profile.SelectedSP = new List<string>(new string[] { "SP01", "SP02" });
+        if (mode == GamePlayMode.PVP) {
+            rival = new Rival();
+            rival.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Rival");
+            Manager.PhotonNetworkManager.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Me");
+            TestGame.Run(0.1f);
+            rival.Service();
+            if (host) {
+                Manager.PhotonNetworkManager.OpCreateRoom("Versus", true, true, 2, new Hashtable(), new string[0]);
+                TestGame.Run(0.1f);
+                rival.OpJoinRoom("Versus");
+            } else {
+                rival.OpCreateRoom("Versus", true, true, 2, new Hashtable(), new string[0]);
+                rival.Service();
+                Manager.PhotonNetworkManager.JoinRoom("Versus");
+            }
+            TestGame.Run(0.1f);
+            rival.Service();
+        }
+        TestGame.Scenes["InGame"] = BuildScene;
+        TestGame.Load("InGame");
+    }
+
+    private void BuildScene() {
+        TestGame.PopupRoot(TestGame.MessagePopupPrefab(PopupType.Massage), TestGame.MessagePopupPrefab(PopupType.AlertConfirmCancel), ResultPopupPrefab(), PausePopupPrefab(), DialogPopupPrefab());
+        gameCore = new GameObject("GameCore");
+        gameCore.SetActive(false);
+        gameCore.AddComponent<UnitManager>();
+        gameCore.AddComponent<EnvManager>().BgBound = new Rect(0f, 0f, 10f, 5f);
+        gameCore.AddComponent<LevelManager>();
+        gameCore.AddComponent<DropItemsManager>();
+        gameCore.AddComponent<MPGenerator>();
+        GameObject panel = new GameObject("InGamePanel");
+        GameObject skillControl = ManagerPrefab.Child(panel, "SkillControl");
+        for (int i = 1; i >= 0; i--) {
+            GameObject button = ManagerPrefab.Child(skillControl, "Skill" + i);
+            button.AddComponent<BoxCollider>();
+            skills[i] = button.AddComponent<SkillButton>();
+            skills[i].spIndex = i;
+            skills[i].FilledButton = button.AddComponent<FilledButton>();
+            skills[i].FilledButton.Label = TestGame.Widget<UILabel>(button, "Label");
+        }
+        GameObject movement = ManagerPrefab.Child(panel, "MovementControl");
+        left = ManagerPrefab.Child(movement, "Left").AddComponent<HeroControlButton>();
+        left.direction = Character.Direction.Left;
+        right = ManagerPrefab.Child(movement, "Right").AddComponent<HeroControlButton>();
+        right.direction = Character.Direction.Right;
+        FsmOwnerDefault mpButton = new FsmOwnerDefault();
+        mpButton.GameObject = ManagerPrefab.Child(panel, "MPButton");
+        mpButton.GameObject.AddComponent<MPButton>();
+
+        GameObject heroObject = new GameObject("Hero");
+        heroObject.SetActive(false);
+        heroObject.transform.position = new Vector3(2f, 0f, 0f);
+        hero = heroObject.AddComponent<Hero>();
+        hero.UnitOwner = UnitOwner.Player;
+        heroObject.AddComponent<SpecialAttackPool>();
+        PlayMakerFSM heroFsm = heroObject.AddComponent<PlayMakerFSM>();
+        heroFsm.Fsm.States = new FsmState[] { State("Idle", "SPECIAL_ATTACK>Special Attack"), State("Special Attack", "SPECIAL_ATTACK_FINISHED>Idle") };
+        heroFsm.Fsm.StartState = "Idle";
+        heroObject.SetActive(true);
+
+        InitGame init = new InitGame();
+        init.sendEvent = new FsmEvent("START");
+        HeroControl control = new HeroControl();
+        control.mpButtonObject = mpButton;
+        EndGameResult result = new EndGameResult();
+        result.sendEvent = new FsmEvent("NEXT");
+        AskRetry retry = new AskRetry();
+        FsmInt disconnect = new FsmInt();
+        disconnect.Name = "playerDisconnect";
+        retry.playerDisconnect = disconnect;
+        retry.receiveRetryRequest = false;
+        core = gameCore.AddComponent<PlayMakerFSM>();
+        core.Fsm.States = new FsmState[] {
+            State("Init", init, "START>Control"), State("Control", control, "GameCore/GAME_END>Result"),
+            State("Result", result, "NEXT>Retry"), State("Retry", retry, "FINISHED>Done", "GameCore/GO_TO_MAIN_PAGE>Main"),
+            State("Done"), State("Main") };
+        core.Fsm.StartState = "Init";
+        FsmBool freeze = false;
+        freeze.Name = "freezeSkill";
+        core.Fsm.Variables.BoolVariables = new FsmBool[] { freeze };
+        core.Fsm.Variables.IntVariables = new FsmInt[] { disconnect };
+        gameCore.SetActive(true);
+    }
+
+    /// <summary>A state of its actions and its transitions, written "EVENT>State".</summary>
+    private static FsmState State(string name, params object[] parts) {
+        FsmState state = new FsmState();
+        state.Name = name;
+        List<FsmStateAction> actions = new List<FsmStateAction>();
+        List<FsmTransition> transitions = new List<FsmTransition>();
+        foreach (object part in parts) {
+            if (part is FsmStateAction) {
+                actions.Add((FsmStateAction)part);
+            } else {
+                FsmTransition transition = new FsmTransition();
+                transition.FsmEvent = new FsmEvent(((string)part).Split('>')[0]);
+                transition.ToState = ((string)part).Split('>')[1];
+                transitions.Add(transition);
+            }
+        }
+        state.Actions = actions.ToArray();
+        state.Transitions = transitions.ToArray();
+        return state;
+    }
+
+    private static ResultPopup ResultPopupPrefab() {
+        GameObject root = new GameObject("ResultPopup");
+        root.SetActive(false);
+        root.AddComponent<UIPanel>();
+        ResultPopup popup = root.AddComponent<ResultPopup>();
+        TestGame.Set(popup, "screenPlane", TestGame.Widget<UISprite>(root, "ScreenPlane"));
+        TestGame.Set(popup, "resultTitleLabel", TestGame.Widget<UILabel>(root, "Title"));
+        TestGame.Set(popup, "victoryColor", new Color(1f, 1f, 0f, 1f));
+        UILabel[] coins = new UILabel[6];
+        for (int i = 0; i < coins.Length; i++) {
+            coins[i] = TestGame.Widget<UILabel>(root, "Coins" + i);
+        }
+        TestGame.Set(popup, "coinLabels", coins);
+        TestGame.Set(popup, "okButton", TestGame.DispatcherButton(root, "OK"));
+        Transform[] heroes = new Transform[3];
+        for (int i = 0; i < heroes.Length; i++) {
+            heroes[i] = TestGame.Widget<Animation>(root, "DummyHero" + i).transform;
+        }
+        TestGame.Set(popup, "dummyHero", heroes);
+        TestGame.Set(popup, "itemTable", TestGame.Widget<UITable>(root, "Items"));
+        GameObject item = new GameObject("ResultItem");
+        item.SetActive(false);
+        item.AddComponent<ResultItem>().ItemIcon = item.AddComponent<UISprite>();
+        EngineHost.MakePrefab(item);
+        TestGame.Set(popup, "iconPrefab", item.GetComponent<ResultItem>());
+        TestGame.Set(popup, "bgGroup", new tk2dSprite[] { TestGame.Widget<tk2dSprite>(root, "Bg") });
+        tk2dSpriteCollectionData[] data = new tk2dSpriteCollectionData[2];
+        for (int i = 0; i < data.Length; i++) {
+            data[i] = TestGame.Widget<tk2dSpriteCollectionData>(root, "BgData" + i);
+            data[i].spriteNames = new string[] { "results_bg_win", "results_bg_lost" };
+        }
+        TestGame.Set(popup, "bgData", data);
+        TestGame.Set(popup, "gemsInfo", ManagerPrefab.Child(root, "Gems").transform);
+        TestGame.Set(popup, "coinsInfo", ManagerPrefab.Child(root, "CoinsInfo").transform);
+        EngineHost.MakePrefab(root);
+        return popup;
+    }
+
+    private static PausePopup PausePopupPrefab() {
+        GameObject root = new GameObject("PausePopup");
+        root.SetActive(false);
+        root.AddComponent<UIPanel>();
+        PausePopup popup = root.AddComponent<PausePopup>();
+        TestGame.Set(popup, "screenPlane", TestGame.Widget<UISprite>(root, "ScreenPlane"));
+        foreach (string label in new string[] { "title", "continueButtonLabel", "restartButtonLabel", "exitButtonLabel" }) {
+            TestGame.Set(popup, label, TestGame.Widget<UILabel>(root, label));
+        }
+        foreach (string button in new string[] { "continueButton", "restartButton", "exitButton" }) {
+            TestGame.Set(popup, button, ManagerPrefab.Child(root, button));
+        }
+        EngineHost.MakePrefab(root);
+        return popup;
+    }
+
+    private static DialogPopup DialogPopupPrefab() {
+        GameObject root = new GameObject("DialogPopup");
+        root.SetActive(false);
+        root.AddComponent<UIPanel>();
+        DialogPopup popup = root.AddComponent<DialogPopup>();
+        TestGame.Set(popup, "screenPlane", TestGame.Widget<UISprite>(root, "ScreenPlane"));
+        TestGame.Set(popup, "message", TestGame.Widget<UILabel>(root, "Message"));
+        TestGame.Set(popup, "nextButton", TestGame.Widget<UIButton>(root, "Next"));
+        TestGame.Set(popup, "nextButtonLabel", TestGame.Widget<UILabel>(root, "NextLabel"));
+        UISprite guide = TestGame.Widget<UISprite>(root, "Guide");
+        guide.transform.localPosition = new Vector3(-650f, 0f, 0f);
+        TweenPosition slide = guide.gameObject.AddComponent<TweenPosition>();
+        slide.duration = 0.3f;
+        slide.enabled = false;
+        TestGame.Set(popup, "charSprite", guide);
+        TestGame.Set(popup, "dialogBox", TestGame.Widget<TweenPosition>(root, "Box"));
+        EngineHost.MakePrefab(root);
+        return popup;
+    }
+
+    private static PopupController Top(PopupType type) {
+        return Manager.PopupManager.GetPopupByType(type);
+    }
+
+    private static string Text(PopupController popup, string label) {
+        return TestGame.Get<UILabel>(popup, label).text;
+    }
+
+    /// <summary>Ends the battle with the result and waits for the result popup.</summary>
+    private ResultPopup End(PlayerWinLose result) {
+        gameCore.GetComponent<LevelManager>().ProcessGameEnd(result);
+        TestGame.Run(0.5f);
+        return (ResultPopup)Top(PopupType.Result);
+    }
+
+    /// <summary>The last message of the code the opponent got, with its keys as they arrived.</summary>
+    private Hashtable Got(CustomRequest code) {
+        rival.Service();
+        for (int i = rival.Received.Count - 1; i >= 0; i--) {
+            if (((byte)code).Equals(rival.Received[i][RequestManager.KEY_REQUEST_CODE])) return rival.Received[i];
+        }
+        return null;
+    }
+
+    [Fact]
+    public void InitGameStartsHeroControlWhoseButtonsMoveTheHeroAndFireSkillsAfterTheirCooldown() {
+        Battle(GamePlayMode.PVE, false);
+        Assert.Equal("Control", core.ActiveStateName);
+        Assert.Same(hero, gameCore.GetComponent<UnitManager>().SummonedHero);
+        Assert.True(TestGame.Find(GameObject.Find("InGamePanel"), "MPButton").GetComponent<MPButton>().AllowPass);
+
+        left.gameObject.SendMessage("OnPress", true);
+        Assert.Equal(Character.Direction.Left, hero.MoveDirection);
+        right.gameObject.SendMessage("OnPress", true);
+        Assert.Equal(Character.Direction.Right, hero.MoveDirection);
+        right.gameObject.SendMessage("OnPress", false);
+        Assert.Equal(Character.Direction.None, hero.MoveDirection);
+
+        // The skills start cooling down, counted down on their buttons, and a press is refused.
+        Assert.NotEqual("", skills[0].FilledButton.Label.text);
+        UICamera.Click(skills[0].gameObject);
+        Assert.Equal("Idle", hero.Fsm.ActiveStateName);
+        TestGame.Run(4.5f);
+        Assert.Equal("", skills[0].FilledButton.Label.text);
+        Assert.Equal("3", skills[1].FilledButton.Label.text);
+        UICamera.Click(skills[0].gameObject);
+        Assert.Equal("Special Attack", hero.Fsm.ActiveStateName);
+        Assert.Equal(1, hero.GetComponent<SpecialAttackPool>().pendingSpecialAttack);
+        TestGame.Run(0.1f);
+        Assert.Equal("5", skills[0].FilledButton.Label.text);
+        Assert.False(skills[1].FilledButton.AllowPress);
+
+        // Mid-skill the timers keep running; once back, a frozen hero starts nothing.
+        hero.Fsm.Fsm.Event("SPECIAL_ATTACK_FINISHED");
+        core.Fsm.Variables.GetFsmBool("freezeSkill").Value = true;
+        TestGame.Run(6f);
+        UICamera.Click(skills[0].gameObject);
+        Assert.Equal("Idle", hero.Fsm.ActiveStateName);
+        core.Fsm.Variables.GetFsmBool("freezeSkill").Value = false;
+        TestGame.Run(0.1f);
+        UICamera.Click(skills[1].gameObject);
+        Assert.Equal(2, hero.GetComponent<SpecialAttackPool>().pendingSpecialAttack);
+
+        // Leaving the state unlinks and clears the buttons.
+        End(PlayerWinLose.Lose);
+        Assert.Null(skills[0].heroControl);
+        Assert.False(skills[0].FilledButton.AllowPress);
+        Assert.Equal("", skills[1].FilledButton.Label.text);
+    }
+
+    [Fact]
+    public void InVersusTheClientSendsItsMovesAndSkillsAndTheHostOnlyItsSkills() {
+        Battle(GamePlayMode.PVP, false);
+        left.gameObject.SendMessage("OnPress", true);
+        Hashtable move = Got(CustomRequest.HeroMove);
+        Assert.Equal((int)Character.Direction.Right, move[(int)ParamKeyHeroMove.Direction]);
+        Assert.Equal(new Vector3(2f, 0f, 0f), move[(int)ParamKeyHeroMove.Position]);
+        TestGame.Run(5.1f);
+        UICamera.Click(skills[0].gameObject);
+        Assert.Equal("Special Attack", hero.Fsm.ActiveStateName);
+        Hashtable skill = Got(CustomRequest.SpecialAttack);
+        Assert.Equal((int)EventSender.Client, skill[(int)ParamKeyBasic.Sender]);
+        Assert.Equal(0, skill[(int)ParamKeySPAttack.SPIndex]);
+        Assert.Equal(new Vector3(8f, 0f, 0f), skill[(int)ParamKeySPAttack.Position]);
+
+        Battle(GamePlayMode.PVP, true);
+        left.gameObject.SendMessage("OnPress", true);
+        TestGame.Run(5.1f);
+        UICamera.Click(skills[0].gameObject);
+        Assert.Null(Got(CustomRequest.HeroMove));
+        Assert.Equal((int)EventSender.Host, Got(CustomRequest.SpecialAttack)[(int)ParamKeyBasic.Sender]);
+    }
+}
