@@ -170,13 +170,15 @@ public class BattleFlowTests {
         item.AddComponent<ResultItem>().ItemIcon = item.AddComponent<UISprite>();
         EngineHost.MakePrefab(item);
         TestGame.Set(popup, "iconPrefab", item.GetComponent<ResultItem>());
-        TestGame.Set(popup, "bgGroup", new tk2dSprite[] { TestGame.Widget<tk2dSprite>(root, "Bg") });
+        tk2dSprite bg = TestGame.Widget<tk2dSprite>(root, "Bg");
+        TestGame.Set(popup, "bgGroup", new tk2dSprite[] { bg });
         tk2dSpriteCollectionData[] data = new tk2dSpriteCollectionData[2];
         for (int i = 0; i < data.Length; i++) {
             data[i] = TestGame.Widget<tk2dSpriteCollectionData>(root, "BgData" + i);
             data[i].spriteNames = new string[] { "results_bg_win", "results_bg_lost" };
         }
         TestGame.Set(popup, "bgData", data);
+        bg.Collection = data[0];
         TestGame.Set(popup, "gemsInfo", ManagerPrefab.Child(root, "Gems").transform);
         TestGame.Set(popup, "coinsInfo", ManagerPrefab.Child(root, "CoinsInfo").transform);
         EngineHost.MakePrefab(root);
@@ -310,5 +312,121 @@ public class BattleFlowTests {
         UICamera.Click(skills[0].gameObject);
         Assert.Null(Got(CustomRequest.HeroMove));
         Assert.Equal((int)EventSender.Host, Got(CustomRequest.SpecialAttack)[(int)ParamKeyBasic.Sender]);
+    }
+
+    [Fact]
+    public void ResultAwardsTheStageAdvancesSavesAndConfirmMovesOn() {
+        Battle(GamePlayMode.PVE, false);
+        int coins = profile.Coins, gems = profile.Gems;
+        DropItemsManager drops = gameCore.GetComponent<DropItemsManager>();
+        drops.CollectedCoins = 7;
+        drops.PickedList.Add("RI01");
+        ResultPopup popup = End(PlayerWinLose.Win);
+        Assert.Equal("Victory", Text(popup, "resultTitleLabel"));
+        Assert.Equal("107", TestGame.Get<UILabel[]>(popup, "coinLabels")[2].text);
+        Assert.Equal("1", TestGame.Get<UILabel[]>(popup, "coinLabels")[5].text);
+        Assert.Equal("icon_RI01", TestGame.Get<UITable>(popup, "itemTable").GetComponentInChildren<ResultItem>().ItemIcon.spriteName);
+        Assert.Equal(0, TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0].spriteId);
+        Assert.Equal((coins + 107).ToString(), PlayerPrefs.GetString("Hero1_CoinTotal"));
+        Assert.Equal(gems + 1, profile.Gems);
+        Assert.Equal("1", PlayerPrefs.GetString("Hero1_RI01_ItemQty"));
+        Assert.Equal("2", PlayerPrefs.GetString("Hero1_LastStage_1"));
+        UICamera.Click(TestGame.Find(popup.gameObject, "OK"));
+        Assert.Equal("Done", core.ActiveStateName);
+
+        // A replay of the stage gives half the coins and no gems; a loss and a draw show theirs.
+        Battle(GamePlayMode.PVE, false);
+        Manager.UserProfileManager.AddKeyPairConfig("Hero1_LastStage_1", "2");
+        coins = profile.Coins;
+        Assert.Equal("50", TestGame.Get<UILabel[]>(End(PlayerWinLose.Win), "coinLabels")[2].text);
+        Assert.Equal(coins + 50, profile.Coins);
+        Battle(GamePlayMode.PVE, false);
+        popup = End(PlayerWinLose.Lose);
+        Assert.Equal("Fail", Text(popup, "resultTitleLabel"));
+        Assert.Equal(1, TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0].spriteId);
+        Battle(GamePlayMode.FakePVP, false);
+        Assert.Equal("Draw", Text(End(PlayerWinLose.Draw), "resultTitleLabel"));
+    }
+
+    [Fact]
+    public void AVersusResultGivesItsBasePlusTheBonusAndAWinItsGift() {
+        Battle(GamePlayMode.FakePVP, false);
+        int coins = profile.Coins;
+        ResultPopup popup = End(PlayerWinLose.Win);
+        Assert.Equal((100 + UnitCounter.PVP_AWARD_PER_UNIT).ToString(), TestGame.Get<UILabel[]>(popup, "coinLabels")[2].text);
+        Assert.Equal(coins + 100 + UnitCounter.PVP_AWARD_PER_UNIT, profile.Coins);
+        Assert.Contains("8", Manager.UserProfileManager.PendRewardList);
+        UICamera.Click(TestGame.Find(popup.gameObject, "OK"));
+        Assert.Equal("Done", core.ActiveStateName);
+        Battle(GamePlayMode.FakePVP, false);
+        Assert.Equal("55", TestGame.Get<UILabel[]>(End(PlayerWinLose.Lose), "coinLabels")[2].text);
+    }
+
+    /// <summary>Ends a versus battle and confirms its result, which asks for a rematch.</summary>
+    private void ToRematch() {
+        UICamera.Click(TestGame.Find(End(PlayerWinLose.Lose).gameObject, "OK"));
+        TestGame.Run(0.5f);
+    }
+
+    private static void Answer(string button) {
+        UICamera.Click(TestGame.Find(Top(PopupType.Massage).gameObject, button));
+        TestGame.Run(0.5f);
+    }
+
+    [Fact]
+    public void RematchAnswersGoToTheOpponentOnce() {
+        Battle(GamePlayMode.PVP, false);
+        ToRematch();
+        Assert.Equal("Play again?", Text(Top(PopupType.Massage), "message"));
+        Answer("okButton");
+        Assert.Equal(true, Got(CustomRequest.Retry)[(byte)ParamKeyRetry.Retry]);
+        Assert.Equal("Done", core.ActiveStateName);
+
+        // The opponent asks first: the question is put again, and the answer is not sent.
+        Battle(GamePlayMode.PVP, false);
+        ToRematch();
+        Hashtable ask = new Hashtable();
+        ask[ParamKeyRetry.Retry] = true;
+        ask[RequestManager.KEY_REQUEST_CODE] = (byte)CustomRequest.Retry;
+        rival.OpRaiseEvent(RequestManager.EVENT_REQUEST, ask, true, 0);
+        TestGame.Run(0.2f);
+        Assert.Equal("Your opponent wants to play again. Play again?", Text(Top(PopupType.Massage), "message"));
+        Answer("cancelButton");
+        Assert.Null(Got(CustomRequest.Retry));
+        Assert.Null(Manager.PhotonNetworkManager.CurrentRoom);
+
+        // No leaves the room; too few points warn and answer no.
+        Battle(GamePlayMode.PVP, false);
+        ToRematch();
+        Answer("cancelButton");
+        Assert.Equal(false, Got(CustomRequest.Retry)[(byte)ParamKeyRetry.Retry]);
+        Assert.Null(Manager.PhotonNetworkManager.CurrentRoom);
+        Battle(GamePlayMode.PVP, false);
+        Manager.UserProfileManager.PvpPoint = 10f;
+        ToRematch();
+        Answer("okButton");
+        Assert.Equal(false, Got(CustomRequest.Retry)[(byte)ParamKeyRetry.Retry]);
+        Assert.Equal("Thunder needs more energy. Use  to refill it.", Text(Top(PopupType.Massage), "message"));
+        Answer("okButton");
+        Assert.Equal("Done", core.ActiveStateName);
+    }
+
+    [Fact]
+    public void AnOpponentWhoLeftBringsTheDisconnectPopup() {
+        Battle(GamePlayMode.PVP, false);
+        ToRematch();
+        rival.OpLeaveRoom();
+        TestGame.Run(1f);
+        Assert.Equal("Your opponent has left.", Text(Top(PopupType.Massage), "message"));
+        Answer("okButton");
+        Assert.Equal("Main", core.ActiveStateName);
+        Assert.Null(Manager.PhotonNetworkManager.CurrentRoom);
+
+        // Left during the battle: the popup comes when the rematch would be asked.
+        Battle(GamePlayMode.PVP, false);
+        rival.OpLeaveRoom();
+        TestGame.Run(0.3f);
+        ToRematch();
+        Assert.Equal("Your opponent has left.", Text(Top(PopupType.Massage), "message"));
     }
 }
