@@ -194,8 +194,13 @@ public class BattleFlowTests {
         foreach (string label in new string[] { "title", "continueButtonLabel", "restartButtonLabel", "exitButtonLabel" }) {
             TestGame.Set(popup, label, TestGame.Widget<UILabel>(root, label));
         }
+        GameObject body = ManagerPrefab.Child(root, "Body");
+        TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
+        tween.duration = 0.3f;
+        tween.enabled = false;
+        TestGame.Set(popup, "animationObject", tween);
         foreach (string button in new string[] { "continueButton", "restartButton", "exitButton" }) {
-            TestGame.Set(popup, button, ManagerPrefab.Child(root, button));
+            TestGame.Set(popup, button, ManagerPrefab.Child(body, button));
         }
         EngineHost.MakePrefab(root);
         return popup;
@@ -428,5 +433,120 @@ public class BattleFlowTests {
         TestGame.Run(0.3f);
         ToRematch();
         Assert.Equal("Your opponent has left.", Text(Top(PopupType.Massage), "message"));
+    }
+
+    [Fact]
+    public void ResultPopupShowsTheResultAndEscapeGoesBack() {
+        Battle(GamePlayMode.PVE, false);
+        profile.IngameHeroKey = "Hero2";
+        ResultPopup popup = End(PlayerWinLose.Win);
+        Assert.Equal(new Color(1f, 1f, 0f, 1f), TestGame.Get<UILabel>(popup, "resultTitleLabel").color);
+        Assert.Equal("Hurray", TestGame.Get<Transform[]>(popup, "dummyHero")[1].GetComponent<Animation>().lastPlayedClip);
+        Assert.True(TestGame.Get<Transform>(popup, "gemsInfo").gameObject.activeSelf);
+
+        // A draw without gems: the win background, no gem row, no items.
+        Battle(GamePlayMode.FakePVP, false);
+        gameCore.GetComponent<DropItemsManager>().PickedList.Add("RI01");
+        popup = End(PlayerWinLose.Draw);
+        Assert.Equal(0, TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0].spriteId);
+        Assert.False(TestGame.Get<Transform>(popup, "gemsInfo").gameObject.activeSelf);
+        Assert.Equal(-50f, TestGame.Get<Transform>(popup, "coinsInfo").localPosition.y);
+        Assert.Null(popup.GetComponentInChildren<ResultItem>());
+        EngineHost.PressKey(KeyCode.Escape);
+        TestGame.Run(3f);
+        Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    private List<PopupResponse> answers = new List<PopupResponse>();
+
+    private PopupController Open(PopupType type, params string[] pairs) {
+        Hashtable attributes = new Hashtable();
+        for (int i = 0; i < pairs.Length; i += 2) {
+            attributes[pairs[i]] = pairs[i + 1];
+        }
+        Definition def = new Definition(((int)type).ToString());
+        def.AttributeMap = attributes;
+        PopupController popup = Manager.PopupManager.ShowPopup(delegate(PopupResponse r) {
+            if (r != PopupResponse.FinishShow && r != PopupResponse.FinishHide) answers.Add(r);
+        }, def);
+        TestGame.Run(0.5f);
+        return popup;
+    }
+
+    [Fact]
+    public void PauseResumesOrRestartsOrExitsEachConfirmed() {
+        Battle(GamePlayMode.PVE, false);
+        PausePopup pause = (PausePopup)Open(PopupType.Pause, "Title", "Pause", "RestartButtonLabel", "Restart", "PopupPosition", "0,40");
+        Assert.Equal("Restart", Text(pause, "restartButtonLabel"));
+        Assert.Equal(new Vector3(0f, 40f, -1f), TestGame.Get<TweenScaleWithBounce>(pause, "animationObject").transform.localPosition);
+        EngineHost.PressKey(KeyCode.Escape);
+        TestGame.Run(0.5f);
+        Assert.Equal(PopupResponse.Cancel, answers[0]);
+        Assert.Null(Top(PopupType.Pause));
+
+        pause = (PausePopup)Open(PopupType.Pause);
+        pause.RestartPressed();
+        TestGame.Run(0.5f);
+        Assert.Equal("Restart this stage?", Text(Top(PopupType.AlertConfirmCancel), "message"));
+        UICamera.Click(TestGame.Find(Top(PopupType.AlertConfirmCancel).gameObject, "cancelButton"));
+        TestGame.Run(0.5f);
+        Assert.NotNull(Top(PopupType.Pause));
+        pause.RestartPressed();
+        TestGame.Run(0.5f);
+        UICamera.Click(TestGame.Find(Top(PopupType.AlertConfirmCancel).gameObject, "okButton"));
+        TestGame.Run(3f);
+        Assert.Equal(PopupResponse.Confirm, answers[answers.Count - 1]);
+        Assert.Equal("InGame", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        Manager.UserProfileManager.ActiveTutorial = true;
+        pause = (PausePopup)Open(PopupType.Pause);
+        pause.ExitPressed();
+        TestGame.Run(0.5f);
+        Assert.Equal("Leave this stage?", Text(Top(PopupType.AlertConfirmCancel), "message"));
+        UICamera.Click(TestGame.Find(Top(PopupType.AlertConfirmCancel).gameObject, "okButton"));
+        TestGame.Run(3f);
+        Assert.Equal(PopupResponse.Close, answers[answers.Count - 1]);
+        Assert.False(Manager.UserProfileManager.ActiveTutorial);
+        Assert.True(Manager.UserProfileManager.isPassedTutorial);
+        Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheTutorialPauseHidesRestartAndExitsAtOnce() {
+        TestGame.Start();
+        TestGame.Scenes["Tutorial"] = delegate { TestGame.PopupRoot(PausePopupPrefab()); };
+        TestGame.Load("Tutorial");
+        PausePopup pause = (PausePopup)Open(PopupType.Pause, "RestartButtonLabel", "Restart");
+        Assert.False(TestGame.Get<GameObject>(pause, "restartButton").activeSelf);
+        Assert.Equal(-120f, TestGame.Get<GameObject>(pause, "continueButton").transform.localPosition.x);
+        pause.ExitPressed();
+        TestGame.Run(3f);
+        Assert.Equal(PopupResponse.Close, answers[0]);
+        Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheTutorialDialogSlidesTheGuideInShowsTheMessageAndPlaysTheVoice() {
+        Battle(GamePlayMode.PVE, false);
+        AudioClip voice = (AudioClip)Resources.Load("Sound/VO/tutorial/move", typeof(AudioClip));
+        EngineHost.RegisterPrefab("Sound/VO/tutorial/move", voice);
+        DialogPopup dialog = (DialogPopup)Open(PopupType.Tutorial, "tutorFace", "guide", "charDirection", "RIGHT",
+            "message", "txt_TutorialMove", "messageTag", "hero", "nextButtonLabel", "Next", "sound", "move");
+        Assert.Equal(124f, TestGame.Get<UISprite>(dialog, "charSprite").transform.localPosition.x);
+        Assert.Equal("Thunder, hold the arrows to move.", Text(dialog, "message"));
+        Assert.True(TestGame.Get<UIButton>(dialog, "nextButton").gameObject.activeSelf);
+        Assert.Same(voice, TestGame.Get<AudioSource>(dialog, "playingSfx").clip);
+        Assert.True(TestGame.Get<AudioSource>(dialog, "playingSfx").isPlaying);
+        dialog.NextPressed();
+        Assert.Equal(PopupResponse.Confirm, answers[0]);
+
+        // A step with a next section answers Close and hides itself; without a label, no button.
+        dialog = (DialogPopup)Open(PopupType.Tutorial, "message", "txt_Victory", "nextSection", "2");
+        Assert.Equal(-124f, TestGame.Get<UISprite>(dialog, "charSprite").transform.localPosition.x);
+        Assert.False(TestGame.Get<UIButton>(dialog, "nextButton").gameObject.activeSelf);
+        dialog.NextPressed();
+        TestGame.Run(0.2f);
+        Assert.Equal(PopupResponse.Close, answers[1]);
+        Assert.True(dialog == null);
     }
 }
