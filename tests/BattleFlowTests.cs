@@ -99,6 +99,14 @@ public class BattleFlowTests {
         heroFsm.Fsm.States = new FsmState[] { State("Idle", "SPECIAL_ATTACK>Special Attack"), State("Special Attack", "SPECIAL_ATTACK_FINISHED>Idle") };
         heroFsm.Fsm.StartState = "Idle";
         heroObject.SetActive(true);
+        // The other side's hero, whose FSM waits for the player to gain control.
+        GameObject enemyObject = new GameObject("EnemyHero");
+        enemyObject.SetActive(false);
+        enemyObject.AddComponent<Hero>().UnitOwner = UnitOwner.Enemy;
+        PlayMakerFSM enemyFsm = enemyObject.AddComponent<PlayMakerFSM>();
+        enemyFsm.Fsm.States = new FsmState[] { State("Idle") };
+        enemyFsm.enabled = false;
+        enemyObject.SetActive(true);
 
         InitGame init = new InitGame();
         init.sendEvent = new FsmEvent("START");
@@ -356,6 +364,7 @@ public class BattleFlowTests {
     [Fact]
     public void AVersusResultGivesItsBasePlusTheBonusAndAWinItsGift() {
         Battle(GamePlayMode.FakePVP, false);
+        Assert.True(gameCore.GetComponent<UnitManager>().SummonedEnemyHero.Fsm.enabled);
         int coins = profile.Coins;
         ResultPopup popup = End(PlayerWinLose.Win);
         Assert.Equal((100 + UnitCounter.PVP_AWARD_PER_UNIT).ToString(), TestGame.Get<UILabel[]>(popup, "coinLabels")[2].text);
@@ -476,6 +485,13 @@ public class BattleFlowTests {
     [Fact]
     public void PauseResumesOrRestartsOrExitsEachConfirmed() {
         Battle(GamePlayMode.PVE, false);
+        // A paused game's clock stops, its cool-downs with it, while popups still open.
+        LevelManager level = gameCore.GetComponent<LevelManager>();
+        level.PauseInGame();
+        string cooldown = skills[0].FilledButton.Label.text;
+        TestGame.Run(2f);
+        Assert.True(level.isGamePaused());
+        Assert.Equal(cooldown, skills[0].FilledButton.Label.text);
         PausePopup pause = (PausePopup)Open(PopupType.Pause, "Title", "Pause", "RestartButtonLabel", "Restart", "PopupPosition", "0,40");
         Assert.Equal("Restart", Text(pause, "restartButtonLabel"));
         Assert.Equal(new Vector3(0f, 40f, -1f), TestGame.Get<TweenScaleWithBounce>(pause, "animationObject").transform.localPosition);
@@ -483,6 +499,10 @@ public class BattleFlowTests {
         TestGame.Run(0.5f);
         Assert.Equal(PopupResponse.Cancel, answers[0]);
         Assert.Null(Top(PopupType.Pause));
+        level.PauseInGame();
+        TestGame.Run(2f);
+        Assert.False(level.isGamePaused());
+        Assert.NotEqual(cooldown, skills[0].FilledButton.Label.text);
 
         pause = (PausePopup)Open(PopupType.Pause);
         pause.RestartPressed();
