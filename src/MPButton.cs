@@ -1,6 +1,5 @@
 /*
- * The battle screen's mana button; AllowPass lets presses through once the hero is under
- * control.
+ * The battle screen's mana button; hero control sets AllowPass once the player has control.
  */
 using UnityEngine;
 
