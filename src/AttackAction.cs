@@ -1,6 +1,7 @@
 /*
  * An ability that must rest interval seconds after each use. The time left counts down only
- * through CoolDown, which the cool-down actions of the unit's FSM call each fixed update.
+ * through CoolDown, which the cool-down actions of the unit's FSM call each fixed update. Its power
+ * and critical rate are the figures that the attack buffs change.
  */
 using UnityEngine;
 
@@ -9,6 +10,10 @@ public class AttackAction : CharacterAction {
     /// Seconds between two uses.
     /// </summary>
     public float interval;
+
+    public float power;
+
+    public float criticalRate;
 
     /// <summary>
     /// Seconds left before the ability is ready again.

@@ -1,7 +1,9 @@
 /*
  * A unit that walks and fights: its side, kind, walk direction and speed, health, and the name of
  * the last animation it played. While it lives it is counted among its side's units by the
- * UnitManager on the GameCore object.
+ * UnitManager on the GameCore object. When the player's hero or home portal falls, GameCore's
+ * ReviveManager may offer to revive it; ProcessRevive gets the answer, and a fall for good loses
+ * the battle.
  */
 using UnityEngine;
 
@@ -23,9 +25,11 @@ public class Character : Unit {
 
     public UnitOwner UnitOwner;
 
-    public float Hp;
+    private float hp;
 
     public float MaxHp;
+
+    public bool IsDead;
 
     /// <summary>
     /// How far a knock-back pushes the unit back toward its own side.
@@ -46,6 +50,49 @@ public class Character : Unit {
         }
     }
 
+    /// <summary>
+    /// A unit under an InvincibleBuff loses none. Where no revive is offered (no ReviveManager, or
+    /// none for this fall), the fall is for good at once.
+    /// </summary>
+    public float Hp {
+        get { return hp; }
+        set {
+            if (value < hp && GetComponent<InvincibleBuff>() != null) {
+                return;
+            }
+            hp = value;
+            if (hp > 0f || IsDead) {
+                return;
+            }
+            IsDead = true;
+            GameObject gameCore = GameObject.Find("GameCore");
+            if (gameCore == null) {
+                return;
+            }
+            UnitManager unitManager = gameCore.GetComponent<UnitManager>();
+            if (this == unitManager.SummonedHero || this == unitManager.HomePortal) {
+                ReviveManager reviveManager = gameCore.GetComponent<ReviveManager>();
+                if (reviveManager != null) {
+                    reviveManager.StartReviveProcess(this);
+                }
+                if (reviveManager == null || reviveManager.targetUnit != this) {
+                    ProcessRevive(false);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The answer to a revive offer: revived, the unit lives on; otherwise the player has lost.
+    /// </summary>
+    public void ProcessRevive(bool revive) {
+        if (revive) {
+            IsDead = false;
+        } else {
+            GameObject.Find("GameCore").GetComponent<LevelManager>().ProcessGameEnd(PlayerWinLose.Lose);
+        }
+    }
+
     protected virtual void OnDestroy() {
         if (unitCounter != null) {
             unitCounter.Remove(this, spawnId);
@@ -56,8 +103,15 @@ public class Character : Unit {
     /// Pushes the unit back: player units to the left, the enemy's to the right.
     /// </summary>
     public void Knockback() {
+        DoRepulse(0, knockbackDistance);
+    }
+
+    /// <summary>
+    /// Pushes the unit back by distance; 0, the only kind asked for, pushes it straight back.
+    /// </summary>
+    public void DoRepulse(int kind, float distance) {
         Vector3 position = transform.localPosition;
-        position.x += (UnitOwner == UnitOwner.Player) ? -knockbackDistance : knockbackDistance;
+        position.x += (UnitOwner == UnitOwner.Player) ? -distance : distance;
         transform.localPosition = position;
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Popup kinds. The number is the key of the popup prefab in PopupManager's table and the Key of a
- * Definition handed to ShowPopup: 1 is the message popup.
+ * Definition handed to ShowPopup: 1 is the message popup, 6 the revive offer.
  */
 public enum PopupType {
     None = 0,
@@ -9,6 +9,7 @@ public enum PopupType {
     Popup_Confirm = 3,
     Upgrade = 4,
     FreeGems = 5,
+    Revive = 6,
     Result = 7,
     Transfer = 8,
     Shop = 9,

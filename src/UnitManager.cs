@@ -1,6 +1,7 @@
 /*
  * The battle's units, on the GameCore object: the counter of each side's live units, which the
- * units' abilities search for targets, and each side's hero once it has started.
+ * units' abilities search for targets, each side's hero once it has started, and the player's home
+ * portal, which the scene gives it.
  */
 using UnityEngine;
 
@@ -20,4 +21,5 @@ public class UnitManager : MonoBehaviour {
 
     public Hero SummonedHero;
     public Hero SummonedEnemyHero;
+    public Character HomePortal;
 }

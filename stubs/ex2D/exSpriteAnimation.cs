@@ -1,4 +1,4 @@
-// Stand-in for ex2D's exSpriteAnimation: Play records the clip asked for; no frame is drawn.
+// Stand-in for ex2D's exSpriteAnimation: Play records the clip asked for; no frame is drawn. exSpriteAnimState, a clip's state, holds nothing.
 using UnityEngine;
 
 public class exSpriteAnimation : MonoBehaviour
@@ -16,3 +16,8 @@ public class exSpriteAnimation : MonoBehaviour
     }
 }
 
+
+// ex2D's state of one clip of a sprite animation; the game only declares fields of it.
+public class exSpriteAnimState
+{
+}
