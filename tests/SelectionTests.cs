@@ -133,7 +133,7 @@ public class SelectionTests {
     [Fact]
     public void PicksAlliesSkillsAndAnItemSavingEachAndGoesIntoTheBattle() {
         TestGame.Start();
-        Manager.UserProfileManager.AddKeyPairConfig("Hero1_RI01_ItemQty", "2");
+        Manager.UserProfileManager.AddKeyPairConfig("Hero1_CI20_ItemQty", "2");
         OpenSelectMenu(GamePlayMode.PVE, 1, 1);
         Assert.Equal("Choose your allies", Label("titleLabel"));
         Assert.Equal("Stage 1", Label("stageLabel"));
@@ -158,10 +158,10 @@ public class SelectionTests {
         Assert.Equal("Choose an item", Label("titleLabel"));
         Assert.Equal("x2", TestGame.Get<UILabel>(Cells()[0], "qtyLabel").text);
         UICamera.Click(Cells()[0].gameObject);
-        Assert.Equal("icon_RI01", Row());
+        Assert.Equal("icon_CI20", Row());
 
         Next();
-        Assert.Equal("RI01", PlayerPrefs.GetString("Hero1_UsedItem"));
+        Assert.Equal("CI20", PlayerPrefs.GetString("Hero1_UsedItem"));
         TestGame.Run(2f);
         Assert.Equal("InGame", SceneManager.GetActiveScene().name);
     }

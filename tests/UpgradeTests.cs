@@ -56,19 +56,20 @@ public class UpgradeTests {
         UpgradeManager upgrades = Manager.UpgradeManager;
         UserProfile hero = Manager.UserProfileManager.GetSelectedProfile();
 
-        Assert.True(upgrades.PurchaseItem("RI01", 2));
-        Assert.Equal(400, hero.Coins);
-        Assert.Equal(2, hero.BeforeGameItemQty["RI01"]);
-        Assert.Equal("2", PlayerPrefs.GetString("Hero1_RI01_ItemQty"));
-        Assert.Contains("[PVE] Purchase Item {ID=RI01, Qty=2}", Muneris.Appevent.AppEvents.Reported);
+        Assert.True(upgrades.PurchaseItem("CI20", 2));
+        Assert.Equal(0, hero.Gems);
+        Assert.Equal(2, hero.BeforeGameItemQty["CI20"]);
+        Assert.Equal("2", PlayerPrefs.GetString("Hero1_CI20_ItemQty"));
+        Assert.Contains("[PVE] Purchase Item {ID=CI20, Qty=2}", Muneris.Appevent.AppEvents.Reported);
 
+        upgrades.Purchase(BuyUnit.Gems, -10);
         Assert.False(upgrades.PurchaseItem("CI03"));
         Manager.UserProfileManager.AddKeyPairConfig("Hero1_LastStage_1", "2");
         Assert.True(upgrades.PurchaseItem("CI03"));
         Assert.Equal(1, hero.InGameItemQty["CI03"]);
         Assert.Equal(7, hero.Gems);
-        Assert.False(upgrades.PurchaseItem("RI01", 9));
-        Assert.Equal(400, hero.Coins);
+        Assert.False(upgrades.PurchaseItem("CI20", 9));
+        Assert.Equal(7, hero.Gems);
     }
 
     [Fact]
