@@ -1,7 +1,8 @@
 /*
  * The battle's flow: the GameCore FSM built as the battle scene holds it (start, hero control,
  * result, rematch) with its managers, the battle screen's buttons and the player's hero, and the
- * battle's pause, result and tutorial popups. A versus opponent is a second Photon client.
+ * battle's pause, result and tutorial popups. A versus opponent is a second Photon client. The
+ * scene also holds what the buffs and the revive offer use (BuffTests).
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -12,12 +13,13 @@ using UnityEngine;
 using Xunit;
 
 public class BattleFlowTests {
-    private GameObject gameCore;
-    private PlayMakerFSM core;
-    private Hero hero;
+    internal GameObject gameCore;
+    internal PlayMakerFSM core;
+    internal Hero hero;
+    internal SummonButton[] summons = new SummonButton[2];
     private SkillButton[] skills = new SkillButton[2];
     private HeroControlButton left, right;
-    private UserProfile profile;
+    internal UserProfile profile;
     private Rival rival;
 
     /// <summary>The opponent's client: keeps the game's requests that reach it.</summary>
@@ -34,7 +36,7 @@ public class BattleFlowTests {
     /// The battle scene in the given mode, with skills SP01 (5 s) and SP02 (8 s); in versus the
     /// opponent's client shares the room, which the game hosts or joins.
     /// </summary>
-    private void Battle(GamePlayMode mode, bool host) {
+    internal void Battle(GamePlayMode mode, bool host) {
         TestGame.Start();
         profile = Manager.UserProfileManager.GetSelectedProfile();
         profile.GameMode = mode;
@@ -62,7 +64,7 @@ public class BattleFlowTests {
     }
 
     private void BuildScene() {
-        TestGame.PopupRoot(TestGame.MessagePopupPrefab(PopupType.Massage), TestGame.MessagePopupPrefab(PopupType.AlertConfirmCancel), ResultPopupPrefab(), PausePopupPrefab(), DialogPopupPrefab());
+        TestGame.PopupRoot(TestGame.MessagePopupPrefab(PopupType.Massage), TestGame.MessagePopupPrefab(PopupType.AlertConfirmCancel), ResultPopupPrefab(), PausePopupPrefab(), DialogPopupPrefab(), RevivePopupPrefab());
         gameCore = new GameObject("GameCore");
         gameCore.SetActive(false);
         gameCore.AddComponent<UnitManager>();
@@ -70,7 +72,21 @@ public class BattleFlowTests {
         gameCore.AddComponent<LevelManager>();
         gameCore.AddComponent<DropItemsManager>();
         gameCore.AddComponent<MPGenerator>();
+        gameCore.AddComponent<ReviveManager>();
         GameObject panel = new GameObject("InGamePanel");
+        InGamePanel lives = panel.AddComponent<InGamePanel>();
+        lives.HeroLife = ManagerPrefab.Child(panel, "HeroLife");
+        lives.EnemyLife = ManagerPrefab.Child(panel, "EnemyLife");
+        GameObject effect = new GameObject("ItemEffect");
+        effect.SetActive(false);
+        effect.AddComponent<ItemEffect>().icon = effect.AddComponent<UISprite>();
+        EngineHost.RegisterPrefab("Prefabs/Effects/Item/ItemEffect", effect);
+        summons[0] = ManagerPrefab.Child(ManagerPrefab.Child(panel, "AutoHeroControl"), "AH01").AddComponent<AutoHeroSummonButton>();
+        summons[1] = ManagerPrefab.Child(ManagerPrefab.Child(panel, "SummonControl"), "U01").AddComponent<SummonButton>();
+        foreach (SummonButton summon in summons) {
+            summon.debuffEffect = ManagerPrefab.Child(summon.gameObject, "Silence");
+            summon.debuffEffect.SetActive(false);
+        }
         GameObject skillControl = ManagerPrefab.Child(panel, "SkillControl");
         for (int i = 1; i >= 0; i--) {
             GameObject button = ManagerPrefab.Child(skillControl, "Skill" + i);
@@ -94,6 +110,7 @@ public class BattleFlowTests {
         heroObject.transform.position = new Vector3(2f, 0f, 0f);
         hero = heroObject.AddComponent<Hero>();
         hero.UnitOwner = UnitOwner.Player;
+        hero.MaxHp = hero.Hp = 100f;
         heroObject.AddComponent<SpecialAttackPool>();
         PlayMakerFSM heroFsm = heroObject.AddComponent<PlayMakerFSM>();
         heroFsm.Fsm.States = new FsmState[] { State("Idle", "SPECIAL_ATTACK>Special Attack"), State("Special Attack", "SPECIAL_ATTACK_FINISHED>Idle") };
@@ -128,6 +145,9 @@ public class BattleFlowTests {
         FsmBool freeze = false;
         freeze.Name = "freezeSkill";
         core.Fsm.Variables.BoolVariables = new FsmBool[] { freeze };
+        FsmFloat summonInterval = 3f;
+        summonInterval.Name = "summonInterval";
+        core.Fsm.Variables.FloatVariables = new FsmFloat[] { summonInterval };
         core.Fsm.Variables.IntVariables = new FsmInt[] { disconnect };
         gameCore.SetActive(true);
     }
@@ -214,6 +234,26 @@ public class BattleFlowTests {
         return popup;
     }
 
+    private static RevivePopup RevivePopupPrefab() {
+        GameObject root = new GameObject("RevivePopup");
+        root.SetActive(false);
+        root.AddComponent<UIPanel>();
+        RevivePopup popup = root.AddComponent<RevivePopup>();
+        TestGame.Set(popup, "screenPlane", TestGame.Widget<UISprite>(root, "ScreenPlane"));
+        foreach (string label in new string[] { "title", "message", "coinNum", "gemNum" }) {
+            TestGame.Set(popup, label, TestGame.Widget<UILabel>(root, label));
+        }
+        TestGame.Button<PopupConfirm>(root, popup, "okButton", "okButtonLabel");
+        TestGame.Button<PopupCancel>(root, popup, "cancelButton", "cancelButtonLabel");
+        TestGame.Set(popup, "itemPanel", ManagerPrefab.Child(root, "Items").transform);
+        GameObject icon = new GameObject("Icon");
+        icon.SetActive(false);
+        TestGame.Set(popup, "iconPrefab", icon.AddComponent<UISprite>());
+        EngineHost.MakePrefab(icon);
+        EngineHost.MakePrefab(root);
+        return popup;
+    }
+
     private static DialogPopup DialogPopupPrefab() {
         GameObject root = new GameObject("DialogPopup");
         root.SetActive(false);
@@ -234,11 +274,11 @@ public class BattleFlowTests {
         return popup;
     }
 
-    private static PopupController Top(PopupType type) {
+    internal static PopupController Top(PopupType type) {
         return Manager.PopupManager.GetPopupByType(type);
     }
 
-    private static string Text(PopupController popup, string label) {
+    internal static string Text(PopupController popup, string label) {
         return TestGame.Get<UILabel>(popup, label).text;
     }
 
