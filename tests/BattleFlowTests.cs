@@ -110,6 +110,7 @@ public class BattleFlowTests {
         heroObject.transform.position = new Vector3(2f, 0f, 0f);
         hero = heroObject.AddComponent<Hero>();
         hero.UnitOwner = UnitOwner.Player;
+        hero.HeroKey = "Hero1";
         hero.MaxHp = hero.Hp = 100f;
         heroObject.AddComponent<SpecialAttackPool>();
         PlayMakerFSM heroFsm = heroObject.AddComponent<PlayMakerFSM>();
