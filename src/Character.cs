@@ -51,8 +51,9 @@ public class Character : Unit {
     }
 
     /// <summary>
-    /// A unit under an InvincibleBuff loses none. Where no revive is offered (no ReviveManager, or
-    /// none for this fall), the fall is for good at once.
+    /// Health; a unit under an InvincibleBuff loses none. When the player's hero or home portal
+    /// drops to 0 and no revive is offered (no ReviveManager, or none for this fall), the fall is
+    /// for good at once.
     /// </summary>
     public float Hp {
         get { return hp; }
