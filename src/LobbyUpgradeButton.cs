@@ -3,16 +3,7 @@
  */
 using UnityEngine;
 
-public class LobbyUpgradeButton : MonoBehaviour {
-    private bool isVisible;
-    public bool Visible {
-        get { return isVisible; }
-        set {
-            gameObject.SetActive(value);
-            isVisible = value;
-        }
-    }
-
+public class LobbyUpgradeButton : LobbyButton {
     public void OnClick() {
         Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
     }

@@ -3,19 +3,5 @@
  */
 using UnityEngine;
 
-public class LoginFacebookButton : MonoBehaviour {
-    private Lobby lobby;
-
-    private bool isVisible;
-    public bool Visible {
-        get { return isVisible; }
-        set {
-            gameObject.SetActive(value);
-            isVisible = value;
-        }
-    }
-
-    public void SetupButton(Lobby lobby) {
-        this.lobby = lobby;
-    }
+public class LoginFacebookButton : LobbyButton {
 }

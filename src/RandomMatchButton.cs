@@ -4,22 +4,7 @@
  */
 using UnityEngine;
 
-public class RandomMatchButton : MonoBehaviour {
-    private Lobby lobby;
-
-    private bool isVisible;
-    public bool Visible {
-        get { return isVisible; }
-        set {
-            gameObject.SetActive(value);
-            isVisible = value;
-        }
-    }
-
-    public void SetupButton(Lobby lobby) {
-        this.lobby = lobby;
-    }
-
+public class RandomMatchButton : LobbyButton {
     public void OnClick() {
         if (!lobby.CheckValidConnectionState()) {
             return;

@@ -3,22 +3,7 @@
  */
 using UnityEngine;
 
-public class StartButton : MonoBehaviour {
-    private Lobby lobby;
-
-    private bool isVisible;
-    public bool Visible {
-        get { return isVisible; }
-        set {
-            gameObject.SetActive(value);
-            isVisible = value;
-        }
-    }
-
-    public void SetupButton(Lobby lobby) {
-        this.lobby = lobby;
-    }
-
+public class StartButton : LobbyButton {
     public void OnClick() {
         lobby.PressStartButton();
     }

@@ -43,21 +43,7 @@ public class BattleFlowTests {
         profile.SelectedSP = new List<string>(new string[] { "SP01", "SP02" });
         if (mode == GamePlayMode.PVP) {
             rival = new Rival();
-            rival.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Rival");
-            Manager.PhotonNetworkManager.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Me");
-            TestGame.Run(0.1f);
-            rival.Service();
-            if (host) {
-                Manager.PhotonNetworkManager.OpCreateRoom("Versus", true, true, 2, new Hashtable(), new string[0]);
-                TestGame.Run(0.1f);
-                rival.OpJoinRoom("Versus");
-            } else {
-                rival.OpCreateRoom("Versus", true, true, 2, new Hashtable(), new string[0]);
-                rival.Service();
-                Manager.PhotonNetworkManager.JoinRoom("Versus");
-            }
-            TestGame.Run(0.1f);
-            rival.Service();
+            TestGame.Versus(rival, host);
         }
         TestGame.Scenes["InGame"] = BuildScene;
         TestGame.Load("InGame");
@@ -114,7 +100,7 @@ public class BattleFlowTests {
         hero.MaxHp = hero.Hp = 100f;
         heroObject.AddComponent<SpecialAttackPool>();
         PlayMakerFSM heroFsm = heroObject.AddComponent<PlayMakerFSM>();
-        heroFsm.Fsm.States = new FsmState[] { State("Idle", "SPECIAL_ATTACK>Special Attack"), State("Special Attack", "SPECIAL_ATTACK_FINISHED>Idle") };
+        heroFsm.Fsm.States = new FsmState[] { BattleUnitTests.State("Idle", "SPECIAL_ATTACK>Special Attack"), BattleUnitTests.State("Special Attack", "SPECIAL_ATTACK_FINISHED>Idle") };
         heroFsm.Fsm.StartState = "Idle";
         heroObject.SetActive(true);
         // The other side's hero, whose FSM waits for the player to gain control.
@@ -122,7 +108,7 @@ public class BattleFlowTests {
         enemyObject.SetActive(false);
         enemyObject.AddComponent<Hero>().UnitOwner = UnitOwner.Enemy;
         PlayMakerFSM enemyFsm = enemyObject.AddComponent<PlayMakerFSM>();
-        enemyFsm.Fsm.States = new FsmState[] { State("Idle") };
+        enemyFsm.Fsm.States = new FsmState[] { BattleUnitTests.State("Idle") };
         enemyFsm.enabled = false;
         enemyObject.SetActive(true);
 
@@ -139,9 +125,9 @@ public class BattleFlowTests {
         retry.receiveRetryRequest = false;
         core = gameCore.AddComponent<PlayMakerFSM>();
         core.Fsm.States = new FsmState[] {
-            State("Init", init, "START>Control"), State("Control", control, "GameCore/GAME_END>Result"),
-            State("Result", result, "NEXT>Retry"), State("Retry", retry, "FINISHED>Done", "GameCore/GO_TO_MAIN_PAGE>Main"),
-            State("Done"), State("Main") };
+            BattleUnitTests.State("Init", init, "START>Control"), BattleUnitTests.State("Control", control, "GameCore/GAME_END>Result"),
+            BattleUnitTests.State("Result", result, "NEXT>Retry"), BattleUnitTests.State("Retry", retry, "FINISHED>Done", "GameCore/GO_TO_MAIN_PAGE>Main"),
+            BattleUnitTests.State("Done"), BattleUnitTests.State("Main") };
         core.Fsm.StartState = "Init";
         FsmBool freeze = false;
         freeze.Name = "freezeSkill";
@@ -151,27 +137,6 @@ public class BattleFlowTests {
         core.Fsm.Variables.FloatVariables = new FsmFloat[] { summonInterval };
         core.Fsm.Variables.IntVariables = new FsmInt[] { disconnect };
         gameCore.SetActive(true);
-    }
-
-    /// <summary>A state of its actions and its transitions, written "EVENT>State".</summary>
-    private static FsmState State(string name, params object[] parts) {
-        FsmState state = new FsmState();
-        state.Name = name;
-        List<FsmStateAction> actions = new List<FsmStateAction>();
-        List<FsmTransition> transitions = new List<FsmTransition>();
-        foreach (object part in parts) {
-            if (part is FsmStateAction) {
-                actions.Add((FsmStateAction)part);
-            } else {
-                FsmTransition transition = new FsmTransition();
-                transition.FsmEvent = new FsmEvent(((string)part).Split('>')[0]);
-                transition.ToState = ((string)part).Split('>')[1];
-                transitions.Add(transition);
-            }
-        }
-        state.Actions = actions.ToArray();
-        state.Transitions = transitions.ToArray();
-        return state;
     }
 
     private static ResultPopup ResultPopupPrefab() {

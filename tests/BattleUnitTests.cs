@@ -44,7 +44,7 @@ public class BattleUnitTests {
     }
 
     /// <summary>A state of its actions and its transitions, written "EVENT>State".</summary>
-    private static FsmState State(string name, params object[] parts) {
+    internal static FsmState State(string name, params object[] parts) {
         FsmState state = new FsmState();
         state.Name = name;
         List<FsmStateAction> actions = new List<FsmStateAction>();
@@ -132,15 +132,7 @@ public class BattleUnitTests {
     [Fact]
     public void InAVersusRoomOnlyTheHostDecides() {
         Battlefield();
-        ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient rival = new ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient();
-        rival.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Rival");
-        rival.Service();
-        rival.OpCreateRoom("Versus", true, true, 2, new System.Collections.Hashtable(), new string[0]);
-        rival.Service();
-        Manager.PhotonNetworkManager.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Me");
-        TestGame.Run(0.2f);
-        Manager.PhotonNetworkManager.JoinRoom("Versus");
-        TestGame.Run(0.2f);
+        TestGame.Versus(new ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient(), false);
         Manager.UserProfileManager.GetSelectedProfile().GameMode = GamePlayMode.PVP;
         Unit<Character>(UnitOwner.Enemy, 6f).gameObject.SetActive(true);
         Character unit = Unit<Character>(UnitOwner.Player, 5f);

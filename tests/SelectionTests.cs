@@ -239,15 +239,7 @@ public class SelectionTests {
     [Fact]
     public void VersusCountdownGoesOnByItselfAndFinishesTheSetup() {
         TestGame.Start();
-        ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient rival = new ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient();
-        rival.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Rival");
-        rival.Service();
-        rival.OpCreateRoom("Versus", true, true, 2, new System.Collections.Hashtable(), new string[0]);
-        rival.Service();
-        Manager.PhotonNetworkManager.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Me");
-        TestGame.Run(0.2f);
-        Manager.PhotonNetworkManager.JoinRoom("Versus");
-        TestGame.Run(0.2f);
+        TestGame.Versus(new ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient(), false);
         Manager.UserProfileManager.PvpPoint = 90;
         Manager.NetworkEventManager.StartGameState = StartGameState.WaitingSetup;
         OpenSelectMenu(GamePlayMode.PVP, 1, 1);

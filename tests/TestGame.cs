@@ -4,6 +4,7 @@
  * prefab with its widgets and buttons. Private serialized fields are set as the inspector would.
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -37,6 +38,25 @@ public static class TestGame {
             }
         };
         Program.Start();
+    }
+
+    /// <summary>The game's network client and the rival's in one two-player room, which the game hosts or joins.</summary>
+    public static void Versus(ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient rival, bool host) {
+        rival.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Rival");
+        Manager.PhotonNetworkManager.ConnectToMaster("YOUR_PHOTON_APP_ID", "1.0", "Me");
+        Run(0.1f);
+        rival.Service();
+        if (host) {
+            Manager.PhotonNetworkManager.OpCreateRoom("Versus", true, true, 2, new Hashtable(), new string[0]);
+            Run(0.1f);
+            rival.OpJoinRoom("Versus");
+        } else {
+            rival.OpCreateRoom("Versus", true, true, 2, new Hashtable(), new string[0]);
+            rival.Service();
+            Manager.PhotonNetworkManager.JoinRoom("Versus");
+        }
+        Run(0.1f);
+        rival.Service();
     }
 
     public static void Run(float seconds) {
