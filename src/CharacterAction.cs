@@ -1,6 +1,6 @@
 /*
- * Base of a unit's abilities. The ability has a target while a unit of the other side, counted by
- * GameCore's UnitManager, stands within range of it along the lane.
+ * Base of a unit's abilities. The ability has a target while a living unit of the other side,
+ * counted by GameCore's UnitManager, stands within range of it along the lane.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,7 +22,7 @@ public class CharacterAction : MonoBehaviour {
     }
 
     /// <summary>
-    /// The units of the other side (opposing) or of the unit's own side (itself left out) that
+    /// The living units of the other side (opposing) or of the unit's own side (itself left out) that
     /// stand within range.
     /// </summary>
     protected List<Character> UnitsInRange(bool opposing) {
@@ -34,7 +34,7 @@ public class CharacterAction : MonoBehaviour {
         UnitCounter counter = gameCore.GetComponent<UnitManager>().UnitCounter;
         bool player = (character.UnitOwner == UnitOwner.Player) != opposing;
         foreach (Character unit in (player ? counter.PlayerSpawnList : counter.EnemySpawnList).Values) {
-            if (unit != character && Mathf.Abs(unit.transform.position.x - transform.position.x) <= range) {
+            if (unit != character && !unit.IsDead && Mathf.Abs(unit.transform.position.x - transform.position.x) <= range) {
                 units.Add(unit);
             }
         }

@@ -3,7 +3,7 @@
  * (uid to name) and friendPic (uid to picture) from an array of hashtables. UpdateRoomList then
  * walks the network manager's rooms and creates or reuses one item for each friend found in a
  * room's HostPlayer or ClientPlayer property. It destroys items that are no longer present and has
- * the table reposition. Start must run before either method, because it creates the dictionaries.
+ * the table reposition. Awake creates the dictionaries, so they exist before any Start runs.
  */
 using UnityEngine;
 using System.Collections;
@@ -61,7 +61,7 @@ public class FriendList : MonoBehaviour {
 		}
 	}
 	
-    public void Start()
+    public void Awake()
 	{
         roomList 			= new Dictionary<string, Room>();
 		playerList 			= new Dictionary<string, FriendListItem>();

@@ -124,12 +124,17 @@ public class NetworkEventManager : MonoBehaviour {
 
     /// <summary>
     /// The opponent is ready once the room holds both players. A player who joined someone
-    /// else's room names itself in the room's listing.
+    /// else's room names itself in the room's listing. An opponent who leaves while neither the
+    /// lobby nor a battle is open leaves an alert for the lobby.
     /// </summary>
     private void HandleNetworkEvent(PhotonNetworkEvent e, object data) {
         PhotonNetworkManager network = Manager.PhotonNetworkManager;
         if (e == PhotonNetworkEvent.PlayerDisconnected) {
             ClientReady = false;
+            Scene scene = Manager.SceneManager.CurrentScene;
+            if (scene != Scene.Lobby && scene != Scene.PlayGame) {
+                PendingMessage = Localization.instance.Get("txt_OpponentDisconnectLobby");
+            }
         } else if (network.State == ClientState.Joined && network.CurrentRoom.Players.Count == 2) {
             ClientReady = true;
         }

@@ -80,19 +80,18 @@ public class ReviveManager :  MonoBehaviour
             cost = int.Parse(reviveDef.GetAttributeValue("upgradePrice"));
         }
 
-        // This gem check runs before the potion count is read, so a player with fewer gems than
-        // the price is refused without a popup even while holding potions.
-        if(userProfile.Gems < cost)
-        {
-            targetUnit.ProcessRevive(false);
-            isReviving = false;
-            return;
-        }
-
 		int reviveQty = 0;
         if(userProfile.InGameItemQty.ContainsKey(reviveItemKey))
         {
             reviveQty = userProfile.InGameItemQty[reviveItemKey];
+        }
+
+        // A player with no potion and fewer gems than the price is refused without a popup.
+        if(reviveQty == 0 && userProfile.Gems < cost)
+        {
+            targetUnit.ProcessRevive(false);
+            isReviving = false;
+            return;
         }
         
         System.Collections.Hashtable popupParams = new System.Collections.Hashtable();

@@ -94,10 +94,14 @@ public class SelectionMenu : MonoBehaviour
     /// <summary>
     /// Shows value plus one as a whole number, so the 3-to-0 tween never displays 0; a value of 1.2
     /// shows 2. Every third call sets heroIcon to a random hero icon, from icon_A01 up to the
-    /// number of models.
+    /// number of models. Once the roulette is hidden, it changes nothing.
     /// </summary>
     private void UpdateCountDown(float value)
     {
+        if (!randonIcon.gameObject.activeInHierarchy)
+        {
+            return;
+        }
         timeCounter++;
         countDownMessage.text = (value + 1).ToString("0.");
         if(timeCounter % 3 == 0)

@@ -1,7 +1,8 @@
 /*
  * A special-skill button of the battle screen, for the skill at spIndex in the hero's list. While
  * HeroControl links it (heroControl), a press asks it to start the skill, and the skill's
- * cool-down counts down on the button. Buttons sort by spIndex, the order of the selected skills.
+ * cool-down counts down on the button; a button with no skill behind it shows nothing. Buttons
+ * sort by spIndex, the order of the selected skills.
  */
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -26,7 +27,7 @@ public class SkillButton : MonoBehaviour, System.IComparable {
     }
 
     void Update() {
-        if (heroControl != null && FilledButton.Triggered) {
+        if (heroControl != null && FilledButton.Triggered && spIndex < heroControl.SpCoolDownTimer.Count) {
             float left = heroControl.SpCoolDownTimer[spIndex];
             FilledButton.Label.text = left > 0f ? ((int)Mathf.Ceil(left)).ToString() : string.Empty;
         }

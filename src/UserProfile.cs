@@ -136,8 +136,8 @@ public class UserProfile {
 
     /// <summary>
     /// Writes the starting values: hero level 1, the game's starting coins, each object at its
-    /// table's defaultLevel (-1, not owned, when it has none), no items and no progress past
-    /// stage 1. Levels not saved yet read as these values too.
+    /// table's defaultLevel (-1, not owned, when it has none), no items, no picks and no progress
+    /// past stage 1. Levels not saved yet read as these values too.
     /// </summary>
     public void RestoreDefault() {
         manager.AddKeyPairConfig(heroKey + "_" + heroKey, "1");
@@ -154,6 +154,9 @@ public class UserProfile {
         }
         manager.AddKeyPairConfig(heroKey + "_LastDungeon", "1");
         manager.AddKeyPairConfig(heroKey + "_LastStage_1", "1");
+        foreach (string name in new string[] { "SelectedArmy", "SelectedSP", "UsedItem", "SlotItemKey0", "SlotItemKey1" }) {
+            manager.AddKeyPairConfig(heroKey + "_" + name, string.Empty);
+        }
         ReloadUserProfile();
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's legacy Animation component and its AnimationState: Play records the clip
-// asked for and starts its state's clock; nothing moves.
+// asked for and starts its state's clock; a clip that plays once stops at its end; nothing moves.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -61,7 +61,9 @@ namespace UnityEngine
 
         public bool IsPlaying(string name)
         {
-            return m_Playing && lastPlayedClip == name;
+            AnimationState state = this[name];
+            bool ended = state != null && (state.wrapMode == WrapMode.Once || state.wrapMode == WrapMode.Default) && state.time >= state.length;
+            return m_Playing && lastPlayedClip == name && !ended;
         }
     }
 

@@ -19,10 +19,10 @@ public class tk2dSprite : MonoBehaviour
         spriteId = id;
     }
 
-    /// <summary>The id of the named sprite in the sprite's current collection, -1 if it has none.</summary>
+    /// <summary>The id of the named sprite in the sprite's current collection, the default id 0 if it has none.</summary>
     public int GetSpriteIdByName(string name)
     {
-        return Collection != null ? Array.IndexOf(Collection.spriteNames, name) : -1;
+        return Collection != null ? Math.Max(Array.IndexOf(Collection.spriteNames, name), 0) : 0;
     }
 
     /// <summary>Nothing to rebuild: no mesh is drawn.</summary>

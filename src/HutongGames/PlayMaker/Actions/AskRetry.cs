@@ -59,10 +59,14 @@ namespace HutongGames.PlayMaker.Actions {
         private string energyDisplayKey = string.Empty;
 
         /// <summary>
-        /// Detaches the opponent-message handler that OnEnter attaches.
+        /// Detaches the opponent-message handler that OnEnter attaches; OnExit does the same.
         /// </summary>
         public override void Reset() {
             Manager.PhotonNetworkManager.CustomEventHandler -= HandleRetryRequest;
+        }
+
+        public override void OnExit() {
+            Reset();
         }
 
         public override void OnEnter() {
@@ -76,8 +80,8 @@ namespace HutongGames.PlayMaker.Actions {
             }
 
 
-            // Attached before the mode checks, so the handler stays live in every mode until Reset
-            // removes it.
+            // Attached before the mode checks, so the handler stays live in every mode until the
+            // state exits.
             Manager.PhotonNetworkManager.CustomEventHandler += HandleRetryRequest;
 
             // Modes without a live opponent have nobody to ask, so the state finishes at once.
