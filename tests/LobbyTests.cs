@@ -5,13 +5,14 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class LobbyTests {
+public class LobbyTests : System.IDisposable {
     /// <summary>The other player: records the game's messages that reach it.</summary>
     private class Opponent : LoadBalancingClient {
         public List<Hashtable> Received = new List<Hashtable>();
@@ -61,6 +62,18 @@ public class LobbyTests {
     private Lobby lobby;
     private GameObject root;
     private List<PopupResponse> responses = new List<PopupResponse>();
+    private StringWriter log = new StringWriter();
+    private TextWriter console = System.Console.Out;
+
+    /// <summary>A lobby test fails when the game logs an exception.</summary>
+    public LobbyTests() {
+        System.Console.SetOut(log);
+    }
+
+    public void Dispose() {
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Exception:", log.ToString());
+    }
 
     private void OpenLobby() {
         TestGame.Start();
@@ -304,6 +317,23 @@ public class LobbyTests {
     }
 
     [Fact]
+    public void TheGuestBackFromSelectionFirstStillLetsTheHostStartTheMatch() {
+        OpenLobby();
+        Opponent rival = MatchAsHost();
+        UICamera.Click(GameObject.Find("StartButton"));
+        TestGame.Run(2f);
+        // The guest reports its selection done while the host is still selecting.
+        rival.Respond(CustomResponse.StartSetup, Table(ParamKeyLobby.ReturnBool, true));
+        TestGame.Run(0.2f);
+        FinishSelection();
+        UICamera.Click(GameObject.Find("StartButton"));
+        Assert.NotNull(rival.Last(RequestManager.KEY_REQUEST_CODE, (byte)CustomRequest.SendStartGame));
+        rival.Respond(CustomResponse.StartGame, Table(ParamKeyLobby.ReturnBool, true));
+        TestGame.Run(2f);
+        Assert.Equal("InGame", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void AsGuestTheHostsRequestsTakeItThroughSelectionAndIntoTheGame() {
         OpenLobby();
         Opponent rival = MatchAsGuest();
@@ -342,6 +372,26 @@ public class LobbyTests {
         Assert.True(lobby.showLobby);
         Assert.False(Manager.NetworkEventManager.ClientReady);
         Assert.Equal(ClientState.JoinedLobby, Manager.PhotonNetworkManager.State);
+    }
+
+    [Fact]
+    public void TheOpponentLeavingDuringSelectionLeavesItsAlertOnceForTheLobby() {
+        OpenLobby();
+        Opponent rival = MatchAsHost();
+        UICamera.Click(GameObject.Find("StartButton"));
+        TestGame.Run(2f);
+        rival.OpLeaveRoom();
+        TestGame.Run(0.2f);
+        FinishSelection();
+        Assert.Equal("Your opponent has left.", PopupMessage());
+        Assert.Equal(1, PopupCount());
+        Assert.True(lobby.showLobby);
+
+        UICamera.Click(TestGame.Find(GameObject.Find("PopupRoot"), "okButton"));
+        TestGame.Load("Upgrade");
+        Manager.SceneManager.OnClickBack();
+        TestGame.Run(2f);
+        Assert.Equal(0, PopupCount());
     }
 
     [Fact]
