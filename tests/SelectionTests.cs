@@ -1,6 +1,7 @@
 /*
  * The SelectMenu scene: allies, skills and items picked into slots and saved, stage presets, the
- * versus countdown, the hero preview, and the slot button.
+ * versus countdown, the hero preview, item names, the screen after a hero reset, and the slot
+ * button.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -295,6 +296,62 @@ public class SelectionTests {
         Assert.True(heroes[1].gameObject.activeSelf);
         Assert.Equal("icon_A02", TestGame.Find(root, "heroIcon").GetComponent<UISprite>().spriteName);
         Assert.NotNull(GameObject.Find("SFX 10"));
+    }
+
+    [Fact]
+    public void NextDuringTheRouletteLeavesTheRevealedHerosIcon() {
+        TestGame.Start();
+        Manager.UserProfileManager.SetSelectedHero("Hero2");
+        OpenSelectMenu(GamePlayMode.PVE, 1, 3);
+        Next();
+        // Each frame of what is left of the roulette's three seconds.
+        for (int i = 0; i < 90; i++) {
+            TestGame.Run(0.03f);
+            Assert.Equal("icon_A02", TestGame.Find(root, "heroIcon").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    [Fact]
+    public void TheInfoPanelNamesEachItemInEveryLanguage() {
+        TestGame.Start();
+        OpenSelectMenu(GamePlayMode.FakePVP, 1, 1);
+        Next();
+        Next();
+        foreach (TextAsset language in Localization.instance.languages) {
+            Localization.instance.currentLanguage = language.name;
+            foreach (SelectTableCell cell in Cells()) {
+                UICamera.Click(cell.gameObject);
+                Assert.DoesNotContain("txt_", Label("infoName"));
+                ClickSlot(0);
+            }
+        }
+    }
+
+    [Fact]
+    public void AfterAProfileResetTheScreenOpensWithEmptyRows() {
+        TestGame.Start();
+        Manager.UserProfileManager.SetSelectedHero("Hero3");
+        Manager.UserProfileManager.ReceivedWelcomeGift = true;
+        Manager.UserProfileManager.AddKeyPairConfig("Hero3_U02", "1");
+        Manager.UserProfileManager.AddKeyPairConfig("Hero3_U03", "1");
+        Manager.UserProfileManager.AddKeyPairConfig("Hero3_SelectedArmy", "U01,U02,U03");
+        // The Profile scene of ProfileTests; its Reset, confirmed.
+        typeof(ProfileTests).GetMethod("OpenProfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new ProfileTests(), null);
+        UICamera.Click(GameObject.Find("resetButton"));
+        TestGame.Run(0.5f);
+        UICamera.Click(TestGame.Find(GameObject.FindObjectOfType<MessagePopup>().gameObject, "okButton"));
+        TestGame.Run(0.5f);
+
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        OpenSelectMenu(GamePlayMode.PVE, 1, 1);
+        string allies = Row();
+        Next();
+        System.Console.SetOut(console);
+        Assert.Equal("- - -", allies);
+        Assert.Equal("-", Row());
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
