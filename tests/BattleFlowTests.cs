@@ -33,14 +33,14 @@ public class BattleFlowTests {
     }
 
     /// <summary>
-    /// The battle scene in the given mode, with skills SP01 (5 s) and SP02 (8 s); in versus the
-    /// opponent's client shares the room, which the game hosts or joins.
+    /// The battle scene in the given mode, with the given skills or SP01 (5 s) and SP02 (8 s); in
+    /// versus the opponent's client shares the room, which the game hosts or joins.
     /// </summary>
-    internal void Battle(GamePlayMode mode, bool host) {
+    internal void Battle(GamePlayMode mode, bool host, params string[] sp) {
         TestGame.Start();
         profile = Manager.UserProfileManager.GetSelectedProfile();
         profile.GameMode = mode;
-        profile.SelectedSP = new List<string>(new string[] { "SP01", "SP02" });
+        profile.SelectedSP = new List<string>(sp.Length > 0 ? sp : new string[] { "SP01", "SP02" });
         if (mode == GamePlayMode.PVP) {
             rival = new Rival();
             TestGame.Versus(rival, host);
@@ -166,10 +166,11 @@ public class BattleFlowTests {
         TestGame.Set(popup, "iconPrefab", item.GetComponent<ResultItem>());
         tk2dSprite bg = TestGame.Widget<tk2dSprite>(root, "Bg");
         TestGame.Set(popup, "bgGroup", new tk2dSprite[] { bg });
+        // Each background in a collection of its own.
         tk2dSpriteCollectionData[] data = new tk2dSpriteCollectionData[2];
         for (int i = 0; i < data.Length; i++) {
             data[i] = TestGame.Widget<tk2dSpriteCollectionData>(root, "BgData" + i);
-            data[i].spriteNames = new string[] { "results_bg_win", "results_bg_lost" };
+            data[i].spriteNames = new string[] { i == 0 ? "results_bg_win" : "results_bg_lost" };
         }
         TestGame.Set(popup, "bgData", data);
         bg.Collection = data[0];
@@ -255,6 +256,12 @@ public class BattleFlowTests {
         return (ResultPopup)Top(PopupType.Result);
     }
 
+    /// <summary>The background the result shows: its sprite's name in its collection, null if none.</summary>
+    private static string Background(ResultPopup popup) {
+        tk2dSprite bg = TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0];
+        return bg.spriteId >= 0 && bg.spriteId < bg.Collection.spriteNames.Length ? bg.Collection.spriteNames[bg.spriteId] : null;
+    }
+
     /// <summary>The last message of the code the opponent got, with its keys as they arrived.</summary>
     private Hashtable Got(CustomRequest code) {
         rival.Service();
@@ -311,6 +318,19 @@ public class BattleFlowTests {
     }
 
     [Fact]
+    public void AHeroWithOneSkillCountsItDownAndLeavesTheSpareButtonBlank() {
+        Battle(GamePlayMode.PVE, false, "SP01");
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        TestGame.Run(1f);
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal("4", skills[0].FilledButton.Label.text);
+        Assert.Equal("", skills[1].FilledButton.Label.text);
+    }
+
+    [Fact]
     public void InVersusTheClientSendsItsMovesAndSkillsAndTheHostOnlyItsSkills() {
         Battle(GamePlayMode.PVP, false);
         left.gameObject.SendMessage("OnPress", true);
@@ -345,7 +365,7 @@ public class BattleFlowTests {
         Assert.Equal("107", TestGame.Get<UILabel[]>(popup, "coinLabels")[2].text);
         Assert.Equal("1", TestGame.Get<UILabel[]>(popup, "coinLabels")[5].text);
         Assert.Equal("icon_RI01", TestGame.Get<UITable>(popup, "itemTable").GetComponentInChildren<ResultItem>().ItemIcon.spriteName);
-        Assert.Equal(0, TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0].spriteId);
+        Assert.Equal("results_bg_win", Background(popup));
         Assert.Equal((coins + 107).ToString(), PlayerPrefs.GetString("Hero1_CoinTotal"));
         Assert.Equal(gems + 1, profile.Gems);
         Assert.Equal("1", PlayerPrefs.GetString("Hero1_RI01_ItemQty"));
@@ -362,7 +382,7 @@ public class BattleFlowTests {
         Battle(GamePlayMode.PVE, false);
         popup = End(PlayerWinLose.Lose);
         Assert.Equal("Fail", Text(popup, "resultTitleLabel"));
-        Assert.Equal(1, TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0].spriteId);
+        Assert.Equal("results_bg_lost", Background(popup));
         Battle(GamePlayMode.FakePVP, false);
         Assert.Equal("Draw", Text(End(PlayerWinLose.Draw), "resultTitleLabel"));
     }
@@ -402,8 +422,14 @@ public class BattleFlowTests {
         Assert.Equal(true, Got(CustomRequest.Retry)[(byte)ParamKeyRetry.Retry]);
         Assert.Equal("Done", core.ActiveStateName);
 
-        // The opponent asks first: the question is put again, and the answer is not sent.
-        Battle(GamePlayMode.PVP, false);
+        // After a PvE battle in the same run, the opponent asks first: the question is put again,
+        // once, and the answer is not sent.
+        Battle(GamePlayMode.PVE, false);
+        ToRematch();
+        profile.GameMode = GamePlayMode.PVP;
+        rival = new Rival();
+        TestGame.Versus(rival, false);
+        TestGame.Load("InGame");
         ToRematch();
         Hashtable ask = new Hashtable();
         ask[ParamKeyRetry.Retry] = true;
@@ -411,6 +437,7 @@ public class BattleFlowTests {
         rival.OpRaiseEvent(RequestManager.EVENT_REQUEST, ask, true, 0);
         TestGame.Run(0.2f);
         Assert.Equal("Your opponent wants to play again. Play again?", Text(Top(PopupType.Massage), "message"));
+        Assert.Equal(1, Manager.PopupManager.NumOfPopupOnTop());
         Answer("cancelButton");
         Assert.Null(Got(CustomRequest.Retry));
         Assert.Null(Manager.PhotonNetworkManager.CurrentRoom);
@@ -463,7 +490,7 @@ public class BattleFlowTests {
         Battle(GamePlayMode.FakePVP, false);
         gameCore.GetComponent<DropItemsManager>().PickedList.Add("RI01");
         popup = End(PlayerWinLose.Draw);
-        Assert.Equal(0, TestGame.Get<tk2dSprite[]>(popup, "bgGroup")[0].spriteId);
+        Assert.Equal("results_bg_win", Background(popup));
         Assert.False(TestGame.Get<Transform>(popup, "gemsInfo").gameObject.activeSelf);
         Assert.Equal(-50f, TestGame.Get<Transform>(popup, "coinsInfo").localPosition.y);
         Assert.Null(popup.GetComponentInChildren<ResultItem>());

@@ -121,9 +121,9 @@ public class BattleUnitTests {
         melee.coolDownTime = 1f;
         Assert.Equal("Wait", Check(fsm));
 
-        // No target: the enemy is gone; the healer waits by its ally, and walks on once alone.
-        enemy.GoToHell();
-        EngineHost.Step(Program.FrameTime);
+        // No target: the enemy is beaten, though counted until it goes; the healer waits by its
+        // ally, and walks on once alone.
+        enemy.Hp = 0f;
         Assert.Equal("Wait", Check(fsm));
         ally.transform.position = new Vector3(1f, 0f, 0f);
         Assert.Equal("Walk", Check(fsm));
@@ -219,15 +219,14 @@ public class BattleUnitTests {
         Assert.True(enemy.transform.position.x < 4.5f);
         Assert.Equal(5f, hero.transform.position.x, 3);
 
-        // The hero walks the way it is told; a playing knockdown holds it back.
+        // The hero walks the way it is told; a knockdown holds it back to the clip's end.
+        heroAnimation.AddState("Knockdown", 0.1f, WrapMode.Once);
         heroAnimation.Play("Knockdown");
         hero.MoveDirection = Character.Direction.Left;
         EngineHost.Step(Program.FrameTime);
         Assert.Equal("Idle", heroFsm.ActiveStateName);
-        heroAnimation.Play("Idle");
-        EngineHost.Step(Program.FrameTime);
+        TestGame.Run(0.1f);
         Assert.Equal("Walk", heroFsm.ActiveStateName);
-        EngineHost.Step(Program.FrameTime);
         Assert.Equal(4.7f, hero.transform.position.x, 3);
         hero.MoveDirection = Character.Direction.None;
         EngineHost.Step(Program.FrameTime);

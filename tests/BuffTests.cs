@@ -137,6 +137,8 @@ public class BuffTests {
     public void AFallenHeroPausesForTheOfferAndAPotionRevivesShieldsAndPushesEnemiesBack() {
         Battle(GamePlayMode.PVE);
         battle.profile.InGameItemQty["RI01"] = 1;
+        // Two gems, under the price: the potion is offered all the same.
+        battle.profile.Gems = 2;
         battle.gameCore.GetComponent<DropItemsManager>().CollectedCoins = 3;
         Character enemy = Unit("Enemy", UnitOwner.Enemy, 1f);
         Character boss = Unit("Boss", UnitOwner.Enemy, 1f);
