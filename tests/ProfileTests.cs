@@ -11,7 +11,7 @@ public class ProfileTests {
     private GameObject[] heroes;
     private UILabel[] status;
 
-    private void OpenProfile() {
+    internal void OpenProfile() {
         MessagePopup confirm = TestGame.MessagePopupPrefab(PopupType.Popup_Confirm);
         TestGame.Scenes["Profile"] = delegate {
             TestGame.PopupRoot(confirm);

@@ -336,7 +336,7 @@ public class SelectionTests {
         Manager.UserProfileManager.AddKeyPairConfig("Hero3_U03", "1");
         Manager.UserProfileManager.AddKeyPairConfig("Hero3_SelectedArmy", "U01,U02,U03");
         // The Profile scene of ProfileTests; its Reset, confirmed.
-        typeof(ProfileTests).GetMethod("OpenProfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new ProfileTests(), null);
+        new ProfileTests().OpenProfile();
         UICamera.Click(GameObject.Find("resetButton"));
         TestGame.Run(0.5f);
         UICamera.Click(TestGame.Find(GameObject.FindObjectOfType<MessagePopup>().gameObject, "okButton"));
