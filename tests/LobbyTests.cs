@@ -154,20 +154,11 @@ public class LobbyTests : System.IDisposable {
 
     /// <summary>A popup prefab with the widgets and buttons that RewardPopup and LobbyPopup share.</summary>
     public static T Popup<T>(PopupType type) where T : PopupController {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.AddComponent<UIPanel>();
-        T popup = go.AddComponent<T>();
+        T popup;
+        GameObject body = TestGame.PopupBody(typeof(T).Name, out popup);
         if (popup is RewardPopup) {
             TestGame.Set(popup, "popupType", type);
         }
-        TestGame.Set(popup, "screenPlane", TestGame.Widget<UISprite>(go, "ScreenPlane"));
-        GameObject body = ManagerPrefab.Child(go, "Body");
-        TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
-        tween.from = Vector3.zero;
-        tween.duration = 0.3f;
-        tween.enabled = false;
-        TestGame.Set(popup, "animationObject", tween);
         bool reward = popup is RewardPopup;
         foreach (string sprite in reward ? new string[] { "icon" } : new string[] { "popupIcon", "messageIcon" }) {
             TestGame.Set(popup, sprite, TestGame.Widget<UISprite>(body, sprite));
@@ -187,7 +178,7 @@ public class LobbyTests : System.IDisposable {
         TestGame.Button<PopupConfirm>(body, popup, "okButton", "okButtonLabel");
         TestGame.Button<PopupCancel>(body, popup, "cancelButton", "cancelButtonLabel");
         TestGame.Button<PopupClose>(body, popup, "closeButton", null);
-        EngineHost.MakePrefab(go);
+        EngineHost.MakePrefab(popup.gameObject);
         return popup;
     }
 

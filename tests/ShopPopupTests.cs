@@ -10,21 +10,6 @@ using UnityEngine;
 using Xunit;
 
 public class ShopPopupTests {
-    private static GameObject Body<T>(string name, out T popup) where T : PopupController {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
-        root.AddComponent<UIPanel>();
-        popup = root.AddComponent<T>();
-        Field<UISprite>(popup, root, "screenPlane");
-        GameObject body = ManagerPrefab.Child(root, "Body");
-        TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
-        tween.from = Vector3.zero;
-        tween.duration = 0.3f;
-        tween.enabled = false;
-        TestGame.Set(popup, "animationObject", tween);
-        return body;
-    }
-
     /// <summary>A widget on a new child named after the serialized field that it fills.</summary>
     public static T Field<T>(object target, GameObject parent, string field) where T : Component {
         T widget = TestGame.Widget<T>(parent, field);
@@ -46,7 +31,7 @@ public class ShopPopupTests {
 
     public static FreeGemsPopup FreeGemsPrefab() {
         FreeGemsPopup popup;
-        GameObject body = Body("FreeGemsPopup", out popup);
+        GameObject body = TestGame.PopupBody("FreeGemsPopup", out popup);
         TestGame.Set(popup, "package", ManagerPrefab.Child(body, "Packages").transform);
         TestGame.Set(popup, "audioClip", Resources.Load("Audio/BGM/FreeGems", typeof(AudioClip)));
         Button<PopupClose>(body, popup, "closeButton");
@@ -62,7 +47,7 @@ public class ShopPopupTests {
 
     public static ShopPopup ShopPrefab() {
         ShopPopup popup;
-        GameObject body = Body("ShopPopup", out popup);
+        GameObject body = TestGame.PopupBody("ShopPopup", out popup);
         TestGame.Set(popup, "package", ManagerPrefab.Child(body, "Packages").transform);
         TestGame.Set(popup, "coinInfo", ManagerPrefab.Child(body, "CoinInfo").transform);
         TestGame.Set(popup, "audioClip", Resources.Load("Audio/BGM/Shop", typeof(AudioClip)));
@@ -83,7 +68,7 @@ public class ShopPopupTests {
 
     public static TransferPopup TransferPrefab() {
         TransferPopup popup;
-        GameObject body = Body("TransferPopup", out popup);
+        GameObject body = TestGame.PopupBody("TransferPopup", out popup);
         Field<UILabel>(popup, body, "title");
         TestGame.Set(popup, "package", ManagerPrefab.Child(body, "Packages").transform);
         GameObject close = Button<PopupClose>(body, popup, "closeButton");
@@ -120,7 +105,7 @@ public class ShopPopupTests {
 
     private static DungeonPopup DungeonPrefab() {
         DungeonPopup popup;
-        GameObject body = Body("DungeonPopup", out popup);
+        GameObject body = TestGame.PopupBody("DungeonPopup", out popup);
         foreach (string sprite in new string[] { "dungeonIcon", "unitIcon" }) {
             Field<UISprite>(popup, body, sprite);
         }
@@ -133,7 +118,7 @@ public class ShopPopupTests {
 
     private static BannerPopup BannerPrefab() {
         BannerPopup popup;
-        GameObject body = Body("BannerPopup", out popup);
+        GameObject body = TestGame.PopupBody("BannerPopup", out popup);
         Field<UISlicedSprite>(popup, body, "backgound");
         Field<UISprite>(popup, body, "image");
         Field<UITexture>(popup, body, "bannerImg");

@@ -76,12 +76,15 @@ public static class TestGame {
         new GameObject("PopupRoot").AddComponent<PopupRoot>().preloadPopupList = popups;
     }
 
-    public static MessagePopup MessagePopupPrefab(PopupType type) {
-        GameObject root = new GameObject("MessagePopup");
+    /// <summary>
+    /// A popup prefab's inactive root with its panel and screen plane, and its body, whose bounce
+    /// tween shows and hides it.
+    /// </summary>
+    public static GameObject PopupBody<T>(string name, out T popup) where T : PopupController {
+        GameObject root = new GameObject(name);
         root.SetActive(false);
         root.AddComponent<UIPanel>();
-        MessagePopup popup = root.AddComponent<MessagePopup>();
-        Set(popup, "popupType", type);
+        popup = root.AddComponent<T>();
         Set(popup, "screenPlane", Widget<UISprite>(root, "ScreenPlane"));
         GameObject body = ManagerPrefab.Child(root, "Body");
         TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
@@ -89,6 +92,13 @@ public static class TestGame {
         tween.duration = 0.3f;
         tween.enabled = false;
         Set(popup, "animationObject", tween);
+        return body;
+    }
+
+    public static MessagePopup MessagePopupPrefab(PopupType type) {
+        MessagePopup popup;
+        GameObject body = PopupBody("MessagePopup", out popup);
+        Set(popup, "popupType", type);
         foreach (string sprite in new string[] { "icon", "image", "imageBG", "banner" }) {
             Set(popup, sprite, Widget<UISprite>(body, sprite));
         }
@@ -99,7 +109,7 @@ public static class TestGame {
         Button<PopupConfirm>(body, popup, "okButton", "okButtonLabel");
         Button<PopupCancel>(body, popup, "cancelButton", "cancelButtonLabel");
         Button<PopupClose>(body, popup, "closeButton", null);
-        EngineHost.MakePrefab(root);
+        EngineHost.MakePrefab(popup.gameObject);
         return popup;
     }
 

@@ -13,17 +13,8 @@ public class UpgradeScreenTests {
     private GameObject heroTab, unitsTab;
 
     private static UpgradePopup UpgradePopupPrefab() {
-        GameObject root = new GameObject("UpgradePopup");
-        root.SetActive(false);
-        root.AddComponent<UIPanel>();
-        UpgradePopup popup = root.AddComponent<UpgradePopup>();
-        ShopPopupTests.Field<UISprite>(popup, root, "screenPlane");
-        GameObject body = ManagerPrefab.Child(root, "Body");
-        TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
-        tween.from = Vector3.zero;
-        tween.duration = 0.3f;
-        tween.enabled = false;
-        TestGame.Set(popup, "animationObject", tween);
+        UpgradePopup popup;
+        GameObject body = TestGame.PopupBody("UpgradePopup", out popup);
         foreach (string sprite in new string[] { "icon", "unitIcon" }) {
             ShopPopupTests.Field<UISprite>(popup, body, sprite);
         }
@@ -32,7 +23,7 @@ public class UpgradeScreenTests {
         }
         ShopPopupTests.Button<PopupConfirm>(body, popup, "okButton");
         ShopPopupTests.Button<PopupCancel>(body, popup, "cancelButton");
-        EngineHost.MakePrefab(root);
+        EngineHost.MakePrefab(popup.gameObject);
         return popup;
     }
 
