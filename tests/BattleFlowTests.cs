@@ -320,12 +320,7 @@ public class BattleFlowTests {
     [Fact]
     public void AHeroWithOneSkillCountsItDownAndLeavesTheSpareButtonBlank() {
         Battle(GamePlayMode.PVE, false, "SP01");
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        TestGame.Run(1f);
-        System.Console.SetOut(console);
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", TestGame.Logged(delegate { TestGame.Run(1f); }));
         Assert.Equal("4", skills[0].FilledButton.Label.text);
         Assert.Equal("", skills[1].FilledButton.Label.text);
     }

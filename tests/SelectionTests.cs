@@ -342,16 +342,15 @@ public class SelectionTests {
         UICamera.Click(TestGame.Find(GameObject.FindObjectOfType<MessagePopup>().gameObject, "okButton"));
         TestGame.Run(0.5f);
 
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        OpenSelectMenu(GamePlayMode.PVE, 1, 1);
-        string allies = Row();
-        Next();
-        System.Console.SetOut(console);
+        string allies = null;
+        string log = TestGame.Logged(delegate {
+            OpenSelectMenu(GamePlayMode.PVE, 1, 1);
+            allies = Row();
+            Next();
+        });
         Assert.Equal("- - -", allies);
         Assert.Equal("-", Row());
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]

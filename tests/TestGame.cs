@@ -65,6 +65,16 @@ public static class TestGame {
         }
     }
 
+    /// <summary>What the game logs while the action runs.</summary>
+    public static string Logged(Action action) {
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        action();
+        Console.SetOut(console);
+        return log.ToString();
+    }
+
     /// <summary>Loads a scene at once, as the game's direct loads do, and waits for its fade.</summary>
     public static void Load(string sceneName) {
         SceneManager.LoadScene(sceneName);

@@ -53,14 +53,10 @@ public class WidgetTests {
         TestGame.Run(0.1f);
         Localization.instance.currentLanguage = "French";
         Assert.Equal("ThorTxt_Small_fr", label.font.name);
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        Localization.instance.currentLanguage = "English";
-        System.Console.SetOut(console);
+        string log = TestGame.Logged(delegate { Localization.instance.currentLanguage = "English"; });
         Assert.Equal("Warning", label.text);
         Assert.Equal("ThorTxt_Small_en", label.font.name);
-        Assert.DoesNotContain("fail to load Font", log.ToString());
+        Assert.DoesNotContain("fail to load Font", log);
     }
 
     [Fact]
@@ -142,17 +138,14 @@ public class WidgetTests {
         TestGame.Start();
         GameObject hero = new GameObject("DummyHero");
         hero.AddComponent<DummyHeroReceiver>();
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        hero.SendMessage("PlayUnitSfx", 1);
-        hero.SendMessage("FireMightyShot");
-        hero.SendMessage("TriggerSpecialAttackEffect", 1);
-        hero.SendMessage("DoSpecialMeleeDamage", 1);
-        hero.SendMessage("DoMeleeDamage");
-        hero.SendMessage("FireSpecialShot", 1);
-        hero.SendMessage("FireShot", 1);
-        System.Console.SetOut(console);
-        Assert.Equal("", log.ToString());
+        Assert.Equal("", TestGame.Logged(delegate {
+            hero.SendMessage("PlayUnitSfx", 1);
+            hero.SendMessage("FireMightyShot");
+            hero.SendMessage("TriggerSpecialAttackEffect", 1);
+            hero.SendMessage("DoSpecialMeleeDamage", 1);
+            hero.SendMessage("DoMeleeDamage");
+            hero.SendMessage("FireSpecialShot", 1);
+            hero.SendMessage("FireShot", 1);
+        }));
     }
 }
