@@ -115,14 +115,7 @@ public class OptionsTests {
         UICamera.Click(GameObject.Find("csButton"));
         Assert.Contains("customersupport", Muneris.Appevent.AppEvents.Reported);
 
-        Manager.PopupManager.ShowPopup(null, PopupTests.Message(new System.Collections.Hashtable()));
-        EngineHost.PressKey(KeyCode.Escape);
-        TestGame.Run(1f);
-        Assert.False(Manager.PopupManager.IsShowing);
-        Assert.Equal("Options", SceneManager.GetActiveScene().name);
-        EngineHost.PressKey(KeyCode.Escape);
-        TestGame.Run(2f);
-        Assert.Equal("Title", SceneManager.GetActiveScene().name);
+        TestGame.EscapeClosesAPopupThenLeaves("Options", "Title");
 
         TestGame.Load("Options");
         UICamera.Click(GameObject.Find("backButton"));

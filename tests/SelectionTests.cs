@@ -183,14 +183,7 @@ public class SelectionTests {
         Assert.Equal("SP01", PlayerPrefs.GetString("Hero1_SelectedSP"));
         Assert.Equal("icon_U01 - -", Row());
 
-        Manager.PopupManager.ShowPopup(null, PopupTests.Message(new System.Collections.Hashtable()));
-        EngineHost.PressKey(KeyCode.Escape);
-        TestGame.Run(1f);
-        Assert.False(Manager.PopupManager.IsShowing);
-        Assert.Equal("SelectMenu", SceneManager.GetActiveScene().name);
-        EngineHost.PressKey(KeyCode.Escape);
-        TestGame.Run(2f);
-        Assert.Equal("Upgrade", SceneManager.GetActiveScene().name);
+        TestGame.EscapeClosesAPopupThenLeaves("SelectMenu", "Upgrade");
     }
 
     [Fact]

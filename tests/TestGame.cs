@@ -65,6 +65,18 @@ public static class TestGame {
         }
     }
 
+    /// <summary>On the scene, Escape closes an open popup first; the next Escape leaves for the scene to.</summary>
+    public static void EscapeClosesAPopupThenLeaves(string scene, string to) {
+        Manager.PopupManager.ShowPopup(null, PopupTests.Message(new Hashtable()));
+        EngineHost.PressKey(KeyCode.Escape);
+        Run(1f);
+        Xunit.Assert.False(Manager.PopupManager.IsShowing);
+        Xunit.Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        EngineHost.PressKey(KeyCode.Escape);
+        Run(2f);
+        Xunit.Assert.Equal(to, SceneManager.GetActiveScene().name);
+    }
+
     /// <summary>What the game logs while the action runs.</summary>
     public static string Logged(Action action) {
         StringWriter log = new StringWriter();

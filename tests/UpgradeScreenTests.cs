@@ -143,14 +143,7 @@ public class UpgradeScreenTests {
         Assert.Contains("offerwall", Muneris.Appevent.AppEvents.Reported);
 
         hero.GameMode = GamePlayMode.PVE;
-        Manager.PopupManager.ShowPopup(null, PopupTests.Message(new Hashtable()));
-        EngineHost.PressKey(KeyCode.Escape);
-        TestGame.Run(1f);
-        Assert.False(Manager.PopupManager.IsShowing);
-        Assert.Equal("Upgrade", SceneManager.GetActiveScene().name);
-        EngineHost.PressKey(KeyCode.Escape);
-        TestGame.Run(2f);
-        Assert.Equal("Map", SceneManager.GetActiveScene().name);
+        TestGame.EscapeClosesAPopupThenLeaves("Upgrade", "Map");
 
         TestGame.Load("Upgrade");
         UICamera.Click(GameObject.Find("backButton"));
