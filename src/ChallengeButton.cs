@@ -96,6 +96,7 @@ public class ChallengeButton : MonoBehaviour {
 			Manager.PopupManager.HidePopup(popupTicket);
 			popupTicket = 0;
 			Manager.PhotonNetworkManager.EventHandler -= HandleNetworkEvent;
+			lobby.PendingCreateRoom = false;
 		}
 	}
 

@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class DialogPopup : PopupController
 {
@@ -178,7 +179,7 @@ public class DialogPopup : PopupController
             
             if(pos.Length == 2)
             {
-                dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), 0);
+                dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), 0);
                 dialogBoxMoveEnd();
             }
             else

@@ -108,7 +108,7 @@ public class Lobby : MonoBehaviour
 	/// view is showing; it is reset to string.Empty after a join, a disconnect or a failed
 	/// connection.
 	/// </summary>
-	private string joiningRoomName;
+	private string joiningRoomName = string.Empty;
 	public string JoiningRoomName {
 		get { return joiningRoomName; }
 		set { joiningRoomName = value; }

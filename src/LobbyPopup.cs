@@ -9,6 +9,7 @@
  */
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class LobbyPopup : PopupController
 {
@@ -109,7 +110,7 @@ public class LobbyPopup : PopupController
             {
                 // "x,y" places the message at z -1. Any other number of parts is ignored, and
                 // float.Parse throws on non-numbers.
-                message.transform.localPosition = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), -1);
+                message.transform.localPosition = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), -1);
             }
         }
 
@@ -216,7 +217,10 @@ public class LobbyPopup : PopupController
             bool visible = System.Boolean.Parse((string)pDef.AttributeMap["OKButtonVisible"]);
             okButton.target.enabled = visible;
             okButton.gameObject.SetActive(visible);
-            okButtonLabel.text = " ";
+            if (!visible)
+            {
+                okButtonLabel.text = " ";
+            }
         }
         
         isReady = true;
@@ -305,10 +309,10 @@ public class LobbyPopup : PopupController
     
     public void CompleteCountDown()
     {
-        // Hides the popup and flags the countdown as finished, which FinishHide turns into the
-        // Timesup response.
-        Hide();
+        // Flags the countdown as finished, which FinishHide turns into the Timesup response, and
+        // hides the popup.
         isCompleteCountDown = true;
+        Hide();
     }
 
 }

@@ -28,11 +28,13 @@ public class MoveSpeedBuff : Buff {
 	protected override void Reset()
 	{
 		character.MoveSpeed = originalMoveSpeed;
-		if(character.GetComponent<Animation>()[RUN_ANIMATION_NAME] != null){
-			character.GetComponent<Animation>()[RUN_ANIMATION_NAME].speed = 1;
-		}
-		if(character.GetComponent<Animation>()[WALK_ANIMATION_NAME] != null){
-			character.GetComponent<Animation>()[WALK_ANIMATION_NAME].speed = 1;
+		if(character.GetComponent<Animation>()!=null){
+			if(character.GetComponent<Animation>()[RUN_ANIMATION_NAME] != null){
+				character.GetComponent<Animation>()[RUN_ANIMATION_NAME].speed = 1;
+			}
+			if(character.GetComponent<Animation>()[WALK_ANIMATION_NAME] != null){
+				character.GetComponent<Animation>()[WALK_ANIMATION_NAME].speed = 1;
+			}
 		}
 	}
 

@@ -248,12 +248,12 @@ public class ResultPopup : PopupController
             // Other results keep the current sprite, and ForceBuild rebuilds it in every case.
             if (((int)pDef.AttributeMap[KEY_BATTLE_RESULT] == (int)PlayerState.StateVictory) || ((int)pDef.AttributeMap[KEY_BATTLE_RESULT] == (int)PlayerState.StateVictoryDraw))
             {
-                bgGroup[0].SetSprite(bgData[0],bgGroup[0].GetSpriteIdByName("results_bg_win"));
+                bgGroup[0].SetSprite(bgData[0],bgData[0].GetSpriteIdByName("results_bg_win"));
 
             }
             else if ((int)pDef.AttributeMap[KEY_BATTLE_RESULT] == (int)PlayerState.StateLost)
             {
-                bgGroup[0].SetSprite(bgData[1],bgGroup[0].GetSpriteIdByName("results_bg_lost"));
+                bgGroup[0].SetSprite(bgData[1],bgData[1].GetSpriteIdByName("results_bg_lost"));
             }
 
             bgGroup[0].ForceBuild();

@@ -274,7 +274,7 @@ public class ReviveManager :  MonoBehaviour
             {
                 targetUnit.ProcessRevive(false);
             }
-			parameters.Add("Choice", "YES");
+			parameters.Add("Choice", "NO");
 			Muneris.Appevent.AppEvents.report("[PVE] Use Revive Potion").setParameters(parameters).execute();
 
 			if(levelManager.isGamePaused())

@@ -722,6 +722,7 @@ public class SelectionController : MonoBehaviour
                 Manager.SceneManager.OnClickContinue();
                 return;
         }
+        this.slotController.RemoveAllSlots();
         this.ReloadSlot();
         this.ReloadTable();
         this.LockAllSelectedCell();

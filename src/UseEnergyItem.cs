@@ -32,7 +32,7 @@ public class UseEnergyItem : MonoBehaviour
         {
             if (backgoundImage != null)
             {
-                backgoundImage.enabled = false;
+                backgoundImage.enabled = value;
             }
 
             isVisible = value;

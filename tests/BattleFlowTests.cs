@@ -6,6 +6,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using ExitGames.Client.Photon.LoadBalancing;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
@@ -166,11 +167,11 @@ public class BattleFlowTests {
         TestGame.Set(popup, "iconPrefab", item.GetComponent<ResultItem>());
         tk2dSprite bg = TestGame.Widget<tk2dSprite>(root, "Bg");
         TestGame.Set(popup, "bgGroup", new tk2dSprite[] { bg });
-        // Each background in a collection of its own.
+        // Each background in a collection of its own, the loss one second in its collection.
         tk2dSpriteCollectionData[] data = new tk2dSpriteCollectionData[2];
         for (int i = 0; i < data.Length; i++) {
             data[i] = TestGame.Widget<tk2dSpriteCollectionData>(root, "BgData" + i);
-            data[i].spriteNames = new string[] { i == 0 ? "results_bg_win" : "results_bg_lost" };
+            data[i].spriteNames = i == 0 ? new string[] { "results_bg_win" } : new string[] { "results_bg_frame", "results_bg_lost" };
         }
         TestGame.Set(popup, "bgData", data);
         bg.Collection = data[0];
@@ -368,11 +369,15 @@ public class BattleFlowTests {
         UICamera.Click(TestGame.Find(popup.gameObject, "OK"));
         Assert.Equal("Done", core.ActiveStateName);
 
-        // A replay of the stage gives half the coins and no gems; a loss and a draw show theirs.
+        // A replay of the stage gives half the coins and no gems, on a device that writes a half
+        // as 0,5 too; a loss and a draw show theirs.
         Battle(GamePlayMode.PVE, false);
         Manager.UserProfileManager.AddKeyPairConfig("Hero1_LastStage_1", "2");
         coins = profile.Coins;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Assert.Equal("50", TestGame.Get<UILabel[]>(End(PlayerWinLose.Win), "coinLabels")[2].text);
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(coins + 50, profile.Coins);
         Battle(GamePlayMode.PVE, false);
         popup = End(PlayerWinLose.Lose);
@@ -418,7 +423,7 @@ public class BattleFlowTests {
         Assert.Equal("Done", core.ActiveStateName);
 
         // After a PvE battle in the same run, the opponent asks first: the question is put again,
-        // once, and the answer is not sent.
+        // once, and the answer goes to the opponent.
         Battle(GamePlayMode.PVE, false);
         ToRematch();
         profile.GameMode = GamePlayMode.PVP;
@@ -433,9 +438,9 @@ public class BattleFlowTests {
         TestGame.Run(0.2f);
         Assert.Equal("Your opponent wants to play again. Play again?", Text(Top(PopupType.Massage), "message"));
         Assert.Equal(1, Manager.PopupManager.NumOfPopupOnTop());
-        Answer("cancelButton");
-        Assert.Null(Got(CustomRequest.Retry));
-        Assert.Null(Manager.PhotonNetworkManager.CurrentRoom);
+        Answer("okButton");
+        Assert.Equal(true, Got(CustomRequest.Retry)[(byte)ParamKeyRetry.Retry]);
+        Assert.Equal("Done", core.ActiveStateName);
 
         // No leaves the room; too few points warn and answer no.
         Battle(GamePlayMode.PVP, false);

@@ -58,6 +58,11 @@ public class BuffTests {
         Character ally = Unit("Ally", UnitOwner.Player, 1f);
         Character enemy = Unit("Enemy", UnitOwner.Enemy, 1f);
         TestGame.Run(0.1f);
+        // A unit with no animation of its own ends the buff too.
+        Buff<MoveSpeedBuff>(ally, 1f);
+        Assert.Equal(2f, ally.MoveSpeed);
+        Assert.DoesNotContain("Exception", TestGame.Logged(delegate { TestGame.Run(1.1f); }));
+        Assert.Equal(1f, ally.MoveSpeed);
         Buff<SpeedBuff>(hero, 2f);
         Assert.Equal(new float[] { 4f, 2f, 1f }, new float[] { hero.MoveSpeed, ally.MoveSpeed, enemy.MoveSpeed });
         Assert.Equal("CI_25", Icon("HeroLife"));

@@ -503,10 +503,16 @@ public class LobbyTests : System.IDisposable {
         Assert.True(Manager.PhotonNetworkManager.IsHost());
     }
 
-    [Fact]
-    public void TheLobbyPopupCountsDownThenAnswersTimesup() {
+    /// <summary>With or without the prefab's bounce tween, which Show and Hide do without.</summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheLobbyPopupCountsDownThenAnswersTimesup(bool tween) {
         OpenLobby();
-        Hashtable attributes = Table("PopupIcon", "icon_caution", "Title", "Wait", "Message", "Looking for a player", "OKButtonLabel", "OK", "CountDownSecond", "3");
+        if (!tween) {
+            TestGame.Set(GameObject.Find("PopupRoot").GetComponent<PopupRoot>().preloadPopupList[2], "animationObject", null);
+        }
+        Hashtable attributes = Table("PopupIcon", "icon_caution", "Title", "Wait", "Message", "Looking for a player", "OKButtonLabel", "OK", "OKButtonVisible", "true", "CountDownSecond", "3");
         Definition def = new Definition("1");
         def.AttributeMap = attributes;
         PopupController popup = Manager.PopupManager.ShowPopup(PopupType.Lobby, responses.Add, null, def);
@@ -514,9 +520,10 @@ public class LobbyTests : System.IDisposable {
         Assert.Equal("Wait", Text(go, "title"));
         Assert.Equal("icon_caution", TestGame.Find(go, "popupIcon").GetComponent<UISprite>().spriteName);
         Assert.Equal("3", Text(go, "countDownMessage"));
-        TestGame.Run(1.5f);
+        Assert.Equal("OK", TestGame.Get<UILabel>(popup, "okButtonLabel").text);
+        TestGame.Run(1.2f);
         Assert.Equal("2", Text(go, "countDownMessage"));
-        TestGame.Run(2.5f);
+        TestGame.Run(3f);
         Assert.True(go == null);
         Assert.Equal(PopupResponse.Timesup, responses[responses.Count - 1]);
     }
@@ -534,6 +541,7 @@ public class LobbyTests : System.IDisposable {
         Manager.SceneManager.OnClickBack();
         TestGame.Run(2f);
         Assert.True(TestGame.Find(root, "Arrow").activeSelf);
+        Assert.True(GameObject.Find("EnergyItem").GetComponent<UISprite>().enabled);
 
         UICamera.Click(GameObject.Find("EnergyItem"));
         Assert.Equal("Use Energy drink to refill your energy?", PopupMessage());

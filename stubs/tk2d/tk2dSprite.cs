@@ -6,6 +6,12 @@ using UnityEngine;
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
     public string[] spriteNames = new string[0];
+
+    /// <summary>The id of the named sprite in this collection, the default id 0 if it has none.</summary>
+    public int GetSpriteIdByName(string name)
+    {
+        return Math.Max(Array.IndexOf(spriteNames, name), 0);
+    }
 }
 
 public class tk2dSprite : MonoBehaviour
@@ -17,12 +23,6 @@ public class tk2dSprite : MonoBehaviour
     {
         Collection = collection;
         spriteId = id;
-    }
-
-    /// <summary>The id of the named sprite in the sprite's current collection, the default id 0 if it has none.</summary>
-    public int GetSpriteIdByName(string name)
-    {
-        return Collection != null ? Math.Max(Array.IndexOf(Collection.spriteNames, name), 0) : 0;
     }
 
     /// <summary>Nothing to rebuild: no mesh is drawn.</summary>

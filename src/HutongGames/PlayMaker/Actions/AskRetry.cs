@@ -3,7 +3,7 @@
  * OnEnter shows a Yes/No popup, or the disconnect popup when a player has left. PressRetryPopup
  * turns the player's answer into one retry message, an analytics event and the FINISHED event.
  * HandleRetryRequest listens for the opponent's retry message and reopens the same popup when the
- * opponent wants a rematch. The sendRetryRequest flag is shared by both directions, so this side
+ * opponent wants a rematch. The sendRetryRequest flag is set once this side answers, so this side
  * sends at most one answer.
  */
 using System.Collections;
@@ -34,8 +34,8 @@ namespace HutongGames.PlayMaker.Actions {
         private LevelManager levelManager;
 
         /// <summary>
-        /// Becomes true after this side sends its answer or after any retry message arrives, and
-        /// nothing resets it, so SendRetryRequest is called at most once per action instance.
+        /// Becomes true after this side sends its answer, and nothing resets it, so SendRetryRequest
+        /// is called at most once per action instance.
         /// </summary>
         private bool sendRetryRequest = false;
 
@@ -262,9 +262,6 @@ namespace HutongGames.PlayMaker.Actions {
                     ShowRetryPoup(Localization.instance.Get("txt_OpponentAskRetry"));
                 }
             }
-            // Set even when nothing is shown, so a later Yes or No from this player sends no
-            // further message.
-            sendRetryRequest = true;
         }
     }
 

@@ -74,6 +74,7 @@ namespace HutongGames.PlayMaker.Actions
             meleeAttackEvent = null;
             rangedAttackEvent = null;
             goForwardEvent = null;
+            goBackwardEvent = null;
             stepBackwardEvent = null;
         }
 

@@ -61,7 +61,7 @@ namespace HutongGames.PlayMaker.Actions
             noTargetsEvent = null;
             cooldownEvent = null;
             meleeAttackEvent = null;
-			mightyAttack = null;
+			mightyAttackEvent = null;
 			powerAttackEvent = null;
             rangedAttackEvent = null;
         }

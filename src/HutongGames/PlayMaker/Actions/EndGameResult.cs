@@ -9,6 +9,7 @@
 namespace HutongGames.PlayMaker.Actions {
     using System.Collections;
     using System.Collections.Generic;
+    using System.Globalization;
     using UnityEngine;
 
 	[ActionCategory("Game Logic - Main Game")]
@@ -89,8 +90,8 @@ namespace HutongGames.PlayMaker.Actions {
                     // Replays scale both rewards by factors from the "game" definition; a first
                     // clear keeps factor 1.
                     if (profile.IsReplay()) {
-                        coinAwardFactor = float.Parse((string)gameDef.AttributeMap["coinsAwardReplayFactor"]);
-                        gemAwardFactor = float.Parse((string)gameDef.AttributeMap["gemsAwardReplayFactor"]);
+                        coinAwardFactor = float.Parse((string)gameDef.AttributeMap["coinsAwardReplayFactor"], CultureInfo.InvariantCulture);
+                        gemAwardFactor = float.Parse((string)gameDef.AttributeMap["gemsAwardReplayFactor"], CultureInfo.InvariantCulture);
                     }
 
                     Definition levelDef = null;

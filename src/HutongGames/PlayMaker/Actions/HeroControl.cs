@@ -149,6 +149,7 @@ namespace HutongGames.PlayMaker.Actions {
                 skillButton.FilledButton.AllowPress = false;
                 skillButton.FilledButton.Label.text = string.Empty;
             }
+            Manager.PhotonNetworkManager.CustomEventHandler -= HandleResponseSpecialAttack;
         }
 
         public override void OnFixedUpdate()

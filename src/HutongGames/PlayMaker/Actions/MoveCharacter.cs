@@ -90,13 +90,13 @@ namespace HutongGames.PlayMaker.Actions
             switch (moveDirection)
             {
                 case Character.Direction.Left:
-                    nextPos.x += - character.MoveSpeed * Time.smoothDeltaTime * 0.006f / Time.fixedDeltaTime;
+                    nextPos.x += - character.MoveSpeed * Time.deltaTime * 0.006f / Time.fixedDeltaTime;
                     break;
                 case Character.Direction.Right:
-                    // The step is MoveSpeed × 0.006 × smoothDeltaTime / fixedDeltaTime. Speed 50
-                    // with both times at 0.02 moves 0.3 units per call, and a frame time twice the
-                    // fixed step doubles that.
-                    nextPos.x += character.MoveSpeed * Time.smoothDeltaTime * 0.006f / Time.fixedDeltaTime;
+                    // The step is MoveSpeed × 0.006 × deltaTime / fixedDeltaTime. In a fixed step
+                    // deltaTime is the fixed step, so speed 50 moves 0.3 units per fixed step
+                    // whatever the frame rate.
+                    nextPos.x += character.MoveSpeed * Time.deltaTime * 0.006f / Time.fixedDeltaTime;
                     break;
             }
 
