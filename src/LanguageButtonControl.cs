@@ -35,9 +35,10 @@ public class LanguageButtonControl : MonoBehaviour
 
     void OnEnable()
     {
+        // Detached first, so that each enable leaves one handler on each loaded language's button.
         foreach (var buttonDispatcher in langButtonDispatchers)
         {
-            buttonDispatcher.ClickHandler += HandleLanguageButtonClick;
+            buttonDispatcher.ClickHandler -= HandleLanguageButtonClick;
         }
 
         for (int i = 0; i < langButtonDispatchers.Length; i++)

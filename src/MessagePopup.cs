@@ -9,6 +9,7 @@
  * button is active.
  */
 using System;
+using System.Globalization;
 using UnityEngine;
 using AlvaVo.LocalizationWorkaround;
 using AlvaVo.LegacyMethods;
@@ -92,9 +93,9 @@ public class MessagePopup : PopupController
 			{
 				','
 			});
-			if (array.Length == 2)
+			if (array.Length == 2 && this.animationObject)
 			{
-				this.animationObject.transform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), -1f);
+				this.animationObject.transform.localPosition = new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), -1f);
 			}
 		}
 		if (this.icon != null)
@@ -118,7 +119,7 @@ public class MessagePopup : PopupController
 				});
 				if (array2.Length == 2)
 				{
-					this.icon.transform.localPosition = new Vector3(float.Parse(array2[0]), float.Parse(array2[1]), -1f);
+					this.icon.transform.localPosition = new Vector3(float.Parse(array2[0], CultureInfo.InvariantCulture), float.Parse(array2[1], CultureInfo.InvariantCulture), -1f);
 				}
 			}
 		}
@@ -139,7 +140,7 @@ public class MessagePopup : PopupController
 				});
 				if (array3.Length == 2)
 				{
-					this.title.transform.localPosition = new Vector3(float.Parse(array3[0]), float.Parse(array3[1]), -3f);
+					this.title.transform.localPosition = new Vector3(float.Parse(array3[0], CultureInfo.InvariantCulture), float.Parse(array3[1], CultureInfo.InvariantCulture), -3f);
 				}
 			}
 			// A false value deactivates the title's parent and all its children, not just the
@@ -180,7 +181,7 @@ public class MessagePopup : PopupController
 				});
 				if (array4.Length == 2)
 				{
-					this.message.transform.localPosition = new Vector3(float.Parse(array4[0]), float.Parse(array4[1]), -3f);
+					this.message.transform.localPosition = new Vector3(float.Parse(array4[0], CultureInfo.InvariantCulture), float.Parse(array4[1], CultureInfo.InvariantCulture), -3f);
 				}
 			}
 			if (pDef.AttributeMap["MessageScale"] != null)
@@ -191,7 +192,7 @@ public class MessagePopup : PopupController
 				});
 				if (array5.Length == 2)
 				{
-					this.message.transform.localScale = new Vector3(float.Parse(array5[0]), float.Parse(array5[1]), 1f);
+					this.message.transform.localScale = new Vector3(float.Parse(array5[0], CultureInfo.InvariantCulture), float.Parse(array5[1], CultureInfo.InvariantCulture), 1f);
 				}
 			}
 			if (pDef.AttributeMap["MessageLineWidth"] != null)
@@ -230,7 +231,7 @@ public class MessagePopup : PopupController
 				});
 				if (array6.Length == 2)
 				{
-					this.image.transform.localScale = new Vector3(float.Parse(array6[0]), float.Parse(array6[1]), 1f);
+					this.image.transform.localScale = new Vector3(float.Parse(array6[0], CultureInfo.InvariantCulture), float.Parse(array6[1], CultureInfo.InvariantCulture), 1f);
 				}
 			}
 			if (pDef.AttributeMap["ImagePosition"] != null)
@@ -243,8 +244,11 @@ public class MessagePopup : PopupController
 				{
 					// The same x,y places the image at z -3 and its background at z -2. A later
 					// ImageBGPosition key then overrides the background's position alone.
-					this.image.transform.localPosition = new Vector3(float.Parse(array7[0]), float.Parse(array7[1]), -3f);
-					this.imageBG.transform.localPosition = new Vector3(float.Parse(array7[0]), float.Parse(array7[1]), -2f);
+					this.image.transform.localPosition = new Vector3(float.Parse(array7[0], CultureInfo.InvariantCulture), float.Parse(array7[1], CultureInfo.InvariantCulture), -3f);
+					if (this.imageBG)
+					{
+						this.imageBG.transform.localPosition = new Vector3(float.Parse(array7[0], CultureInfo.InvariantCulture), float.Parse(array7[1], CultureInfo.InvariantCulture), -2f);
+					}
 				}
 			}
 			if (pDef.AttributeMap["ImageBGPosition"] != null)
@@ -255,7 +259,7 @@ public class MessagePopup : PopupController
 				});
 				if (array8.Length == 2)
 				{
-					this.imageBG.transform.localPosition = new Vector3(float.Parse(array8[0]), float.Parse(array8[1]), -2f);
+					this.imageBG.transform.localPosition = new Vector3(float.Parse(array8[0], CultureInfo.InvariantCulture), float.Parse(array8[1], CultureInfo.InvariantCulture), -2f);
 				}
 			}
 			if (pDef.AttributeMap["ImageText"] != null)
@@ -272,7 +276,7 @@ public class MessagePopup : PopupController
 				});
 				if (array9.Length == 2)
 				{
-					this.imageText.transform.localPosition = new Vector3(float.Parse(array9[0]), float.Parse(array9[1]), -3f);
+					this.imageText.transform.localPosition = new Vector3(float.Parse(array9[0], CultureInfo.InvariantCulture), float.Parse(array9[1], CultureInfo.InvariantCulture), -3f);
 				}
 			}
 		}
@@ -339,7 +343,7 @@ public class MessagePopup : PopupController
 				});
 				if (array10.Length == 2)
 				{
-					this.okButton.transform.localPosition = new Vector3(float.Parse(array10[0]), float.Parse(array10[1]), 0f);
+					this.okButton.transform.localPosition = new Vector3(float.Parse(array10[0], CultureInfo.InvariantCulture), float.Parse(array10[1], CultureInfo.InvariantCulture), 0f);
 				}
 			}
 		}

@@ -171,7 +171,6 @@ public class MunerisController : MonoBehaviour {
     public void Report(string eventName, Dictionary<string, string> @params)
     {
         AppEvents.report(eventName).setParameters(@params).execute();
-		AppEvents.report(eventName).execute();
 	}
 	#endregion
 	#region PPA

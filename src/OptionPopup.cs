@@ -170,6 +170,7 @@ public class OptionPopup : PopupController
 		this.sfxSlider.sliderValue = this.sfxVolume;
 		this.bgmVolume = userProfileManager.BackgroundMusicVolume;
 		this.bgmSlider.sliderValue = this.bgmVolume;
+		this.autoLogin = userProfileManager.PVPAutoLogin;
 		if (userProfileManager.PVPAutoLogin)
 		{
 			this.autoLoginSlider.sliderValue = 1f;
@@ -182,7 +183,10 @@ public class OptionPopup : PopupController
 			this.autoLoginThumb.target.spriteName = "bt_blue_frame_disable";
 			this.autoLoginThumb.normalSprite = "bt_blue_frame_disable";
 		}
+		this.selectedLangguage = userProfileManager.CurrentLanguage;
 		this.languagePopupList.selection = Enum.GetName(typeof(GameLanguage), userProfileManager.CurrentLanguage);
+		UIEventListener.Get(this.sfxSlider.thumb.gameObject).onPress -= new UIEventListener.BoolDelegate(this.OnPressSFXThumb);
+		UIEventListener.Get(this.bgmSlider.thumb.gameObject).onPress -= new UIEventListener.BoolDelegate(this.OnPressBGMThumb);
 		UIEventListener.Get(this.sfxSlider.thumb.gameObject).onPress += new UIEventListener.BoolDelegate(this.OnPressSFXThumb);
 		UIEventListener.Get(this.bgmSlider.thumb.gameObject).onPress += new UIEventListener.BoolDelegate(this.OnPressBGMThumb);
 		Manager.Audio.SoundControl.PlayBGMWithVolume(this.bgmVolume);

@@ -109,11 +109,11 @@ public class PanelManager : MonoBehaviour
         // After the pop, the new top is re-shown and the plane moved behind it.
         if(this.panelSequence.Count > 0)
         {
-            Vector3 pos = this.panelGroup[this.panelSequence[this.panelSequence.Count-1]].transform.position;
-            // Here world z is set to the remaining count, e.g. 2 panels left gives z = 2, not the
-            // -5 × count local z that ShowPanel uses.
-            pos.z = this.panelSequence.Count;
-            this.panelGroup[this.panelSequence[this.panelSequence.Count-1]].transform.position = pos;
+            Vector3 pos = this.panelGroup[this.panelSequence[this.panelSequence.Count-1]].transform.localPosition;
+            // The new top takes back its stacked depth, as ShowPanel gives it, e.g. 2 panels left
+            // gives local z = -10.
+            pos.z = -panelDiff * this.panelSequence.Count;
+            this.panelGroup[this.panelSequence[this.panelSequence.Count-1]].transform.localPosition = pos;
             this.panelGroup[this.panelSequence[this.panelSequence.Count-1]].Show();
             pos = this.screenPlaneClone.transform.position;
             pos.z = this.panelGroup[this.panelSequence[this.panelSequence.Count-1]].transform.position.z + 0.5f;

@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using AlvaVo.LegacyMethods;
 
 public class PausePopup : PopupController
@@ -72,7 +73,7 @@ public class PausePopup : PopupController
 			string[] positionString = pDef.GetAttributeValue("PopupPosition").Split(',');
 			if (positionString.Length == 2)
 			{
-				this.animationObject.transform.localPosition = new Vector3(float.Parse(positionString[0]), float.Parse(positionString[1]), -1.0f);
+				this.animationObject.transform.localPosition = new Vector3(float.Parse(positionString[0], CultureInfo.InvariantCulture), float.Parse(positionString[1], CultureInfo.InvariantCulture), -1.0f);
 			}
 		}
 		if (pDef.AttributeMap["Title"] != null)

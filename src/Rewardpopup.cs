@@ -6,6 +6,7 @@
  * falling back to a direct call when no tween is set. FinishShow then enables the backdrop, and
  * FinishHide disables everything and destroys the popup object, so each instance is shown once.
  */
+using System.Globalization;
 using UnityEngine;
 
 public class RewardPopup : PopupController {
@@ -75,7 +76,7 @@ public class RewardPopup : PopupController {
         if(pDef.AttributeMap["PopupPosition"] != null) {
             string[] strArr = ((string)pDef.GetAttributeValue("PopupPosition")).Split(',');
             if(strArr.Length == 2) {
-                animationObject.transform.localPosition = new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), -1);
+                animationObject.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -1);
             }
         }
 
@@ -93,7 +94,7 @@ public class RewardPopup : PopupController {
             if(pDef.AttributeMap["PopupIconPosition"] != null) {
                 string[] strArr = ((string)pDef.GetAttributeValue("PopupIconPosition")).Split(',');
                 if(strArr.Length == 2) {
-                    icon.transform.localPosition = new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), -1f);
+                    icon.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -1f);
                 }
             }
 
@@ -107,7 +108,7 @@ public class RewardPopup : PopupController {
             if(pDef.AttributeMap["TitlePosition"] != null) {
                 string[] strArr = ((string)pDef.GetAttributeValue("TitlePosition")).Split(',');
                 if(strArr.Length == 2) {
-                    title.transform.localPosition = new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), -3f);
+                    title.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -3f);
                 }
             }
         }
@@ -119,14 +120,14 @@ public class RewardPopup : PopupController {
             if (pDef.AttributeMap["MessagePosition"] != null) {
                 string[] strArr = ((string)pDef.GetAttributeValue("MessagePosition")).Split(',');
                 if (strArr.Length == 2) {
-                    message.transform.localPosition = new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), -3);
+                    message.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -3);
                 }
             }
 
             if(pDef.AttributeMap["MessageScale"] != null) {
                 string[] strArr = ((string)pDef.GetAttributeValue("MessageScale")).Split(',');
                 if(strArr.Length == 2) {
-                    message.transform.localScale = new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), 1);
+                    message.transform.localScale = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), 1);
                 }
             }
 
@@ -174,7 +175,7 @@ public class RewardPopup : PopupController {
             if(pDef.AttributeMap["OKButtonPosition"]!= null) {
                 string[] strArr = ((string)pDef.GetAttributeValue("OKButtonPosition")).Split(',');
                 if(strArr.Length == 2) {
-                    okButton.transform.localPosition = new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), 0f);
+                    okButton.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), 0f);
                 }
             }
         }
@@ -185,7 +186,9 @@ public class RewardPopup : PopupController {
                 cancelButton.target.enabled = true;
                 cancelButton.gameObject.SetActive(true);
                 cancelButtonLabel.text = (string)pDef.GetAttributeValue("CancelButtonLabel");
-                okButton.transform.localPosition = new Vector3(120, 0, 0);
+                if(okButton != null) {
+                    okButton.transform.localPosition = new Vector3(120, 0, 0);
+                }
                 cancelButton.transform.localPosition = new Vector3(-120, 0, 0);
             }
             if(pDef.AttributeMap["CancelButtonVisible"] != null) {

@@ -78,13 +78,13 @@ public class TransferPopup : PopupController {
 
         TransferPackage tmpPk;
 
-        // The list must not be empty, because 360 / Count is integer division and would throw.
-        // With four packages the step is 90°, placing the packages at top, right, bottom and left.
+        // The circle is shared evenly among the packages. With four packages the step is 90°,
+        // placing the packages at top, right, bottom and left.
         System.Collections.ArrayList iterationList = Manager.PackageConfig.GetCoinPackageList();
 
         float DIM_CONTENT_R = 200f;
 
-        float dA = Mathf.Deg2Rad * (360 / iterationList.Count);
+        float dA = Mathf.Deg2Rad * (360f / iterationList.Count);
         Vector2 center = Vector2.zero;
 
         int index = 0;

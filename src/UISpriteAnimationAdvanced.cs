@@ -114,9 +114,9 @@ public class UISpriteAnimationAdvanced : MonoBehaviour
                     case AnimationMode.PingPong:
                         if (!reverse)
                         {
-                            // On passing the end, the index is set back to the last frame and the
-                            // direction flips, so the next frames count down.
-                            if (++mIndex >= mSpriteNames.Count)
+                            // On reaching the last frame the direction flips, so the next frames
+                            // count down.
+                            if (++mIndex >= mSpriteNames.Count - 1)
                             {
                                 mIndex = mSpriteNames.Count - 1;
                                 reverse = true;

@@ -205,6 +205,8 @@ public class UpgradeButton : MonoBehaviour
 		else
 		{
 			unlockMsg.enabled = false;
+			levelLabel.enabled = true;
+			buttonLabel.enabled = true;
 			
 			// The new badge appears only while the current stage level equals the definition's
 			// unlockLevel exactly, and never at stage level 1.

@@ -36,6 +36,12 @@ public class UpgradeCreatureButton : UpgradeButton
 		}
 		else
 		{
+			healthIcon.enabled = true;
+			healthText.enabled = true;
+
+			atkIcon.enabled = true;
+			atkText.enabled = true;
+
 			// An optional upgradeIcon attribute replaces the attack sprite.
 			if (def.AttributeMap["upgradeIcon"] != null)
 			{

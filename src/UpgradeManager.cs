@@ -281,7 +281,7 @@ public class UpgradeManager : MonoBehaviour {
         }
 
         if (allObject[def.Key].LevelNum.Equals("-1")) {
-            unlockLevel = def.GetAttributeValue(KEY_UNLOCK_LEVEL);
+            unlockLevel = def.GetAttributeValue(KEY_UNLOCK_LEVEL) == null ? "0" : def.GetAttributeValue(KEY_UNLOCK_LEVEL);
         } else {
             unlockLevel = allObject[def.Key].GetAttributeValue(KEY_UNLOCK_LEVEL) == null ? "0" : allObject[def.Key].GetAttributeValue(KEY_UNLOCK_LEVEL);
         }

@@ -33,7 +33,7 @@ public class MunerisTests {
         Manager.MunerisController.Report("Won", map);
         Manager.MunerisController.LogPPA("1stWin");
         Manager.MunerisController.ShowCustomerSupport();
-        Assert.Equal(new string[] { "Opened", "Won {Level=3}", "Won", "1stWin", "customersupport" }, AppEvents.Reported.ToArray());
+        Assert.Equal(new string[] { "Opened", "Won {Level=3}", "1stWin", "customersupport" }, AppEvents.Reported.ToArray());
     }
 
     [Fact]

@@ -38,6 +38,8 @@ public class PanelTests {
         panels.CloseLastPanel();
         Assert.False(info.Visible || info.GetComponentInChildren<UIPanel>().enabled);
         Assert.True(shop.Visible);
+        Assert.Equal(-5f, shop.transform.localPosition.z);
+        Assert.Equal(-4.5f, panels.ScreenPlaneClone.transform.position.z);
         Assert.True(panels.ScreenPlaneClone.activeSelf);
 
         panels.ClosePanel("Shop");

@@ -5,6 +5,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +58,33 @@ public class PopupTests {
         Assert.Equal(new PopupResponse[] { PopupResponse.FinishShow, PopupResponse.Confirm, PopupResponse.FinishHide }, responses.ToArray());
         Assert.True(go == null);
         Assert.False(Manager.PopupManager.IsShowing);
+    }
+
+    [Fact]
+    public void PopupsReadFractionsOnADeviceThatWritesThemWithACommaAndDoWithoutTheirTweenAndImageBackground() {
+        TestGame.Start();
+        MessagePopup message = TestGame.MessagePopupPrefab(PopupType.Massage);
+        TestGame.Set(message, "animationObject", null);
+        TestGame.Set(message, "imageBG", null);
+        Hashtable para = new Hashtable();
+        para.Add("PopupPosition", "0,40");
+        para.Add("Image", "icon_gem");
+        para.Add("ImagePosition", "4,65");
+        para.Add("MessageScale", "0.8,0.8");
+        para.Add("OKButtonLabel", "Yes");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        foreach (PopupController prefab in new PopupController[] { message, LobbyTests.Popup<RewardPopup>(PopupType.Massage) }) {
+            TestGame.Scenes["Map"] = delegate { TestGame.PopupRoot(prefab); };
+            TestGame.Load("Map");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            GameObject go = Manager.PopupManager.ShowPopup(null, Message(para)).gameObject;
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(new Vector3(0.8f, 0.8f, 1f), TestGame.Find(go, "message").transform.localScale);
+            Assert.Equal("Yes", TestGame.Find(TestGame.Find(go, "okButton"), "Label").GetComponent<UILabel>().text);
+            if (prefab == message) {
+                Assert.Equal(new Vector3(4f, 65f, -3f), TestGame.Find(go, "image").transform.localPosition);
+            }
+        }
     }
 
     [Fact]

@@ -191,6 +191,7 @@ public class UpgradeScreenTests {
         UICamera.Click(Entry("Unit_U03"));
         Confirm("UpgradePopup(Clone)");
         Assert.Equal("12", Label("Unit_U03", "atkText").text);
+        Assert.True(Label("Unit_U03", "atkText").enabled);
         Assert.Equal("icon_heal", TestGame.Find(GameObject.Find("Unit_U03"), "atkIcon").GetComponent<UISprite>().spriteName);
     }
 

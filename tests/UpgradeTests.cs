@@ -48,6 +48,11 @@ public class UpgradeTests {
         upgrades.Purchase(BuyUnit.Gems, -10);
         Assert.True(upgrades.Upgrade(PurchaseType.Support, Manager.EnvUnitConfig, "SPSlotLimit"));
         Assert.Equal(2, hero.SpSlotLimit);
+
+        // A unit whose definition names no unlock level is open from the start.
+        Manager.ArmyUnitConfig.GetDefinitionByInternalKey("U03").AttributeMap.Remove("unlockLevel");
+        upgrades.Purchase(BuyUnit.Gems, -5);
+        Assert.True(upgrades.Upgrade(PurchaseType.Unit, Manager.ArmyUnitConfig, "U03"));
     }
 
     [Fact]

@@ -118,7 +118,7 @@ public class WidgetTests {
         TestGame.Start();
         Assert.Equal("run2 run3 run1 run2", Frames(Animation(UISpriteAnimationAdvanced.AnimationMode.Normal, true), 4));
         Assert.Equal("run2 run1 run3 run2", Frames(Animation(UISpriteAnimationAdvanced.AnimationMode.Reverse, true), 4));
-        Assert.Equal("run2 run3 run3 run2 run1", Frames(Animation(UISpriteAnimationAdvanced.AnimationMode.PingPong, true), 5));
+        Assert.Equal("run2 run3 run2 run1 run2", Frames(Animation(UISpriteAnimationAdvanced.AnimationMode.PingPong, true), 5));
 
         UISpriteAnimationAdvanced once = Animation(UISpriteAnimationAdvanced.AnimationMode.Normal, false);
         Assert.Equal("run2 run3 run3 run3", Frames(once, 4));
