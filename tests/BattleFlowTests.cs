@@ -182,23 +182,15 @@ public class BattleFlowTests {
     }
 
     private static PausePopup PausePopupPrefab() {
-        GameObject root = new GameObject("PausePopup");
-        root.SetActive(false);
-        root.AddComponent<UIPanel>();
-        PausePopup popup = root.AddComponent<PausePopup>();
-        TestGame.Set(popup, "screenPlane", TestGame.Widget<UISprite>(root, "ScreenPlane"));
+        PausePopup popup;
+        GameObject body = TestGame.PopupBody("PausePopup", out popup);
         foreach (string label in new string[] { "title", "continueButtonLabel", "restartButtonLabel", "exitButtonLabel" }) {
-            TestGame.Set(popup, label, TestGame.Widget<UILabel>(root, label));
+            TestGame.Set(popup, label, TestGame.Widget<UILabel>(popup.gameObject, label));
         }
-        GameObject body = ManagerPrefab.Child(root, "Body");
-        TweenScaleWithBounce tween = body.AddComponent<TweenScaleWithBounce>();
-        tween.duration = 0.3f;
-        tween.enabled = false;
-        TestGame.Set(popup, "animationObject", tween);
         foreach (string button in new string[] { "continueButton", "restartButton", "exitButton" }) {
             TestGame.Set(popup, button, ManagerPrefab.Child(body, button));
         }
-        EngineHost.MakePrefab(root);
+        EngineHost.MakePrefab(popup.gameObject);
         return popup;
     }
 
