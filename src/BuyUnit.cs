@@ -1,6 +1,5 @@
 /*
- * The currency a price is paid in. Coins must stay 0: prices name their unit by number and
- * UpgradeManager tests for 0.
+ * The currency a price is paid in. Coins must stay 0: prices name their unit by number.
  */
 public enum BuyUnit {
     Coins = 0,

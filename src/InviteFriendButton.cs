@@ -72,7 +72,7 @@ public class InviteFriendButton : MonoBehaviour {
         
 		// Popup definition id passed as a string; the title, message, button label and icon come
 		// from popupData.
-		string popupId = 1.ToString();
+		string popupId = ((int)PopupType.Massage).ToString();
 		Definition def = new Definition(popupId);
 		def.AttributeMap = popupData;
 		

@@ -463,7 +463,7 @@ public class Lobby : MonoBehaviour
 		evPack[ParamKeyLobby.ReturnBool] = true;
 		// Both players pay the 30-point round cost, each exactly once: the receiver here, and the
 		// sender in HandleResponseStartGame. For example, 100 points becomes 70.
-		Manager.UserProfileManager.PvpPoint -= 30f;
+		Manager.UserProfileManager.PvpPoint -= UserProfileManager.PVP_GAME_COST;
 		Manager.NetworkEventManager.StartGameState = StartGameState.Normal;
 		Manager.NetworkEventManager.ClientStartState = StartGameState.Normal;
 		Manager.ResponseManager.SendResponseStartGame(evPack);
@@ -487,7 +487,7 @@ public class Lobby : MonoBehaviour
 			Debug.Log("tagtag");
 			Manager.NetworkEventManager.StartGameState = StartGameState.Normal;
 			Manager.NetworkEventManager.ClientStartState = StartGameState.Normal;
-			Manager.UserProfileManager.PvpPoint -= 30f;
+			Manager.UserProfileManager.PvpPoint -= UserProfileManager.PVP_GAME_COST;
 			Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.PlayGame);
 		}
 	}
@@ -761,7 +761,7 @@ public class Lobby : MonoBehaviour
 			if (Manager.NetworkEventManager.ClientStartState == StartGameState.WaitingStartGame) {
 				Manager.NetworkEventManager.StartGameState = StartGameState.Normal;
 				Manager.NetworkEventManager.ClientStartState = StartGameState.Normal;
-				Manager.UserProfileManager.PvpPoint -= 30f;
+				Manager.UserProfileManager.PvpPoint -= UserProfileManager.PVP_GAME_COST;
 				Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.PlayGame);
 			} else {
 				Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.SelectionMenu);

@@ -83,7 +83,7 @@ public class MunerisController : MonoBehaviour {
 		    para.Add("OKButtonLabel", " ");
 		    para.Add("CancelButtonVisible", "False");
 			para.Add("CloseButtonVisible", "false");
-		    string popupId = 1.ToString();
+		    string popupId = ((int)PopupType.Massage).ToString();
 		    Definition definition = new Definition(popupId);
 		    definition.AttributeMap = para;
 		    Manager.PopupManager.ShowPopup(null, definition);
@@ -116,7 +116,7 @@ public class MunerisController : MonoBehaviour {
     	para.Add("OKButtonLabel", loc.Get(" "));
     	para.Add("CancelButtonVisible", "False");
 		para.Add("CloseButtonVisible", "false");
-    	string popupId = 1.ToString();
+    	string popupId = ((int)PopupType.Massage).ToString();
     	Definition definition = new Definition(popupId);
     	definition.AttributeMap = para;
     	Manager.PopupManager.ShowPopup(null, definition);
@@ -330,7 +330,7 @@ public class MunerisController : MonoBehaviour {
     	para.Add("CancelButtonVisible", "False");
 		para.Add("CloseButtonVisible", "false");
 		para.Add("PopupIcon", "icon_caution");
-    	string popupId = 1.ToString();
+    	string popupId = ((int)PopupType.Massage).ToString();
     	Definition definition = new Definition(popupId);
     	definition.AttributeMap = para;
     	Manager.PopupManager.ShowPopup(null, definition);		

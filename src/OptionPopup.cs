@@ -234,7 +234,7 @@ public class OptionPopup : PopupController
 		hashtable.Add(KEY_OK_BTN_LABEL, Localization.instance.Get("txt_Yes"));
 		hashtable.Add("CancelButtonLabel", Localization.instance.Get("txt_No"));
 		hashtable.Add("PopupIcon", "icon_caution");
-		string pID = 1.ToString();
+		string pID = ((int)PopupType.Massage).ToString();
 		Definition pDef = new Definition(pID)
 		{
 			AttributeMap = hashtable

@@ -132,7 +132,7 @@ public class ReviveManager :  MonoBehaviour
 		}
 
         // PopupManager parses this key as an integer to pick the popup type.
-        string popUpKey = 6.ToString();
+        string popUpKey = ((int)PopupType.Revive).ToString();
         Definition def = new Definition(popUpKey);
         
         def.AttributeMap = popupParams;

@@ -280,7 +280,7 @@ public class TransferPopup : PopupController {
             attrMap.Add("CancelButtonLabel", " ");
             attrMap.Add("CloseButtonVisible", "false");
 
-            string msgName = 1.ToString();
+            string msgName = ((int)PopupType.Massage).ToString();
             Definition def = new Definition(msgName);
             def.AttributeMap = attrMap;
             Manager.PopupManager.ShowPopup(ShopPopupResponse, def);

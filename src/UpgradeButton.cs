@@ -315,8 +315,8 @@ public class UpgradeButton : MonoBehaviour
 		popupConfig.Add("OKButtonVisible", "False");
 		popupConfig.Add("CancelButtonVisible", "False");
 
-		// Popup settings travel as the AttributeMap of a Definition created with key "1".
-		string key = "1";
+		// Popup settings travel as the AttributeMap of a Definition keyed by the message popup type.
+		string key = ((int)PopupType.Massage).ToString();
 		Definition info = new Definition(key);
 		info.AttributeMap = popupConfig;
 		Manager.PopupManager.ShowPopup(null, info);
@@ -383,7 +383,7 @@ public class UpgradeButton : MonoBehaviour
 					popupConfig.Add("CloseButtonVisible", "false");
 					popupConfig.Add("PopupIcon", "icon_caution");
 
-					string key = "1";
+					string key = ((int)PopupType.Massage).ToString();
 					Definition info = new Definition(key);
 					info.AttributeMap = popupConfig;
 					Manager.PopupManager.ShowPopup(OnNotEnoughPopupClose, info);
@@ -473,7 +473,7 @@ public class UpgradeButton : MonoBehaviour
 		popupConfig.Add("OKButtonLabel", " ");
 		popupConfig.Add("CancelButtonVisible", "False");
 		
-		string key = "1";
+		string key = ((int)PopupType.Massage).ToString();
 		Definition info = new Definition(key);
 		info.AttributeMap = popupConfig;
 		Manager.PopupManager.ShowPopup(OnWarningPopupClose, info);

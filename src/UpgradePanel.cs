@@ -163,9 +163,8 @@ public class UpgradePanel : MonoBehaviour {
             newAttributes.Add("OKButtonLabel", " ");
             newAttributes.Add("CancelButtonVisible", "False");
             newAttributes.Add("CloseButtonVisible", "false");
-            const int sampleShowID = 1;
-            string newShowID = sampleShowID.ToString();
-            Definition popupDef = new Definition(newShowID);
+            string popupId = ((int)PopupType.Massage).ToString();
+            Definition popupDef = new Definition(popupId);
             popupDef.AttributeMap = newAttributes;
 			Manager.PopupManager.ShowPopup(null, popupDef);
         }

@@ -49,7 +49,7 @@ public class UseEnergyItem : MonoBehaviour
         // Cached for OnClick and PressUserEnergyPopup, which read its Key, name, icon and
         // affectedValue.
         itemDef = Manager.ItemConfig.GetDefinitionByInternalKey(KEY_ENERGY);
-		if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[KEY_ENERGY] < 1 || Manager.UserProfileManager.PvpPoint == 90)
+		if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[KEY_ENERGY] < 1 || Manager.UserProfileManager.PvpPoint == UserProfileManager.PVP_POINT_CAP)
 		{
 			Visible = false;
 			arrow.enabled = false;
@@ -62,7 +62,7 @@ public class UseEnergyItem : MonoBehaviour
     {
 		// Rechecked every frame, so the arrow and click gate follow stock or point changes made
 		// anywhere, including the hide done on confirm.
-		if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[KEY_ENERGY] < 1 || Manager.UserProfileManager.PvpPoint == 90)
+		if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[KEY_ENERGY] < 1 || Manager.UserProfileManager.PvpPoint == UserProfileManager.PVP_POINT_CAP)
 		{
 			Visible = false;
 			arrow.enabled = false;

@@ -269,7 +269,7 @@ namespace AlvaVo.ThorDefense {
 					}else{
 						LoadSceneWithLoadingScreen(Scene.MapSelection);
 					}
-				}else if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVP && Manager.NetworkEventManager.StartGameState == 0){ // If game mode is PvP
+				}else if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVP && Manager.NetworkEventManager.StartGameState == StartGameState.None){ // If game mode is PvP
 					LoadSceneWithLoadingScreen(Scene.UpgradeMenu);
 				}else{
 					Manager.UserProfileManager.ReloadPVPProfile();

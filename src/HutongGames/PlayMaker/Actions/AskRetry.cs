@@ -123,7 +123,7 @@ namespace HutongGames.PlayMaker.Actions {
             definitionParamater.Add("CloseButtonVisible", "false");
             definitionParamater.Add("PopupIcon", "icon_caution");
 
-            string internalKey = 1.ToString();
+            string internalKey = ((int)PopupType.Massage).ToString();
             Definition popupDef = new Definition(internalKey);
             popupDef.AttributeMap = definitionParamater;
             // If the opponent's message arrives while the popup is open, SetupPopUp replaces its
@@ -159,7 +159,7 @@ namespace HutongGames.PlayMaker.Actions {
                         definitionParamater.Add("CloseButtonVisible", "false");
                         definitionParamater.Add("PopupIcon", "icon_caution");
 
-                        string internalKey = 1.ToString();
+                        string internalKey = ((int)PopupType.Massage).ToString();
                         Definition popupDef = new Definition(internalKey);
                         popupDef.AttributeMap = definitionParamater;
                         // FINISHED is not fired here; PressEPWarningPopup fires it when the

@@ -146,7 +146,7 @@ namespace HutongGames.PlayMaker.Actions {
                 definitionParamater.Add("AwardCoinNum", awardCoins.ToString());
             }
 
-            string internalKey = 7.ToString();
+            string internalKey = ((int)PopupType.Result).ToString();
             Definition popupDef = new Definition(internalKey);
             popupDef.AttributeMap = definitionParamater;
             // ResultPopupHandler receives both the FinishShow and the Confirm responses of this

@@ -309,8 +309,8 @@ namespace HutongGames.PlayMaker.Actions {
                 return;
             }
 
-            if (!evData.Contains(-19) ||
-                !evData.Contains(0) || !evData.Contains(1)) {
+            if (!evData.Contains((int)ParamKeyBasic.Sender) ||
+                !evData.Contains((int)ParamKeySPAttack.SPIndex) || !evData.Contains((int)ParamKeySPAttack.Position)) {
                 Debug.Log("Require ParamKeySPAttack not found");
                 return;
             }
