@@ -11,7 +11,7 @@ public class BuyButton : MonoBehaviour {
     private UITabHost tabHost;
 
 	public virtual void OnClick() {
-        Manager.PopupManager.ShowPopup(popup, new PopupController.PopupHandler(OnShopPopupClose), (Configuration)null, (Definition)null);
+        Manager.PopupManager.ShowPopup(popup, new PopupController.PopupHandler(OnShopPopupClose), null, null);
 	}
 
     public void OnShopPopupClose(PopupResponse response) {

@@ -124,7 +124,7 @@ public class DailyRewardPopup : PopupController
 			
 			// Instantiate on a component clones its whole GameObject and returns the copy's
 			// component.
-			DailyRewardContent tempReward = (DailyRewardContent)Instantiate(dailyRewardContent);
+			DailyRewardContent tempReward = Instantiate(dailyRewardContent);
 			
 			Transform trampstransform = tempReward.gameObject.transform;
 			// The parent is set first, so the scale and position below are relative to dayContent.

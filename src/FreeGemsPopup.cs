@@ -42,7 +42,7 @@ public class FreeGemsPopup : PopupController
     /// </summary>
     private void InitializePackage(string packageKey, Vector3 newPos)
     {
-        FreeGemsPackage freeGemsPackageObj = (FreeGemsPackage)Instantiate(freeGemsPackage);
+        FreeGemsPackage freeGemsPackageObj = Instantiate(freeGemsPackage);
         Transform packageTransform = freeGemsPackageObj.gameObject.transform;
         packageTransform.parent = package;
         packageTransform.localScale = Vector3.one;

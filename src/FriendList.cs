@@ -115,7 +115,7 @@ public class FriendList : MonoBehaviour {
 									ActiveRecursion.SetActiveRecursivelyLegacy(item.gameObject, true);
 								} else {
 									// new
-									GameObject obj = (GameObject)Instantiate(friendListItemObject);
+									GameObject obj = Instantiate(friendListItemObject);
 									item = obj.GetComponent<FriendListItem>();
 									item.SetupItem(lobby, pair.Value, (string)entry.Value, eachpic);
 									// New items are parented under this object at unit scale, so
@@ -144,7 +144,7 @@ public class FriendList : MonoBehaviour {
 									eachpic = (friendPic.ContainsKey((string)pair.Value.CustomProperties["ClientPlayerID"])) ? friendPic[(string)pair.Value.CustomProperties["ClientPlayerID"]] : string.Empty;
 								}
 
-								GameObject obj = (GameObject)Instantiate(friendListItemObject);
+								GameObject obj = Instantiate(friendListItemObject);
 								item = obj.GetComponent<FriendListItem>();
 								item.SetupItem(lobby, pair.Value, (string)entry.Value, eachpic);
 								item.transform.parent = transform;

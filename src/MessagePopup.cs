@@ -205,7 +205,7 @@ public class MessagePopup : PopupController
 			{
 				// The pivot name is matched without regard to case, so "center" gives Center. An
 				// unknown name throws.
-				UIWidget.Pivot pivot = (UIWidget.Pivot)((int)Enum.Parse(typeof(UIWidget.Pivot), pDef.GetAttributeValue("MessagePivot"), true));
+				UIWidget.Pivot pivot = (UIWidget.Pivot)Enum.Parse(typeof(UIWidget.Pivot), pDef.GetAttributeValue("MessagePivot"), true);
 				this.message.pivot = pivot;
 			}
 		}

@@ -301,7 +301,7 @@ public class OptionPopup : PopupController
 	{
 		// Matching is case-sensitive. The list items are enum names, so they parse, but any other
 		// string throws.
-		this.selectedLangguage = (GameLanguage)((int)Enum.Parse(typeof(GameLanguage), selectedItem));
+		this.selectedLangguage = (GameLanguage)Enum.Parse(typeof(GameLanguage), selectedItem);
 	}
 
 	private void TutorialResponse(PopupResponse response)

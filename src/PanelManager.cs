@@ -45,7 +45,7 @@ public class PanelManager : MonoBehaviour
         this.panelGroup = new Dictionary<string,UIPanelGroup>();
         this.panelSequence = new List<string>();
 
-        screenPlaneClone = (GameObject)GameObject.Instantiate(screenPlane);
+        screenPlaneClone = GameObject.Instantiate(screenPlane);
         screenPlaneClone.name = screenPlane.name;
 		// Left disabled so nothing fades until FadeIn or FadeOut; those methods treat enabled as
 		// "a fade is running".

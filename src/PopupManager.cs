@@ -162,7 +162,7 @@ public class PopupManager : MonoBehaviour {
 		if(PopupPrefabs.ContainsKey((int)popType)){
 			isPopping = true;
 			Debug.Log("isPopping =  true");
-			PopupController newPopup = Instantiate(PopupPrefabs[(int)popType]) as PopupController;
+			PopupController newPopup = Instantiate(PopupPrefabs[(int)popType]);
 			newPopup.transform.parent = popupRoot.transform;
 			
 			// Setup pop up controller
@@ -195,7 +195,7 @@ public class PopupManager : MonoBehaviour {
 		if(PopupPrefabs.ContainsKey((int)pType)){
 			isPopping = true;
 			Debug.Log("isPopping = true");
-			PopupController newPopup = Instantiate(PopupPrefabs[(int)pType]) as PopupController;
+			PopupController newPopup = Instantiate(PopupPrefabs[(int)pType]);
 			newPopup.transform.parent = popupRoot.transform;
 			
 			// Setup pop up controller

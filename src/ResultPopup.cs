@@ -179,12 +179,12 @@ public class ResultPopup : PopupController
         int totalCoinNum = 0;
 		if (pDef.AttributeMap[KEY_AWARD_COIN_NUM] != null)
 		{
-			totalCoinNum += int.Parse(pDef.GetAttributeValue(KEY_AWARD_COIN_NUM).ToString());
+			totalCoinNum += int.Parse(pDef.GetAttributeValue(KEY_AWARD_COIN_NUM));
 		}
 
 		if (pDef.AttributeMap[KEY_PICKED_COIN_NUM] != null)
 		{
-			totalCoinNum += int.Parse(pDef.GetAttributeValue(KEY_PICKED_COIN_NUM).ToString());
+			totalCoinNum += int.Parse(pDef.GetAttributeValue(KEY_PICKED_COIN_NUM));
 		}
 		this.coinLabels[2].text = totalCoinNum.ToString();
 
@@ -193,12 +193,12 @@ public class ResultPopup : PopupController
 		// Gems add up the same way into the label at index 5.
 		if (pDef.AttributeMap[KEY_AWARD_GEM_NUM] != null)
 		{
-			totalGemNum += int.Parse(pDef.GetAttributeValue(KEY_AWARD_GEM_NUM).ToString());
+			totalGemNum += int.Parse(pDef.GetAttributeValue(KEY_AWARD_GEM_NUM));
 		}
 		
 		if (pDef.AttributeMap[KEY_PICKED_GEM_NUM] != null)
 		{
-			totalGemNum += int.Parse(pDef.GetAttributeValue(KEY_PICKED_GEM_NUM).ToString());
+			totalGemNum += int.Parse(pDef.GetAttributeValue(KEY_PICKED_GEM_NUM));
 		}
 		this.coinLabels[5].text = totalGemNum.ToString();
 
@@ -222,7 +222,7 @@ public class ResultPopup : PopupController
 
                 for (int i = 0; i < itemIconList.Length; ++i)
                 {
-                    ResultItem resultItem = Instantiate(this.iconPrefab) as ResultItem;
+                    ResultItem resultItem = Instantiate(this.iconPrefab);
                     resultItem.ItemIcon.spriteName = itemIconList[i];
                     resultItem.ItemIcon.MakePixelPerfect();
                     Transform itemTransform = resultItem.transform;

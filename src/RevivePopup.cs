@@ -104,7 +104,7 @@ public class RevivePopup : PopupController
 			int xPos = -32 * (itemIconList.Length-1);
 			for (int i = 0; i < itemIconList.Length; ++i)
 			{
-				UISprite sprite = Instantiate(this.iconPrefab) as UISprite;
+				UISprite sprite = Instantiate(this.iconPrefab);
 				sprite.spriteName = itemIconList[i];
 				sprite.MakePixelPerfect();
 				Transform spriteTransform = sprite.transform;

@@ -74,7 +74,7 @@ public class RewardPopup : PopupController {
         responseHandler = pHandler;
 
         if(pDef.AttributeMap["PopupPosition"] != null) {
-            string[] strArr = ((string)pDef.GetAttributeValue("PopupPosition")).Split(',');
+            string[] strArr = pDef.GetAttributeValue("PopupPosition").Split(',');
             if(strArr.Length == 2) {
                 animationObject.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -1);
             }
@@ -82,7 +82,7 @@ public class RewardPopup : PopupController {
 
         if(icon != null) {
             if(pDef.AttributeMap["PopupIcon"] != null) {
-                icon.spriteName = (string)pDef.GetAttributeValue("PopupIcon");
+                icon.spriteName = pDef.GetAttributeValue("PopupIcon");
                 icon.MakePixelPerfect();
             }
             else {
@@ -92,7 +92,7 @@ public class RewardPopup : PopupController {
             }
 
             if(pDef.AttributeMap["PopupIconPosition"] != null) {
-                string[] strArr = ((string)pDef.GetAttributeValue("PopupIconPosition")).Split(',');
+                string[] strArr = pDef.GetAttributeValue("PopupIconPosition").Split(',');
                 if(strArr.Length == 2) {
                     icon.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -1f);
                 }
@@ -102,11 +102,11 @@ public class RewardPopup : PopupController {
 
         if(title) {
             if(pDef.AttributeMap["Title"] != null) {
-                title.text = (string)pDef.GetAttributeValue("Title");
+                title.text = pDef.GetAttributeValue("Title");
             }
 
             if(pDef.AttributeMap["TitlePosition"] != null) {
-                string[] strArr = ((string)pDef.GetAttributeValue("TitlePosition")).Split(',');
+                string[] strArr = pDef.GetAttributeValue("TitlePosition").Split(',');
                 if(strArr.Length == 2) {
                     title.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -3f);
                 }
@@ -114,39 +114,39 @@ public class RewardPopup : PopupController {
         }
         if(message) {
             if (pDef.AttributeMap["Message"] != null) {
-                message.text = (string)pDef.GetAttributeValue("Message");
+                message.text = pDef.GetAttributeValue("Message");
             }
 
             if (pDef.AttributeMap["MessagePosition"] != null) {
-                string[] strArr = ((string)pDef.GetAttributeValue("MessagePosition")).Split(',');
+                string[] strArr = pDef.GetAttributeValue("MessagePosition").Split(',');
                 if (strArr.Length == 2) {
                     message.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), -3);
                 }
             }
 
             if(pDef.AttributeMap["MessageScale"] != null) {
-                string[] strArr = ((string)pDef.GetAttributeValue("MessageScale")).Split(',');
+                string[] strArr = pDef.GetAttributeValue("MessageScale").Split(',');
                 if(strArr.Length == 2) {
                     message.transform.localScale = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), 1);
                 }
             }
 
             if(pDef.AttributeMap["MessageLineWidth"] != null) {
-                int lineWidth = int.Parse((string)pDef.GetAttributeValue("MessageLineWidth"));
+                int lineWidth = int.Parse(pDef.GetAttributeValue("MessageLineWidth"));
                 message.lineWidth = lineWidth;
             }
 
             if(pDef.AttributeMap["MessagePivot"] != null) {
                 // Case-insensitive parse, so "center" and "Center" both match, while a name that
                 // is not a Pivot member throws.
-                UIWidget.Pivot pivot = (UIWidget.Pivot)System.Enum.Parse(typeof(UIWidget.Pivot), (string)pDef.GetAttributeValue("MessagePivot"), true);
+                UIWidget.Pivot pivot = (UIWidget.Pivot)System.Enum.Parse(typeof(UIWidget.Pivot), pDef.GetAttributeValue("MessagePivot"), true);
                 message.pivot = pivot;
             }
         }
 
         if(bottomMessage && pDef.AttributeMap["BottomMessage"] != null) {
             Debug.Log(pDef.GetAttributeValue("BottomMessage"));
-            bottomMessage.text = (string)pDef.GetAttributeValue("BottomMessage");
+            bottomMessage.text = pDef.GetAttributeValue("BottomMessage");
         }
 
         if(okButton != null) {
@@ -154,7 +154,7 @@ public class RewardPopup : PopupController {
             // target disabled and a blank label. The cancel block further down can then reposition
             // both.
             if(pDef.AttributeMap[KEY_OK_BTN_LABEL] != null) {
-                okButtonLabel.text = (string)pDef.GetAttributeValue(KEY_OK_BTN_LABEL);
+                okButtonLabel.text = pDef.GetAttributeValue(KEY_OK_BTN_LABEL);
                 okButton.transform.localPosition = Vector3.zero;
                 if(cancelButton != null) {
                     cancelButton.target.enabled = false;
@@ -173,7 +173,7 @@ public class RewardPopup : PopupController {
             }
 
             if(pDef.AttributeMap["OKButtonPosition"]!= null) {
-                string[] strArr = ((string)pDef.GetAttributeValue("OKButtonPosition")).Split(',');
+                string[] strArr = pDef.GetAttributeValue("OKButtonPosition").Split(',');
                 if(strArr.Length == 2) {
                     okButton.transform.localPosition = new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), 0f);
                 }
@@ -185,7 +185,7 @@ public class RewardPopup : PopupController {
             if(pDef.AttributeMap["CancelButtonLabel"] != null) {
                 cancelButton.target.enabled = true;
                 cancelButton.gameObject.SetActive(true);
-                cancelButtonLabel.text = (string)pDef.GetAttributeValue("CancelButtonLabel");
+                cancelButtonLabel.text = pDef.GetAttributeValue("CancelButtonLabel");
                 if(okButton != null) {
                     okButton.transform.localPosition = new Vector3(120, 0, 0);
                 }
@@ -206,14 +206,14 @@ public class RewardPopup : PopupController {
         }
 
         if(pDef.AttributeMap[KEY_REWARDED_ITEM] != null) {
-            string[] strItemArr = ((string)pDef.GetAttributeValue(KEY_REWARDED_ITEM)).Split(';');
+            string[] strItemArr = pDef.GetAttributeValue(KEY_REWARDED_ITEM).Split(';');
             // The last segment after the final ';' is never read, so the string is expected to end
             // with ';'. For example, "a,3;b,5;" splits into three parts and yields two items. An
             // entry without exactly one comma is skipped, yet it still takes its slot index.
             for(int i = 0; i < strItemArr.Length-1; i++) {
                 string[] strArr = strItemArr[i].Split(',');
                 if(strArr.Length == 2) {
-                    GameObject itemInstance = (GameObject)Instantiate(itemPrefab);
+                    GameObject itemInstance = Instantiate(itemPrefab);
                     UISprite itemIcon = itemInstance.GetComponentInChildren<UISprite>();
                     itemIcon.spriteName = strArr[INDEX_REWARD_ICON];
                     UILabel itemQty = itemInstance.GetComponentInChildren<UILabel>();

@@ -123,7 +123,7 @@ public class ShopPopup : PopupController {
         int index = 0;
         foreach (string packageID in iterationList)
         {
-            tmpPk = Instantiate(shopPackage) as ShopPackage;
+            tmpPk = Instantiate(shopPackage);
             Transform tmpTransform = tmpPk.gameObject.transform;
             tmpTransform.parent = package;
             tmpTransform.localScale = Vector3.one;

@@ -90,7 +90,7 @@ public class TransferPopup : PopupController {
         int index = 0;
         foreach (Definition packageDef in iterationList)
         {
-            tmpPk = Instantiate(transferPackage) as TransferPackage;
+            tmpPk = Instantiate(transferPackage);
             Transform tmpTransform = tmpPk.gameObject.transform; tmpTransform.parent = package; tmpTransform.localScale = Vector3.one;
             Vector3 packagePos = Vector3.one;
             packagePos.x = center.x + DIM_CONTENT_R * Mathf.Sin(dA * index);

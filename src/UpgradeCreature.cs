@@ -39,14 +39,14 @@ public class UpgradeCreature : UITabController
 			{
 				Definition def = config.GetDefinitionByInternalKey(level.Key);
 
-				GameObject go = (GameObject)Instantiate(upgradeCreatureItem);
+				GameObject go = Instantiate(upgradeCreatureItem);
 				go.transform.parent = addTarget.transform;
 				go.transform.localScale = Vector3.one;
 				go.transform.localPosition = Vector3.zero;
 
 				// The prefab must contain an UpgradeCreatureButton; otherwise the next line fails
 				// on null.
-				UpgradeCreatureButton upgradeButton = go.GetComponentInChildren<UpgradeCreatureButton>() as UpgradeCreatureButton;
+				UpgradeCreatureButton upgradeButton = go.GetComponentInChildren<UpgradeCreatureButton>();
 
 				upgradeButton.SetupButton(buttonOwner, PurchaseType.Unit, config, def, int.Parse(level.Value.LevelNum));
 				upgradeButton.OnNotEnoughCash = OnNotEnoughCash;

@@ -28,14 +28,14 @@ public class UpgradeHero : UITabController
 		upgradeButtonList = new List<UpgradeButton>();
 
 		// Create hero upgrade button
-		GameObject go = (GameObject)Instantiate(upgardeHeroItem);
+		GameObject go = Instantiate(upgardeHeroItem);
 		go.transform.parent = addTarget.transform;
 		go.transform.localScale = Vector3.one;
 		go.transform.localPosition = Vector3.zero;
 		
 		// The hero and the partners share the upgardeHeroItem prefab, which must contain an
 		// UpgradeHeroButton.
-		UpgradeButton upgradeButton = go.GetComponentInChildren<UpgradeHeroButton>() as UpgradeHeroButton;
+		UpgradeButton upgradeButton = go.GetComponentInChildren<UpgradeHeroButton>();
 		// The hero's definition comes from the selected hero key, and its level comes from
 		// HeroLevel rather than from a level map.
 		Definition def = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(profileManager.GetSelectedHero());
@@ -53,12 +53,12 @@ public class UpgradeHero : UITabController
 			Configuration partnerConfig = Manager.ArmyUnitConfig;
 			def = partnerConfig.GetDefinitionByInternalKey(partner.Key);
 			
-			go = (GameObject)Instantiate(upgardeHeroItem);
+			go = Instantiate(upgardeHeroItem);
 			go.transform.parent = addTarget.transform;
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;
 			
-			upgradeButton = go.GetComponentInChildren<UpgradeHeroButton>() as UpgradeHeroButton;
+			upgradeButton = go.GetComponentInChildren<UpgradeHeroButton>();
 			// int.Parse throws if a stored LevelNum is not numeric.
 			upgradeButton.SetupButton(buttonOwner, PurchaseType.AutoHero, partnerConfig, def, int.Parse(partner.Value.LevelNum));
 			upgradeButton.OnNotEnoughCash = OnNotEnoughCash;
@@ -76,13 +76,13 @@ public class UpgradeHero : UITabController
 			Configuration spConfig = Manager.SpConfig;
 			def = spConfig.GetDefinitionByInternalKey(skill.Key);
 			
-			go = (GameObject)Instantiate(upgradeSPItem);
+			go = Instantiate(upgradeSPItem);
 			go.transform.parent = addTarget.transform;
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;
 			
 			// The skill prefab must contain an UpgradeSPButton.
-			upgradeButton = go.GetComponentInChildren<UpgradeSPButton>() as UpgradeSPButton;
+			upgradeButton = go.GetComponentInChildren<UpgradeSPButton>();
 			upgradeButton.SetupButton(buttonOwner, PurchaseType.SpecialSkill, spConfig, def, int.Parse(skill.Value.LevelNum));
 			upgradeButton.OnNotEnoughCash = OnNotEnoughCash;
 			upgradeButtonList.Add(upgradeButton);
