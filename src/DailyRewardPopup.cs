@@ -136,7 +136,7 @@ public class DailyRewardPopup : PopupController
             newPosition.y = -2f;
 			trampstransform.localPosition = newPosition;
             // If AwardGift is outside 1..7, all seven days are dimmed.
-            bool highlight = Manager.DailyRewardManager.AwardGift == i ? true : false;
+            bool highlight = Manager.DailyRewardManager.AwardGift == i;
             Definition giftDef = Manager.GiftConfig.GetDefinitionByInternalKey(i.ToString());
             tempReward.SetupContent(giftDef, highlight);
         }

@@ -156,12 +156,6 @@ public class SelectionController : MonoBehaviour
                                 "oncomplete", "CompleteCountDown"
                             }));
             }
-            else
-            {
-            }
-        }
-        else
-        {
         }
     }
 
@@ -515,8 +509,7 @@ public class SelectionController : MonoBehaviour
             {
                 if (ItemQty.ContainsKey(activatedItemID))
                 {
-                    int num = ItemQty[activatedItemID];
-                    ItemQty[activatedItemID] = num - 1;
+                    ItemQty[activatedItemID]--;
                 }
             }
         }

@@ -106,8 +106,7 @@ public class UpgradeCreatureButton : UpgradeButton
 				// fallback.
 				if (def.AttributeMap["maxLife"] != null)
 				{
-					string text = def.GetAttributeValue("maxLife");
-					healthText.text = text;
+					healthText.text = def.GetAttributeValue("maxLife");
 				}
 				else
 				{

@@ -256,8 +256,7 @@ namespace HutongGames.PlayMaker.Actions {
 
             // When this side has already answered, the opponent's message changes nothing here;
             // otherwise only a "yes" reopens the popup.
-            if (sendRetryRequest) {
-            } else {
+            if (!sendRetryRequest) {
                 if (retry) {
                     ShowRetryPoup(Localization.instance.Get("txt_OpponentAskRetry"));
                 }

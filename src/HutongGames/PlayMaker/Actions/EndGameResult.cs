@@ -94,8 +94,7 @@ namespace HutongGames.PlayMaker.Actions {
                         gemAwardFactor = float.Parse((string)gameDef.AttributeMap["gemsAwardReplayFactor"], CultureInfo.InvariantCulture);
                     }
 
-                    Definition levelDef = null;
-                    levelDef = Manager.LevelConfig.GetLevelSetting(profile.CurrentDungeon, profile.CurrentStage);
+                    Definition levelDef = Manager.LevelConfig.GetLevelSetting(profile.CurrentDungeon, profile.CurrentStage);
                         
 
                     
