@@ -88,7 +88,7 @@ public class UpgradeManager : MonoBehaviour {
         // value in gems.
         BuyUnit bu = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), buyUnit);
 
-        int currTotal = bu == BuyUnit.Coins ? userProfile.Coins : userProfile.Gems;
+        int currTotal = (int)bu == 0 ? userProfile.Coins : userProfile.Gems;
 
         if (currTotal >= price) {
             // For example, -1 becomes 1 (the first unlock) and 3 becomes 4. The definition of that
@@ -165,7 +165,7 @@ public class UpgradeManager : MonoBehaviour {
         obj = def.AttributeMap[KEY_UPGRADE_PRICE];
         int price = obj == null ? 0 : int.Parse(obj.ToString());
 
-        int currTotal = bu == BuyUnit.Coins ? userProfile.Coins : userProfile.Gems;
+        int currTotal = (int)bu == 0 ? userProfile.Coins : userProfile.Gems;
 
         if (currTotal >= price * amount) {
             Purchase(bu, price * amount);
