@@ -163,8 +163,9 @@ public class UpgradePanel : MonoBehaviour {
             newAttributes.Add("OKButtonLabel", " ");
             newAttributes.Add("CancelButtonVisible", "False");
             newAttributes.Add("CloseButtonVisible", "false");
-            string popupId = ((int)PopupType.Massage).ToString();
-            Definition popupDef = new Definition(popupId);
+            const int sampleShowID = 1;
+            string newShowID = sampleShowID.ToString();
+            Definition popupDef = new Definition(newShowID);
             popupDef.AttributeMap = newAttributes;
 			Manager.PopupManager.ShowPopup(null, popupDef);
         }
