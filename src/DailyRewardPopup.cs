@@ -126,15 +126,15 @@ public class DailyRewardPopup : PopupController
 			// component.
 			DailyRewardContent tempReward = Instantiate(dailyRewardContent);
 			
-			Transform trampstransform = tempReward.gameObject.transform;
+			Transform dayTransform = tempReward.gameObject.transform;
 			// The parent is set first, so the scale and position below are relative to dayContent.
-			trampstransform.parent = dayContent.transform;
-			trampstransform.localScale = Vector3.one;
+			dayTransform.parent = dayContent.transform;
+			dayTransform.localScale = Vector3.one;
 			Vector3 newPosition  = Vector3.zero;
             // Ceil(3.5) = 4, so x = (i - 4) × 110: day 1 at -330, day 4 at 0, day 7 at 330.
             newPosition.x = (i - Mathf.Ceil (7f / 2f)) * 110f;
             newPosition.y = -2f;
-			trampstransform.localPosition = newPosition;
+			dayTransform.localPosition = newPosition;
             // If AwardGift is outside 1..7, all seven days are dimmed.
             bool highlight = Manager.DailyRewardManager.AwardGift == i;
             Definition giftDef = Manager.GiftConfig.GetDefinitionByInternalKey(i.ToString());

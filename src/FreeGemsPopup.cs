@@ -111,14 +111,14 @@ public class FreeGemsPopup : PopupController
                 // at angle pi (x -200, y about 0) and i 1 at angle 0 (x 200). Three offers give
                 // 120 degree steps clockwise from the left around a radius of 200. The z value
                 // stays 1 from Vector3.one.
-                float degree = (360 / packagesKeyList.Count) * Mathf.Deg2Rad;
+                float angleStep = (360 / packagesKeyList.Count) * Mathf.Deg2Rad;
                 Vector2 positionPivot = Vector2.zero;
                 int i = 0;
 
                 foreach (string key in packagesKeyList)
                 {
                     Vector3 finalpackagePosition = Vector3.one;
-                    float rad = (Mathf.PI - degree * i);
+                    float rad = (Mathf.PI - angleStep * i);
                     finalpackagePosition.x = positionPivot.x + (packageGap * Mathf.Cos(rad));
                     finalpackagePosition.y = positionPivot.y + (packageGap * Mathf.Sin(rad));
                     InitializePackage(key, finalpackagePosition);

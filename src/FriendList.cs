@@ -115,8 +115,8 @@ public class FriendList : MonoBehaviour {
 									ActiveRecursion.SetActiveRecursivelyLegacy(item.gameObject, true);
 								} else {
 									// new
-									GameObject obj = Instantiate(friendListItemObject);
-									item = obj.GetComponent<FriendListItem>();
+									GameObject itemObject = Instantiate(friendListItemObject);
+									item = itemObject.GetComponent<FriendListItem>();
 									item.SetupItem(lobby, pair.Value, (string)entry.Value, eachpic);
 									// New items are parented under this object at unit scale, so
 									// the table lays them out at their prefab size.
@@ -144,8 +144,8 @@ public class FriendList : MonoBehaviour {
 									eachpic = (friendPic.ContainsKey((string)pair.Value.CustomProperties["ClientPlayerID"])) ? friendPic[(string)pair.Value.CustomProperties["ClientPlayerID"]] : string.Empty;
 								}
 
-								GameObject obj = Instantiate(friendListItemObject);
-								item = obj.GetComponent<FriendListItem>();
+								GameObject itemObject = Instantiate(friendListItemObject);
+								item = itemObject.GetComponent<FriendListItem>();
 								item.SetupItem(lobby, pair.Value, (string)entry.Value, eachpic);
 								item.transform.parent = transform;
 								item.transform.localScale = Vector3.one;

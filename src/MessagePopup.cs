@@ -85,17 +85,17 @@ public class MessagePopup : PopupController
 	public override void SetupPopUp(PopupController.PopupHandler pHandler, Definition pDef)
 	{
 		this.responseHandler = pHandler;
-		Localization instance = Localization.instance;
+		Localization localization = Localization.instance;
 		// Moves the tweened object rather than this transform, at z -1.
 		if (pDef.AttributeMap["PopupPosition"] != null)
 		{
-			string[] array = pDef.GetAttributeValue("PopupPosition").Split(new char[]
+			string[] popupPosition = pDef.GetAttributeValue("PopupPosition").Split(new char[]
 			{
 				','
 			});
-			if (array.Length == 2 && this.animationObject)
+			if (popupPosition.Length == 2 && this.animationObject)
 			{
-				this.animationObject.transform.localPosition = new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), -1f);
+				this.animationObject.transform.localPosition = new Vector3(float.Parse(popupPosition[0], CultureInfo.InvariantCulture), float.Parse(popupPosition[1], CultureInfo.InvariantCulture), -1f);
 			}
 		}
 		if (this.icon != null)
@@ -113,13 +113,13 @@ public class MessagePopup : PopupController
 			}
 			if (pDef.AttributeMap["PopupIconPosition"] != null)
 			{
-				string[] array2 = pDef.GetAttributeValue("PopupIconPosition").Split(new char[]
+				string[] iconPosition = pDef.GetAttributeValue("PopupIconPosition").Split(new char[]
 				{
 					','
 				});
-				if (array2.Length == 2)
+				if (iconPosition.Length == 2)
 				{
-					this.icon.transform.localPosition = new Vector3(float.Parse(array2[0], CultureInfo.InvariantCulture), float.Parse(array2[1], CultureInfo.InvariantCulture), -1f);
+					this.icon.transform.localPosition = new Vector3(float.Parse(iconPosition[0], CultureInfo.InvariantCulture), float.Parse(iconPosition[1], CultureInfo.InvariantCulture), -1f);
 				}
 			}
 		}
@@ -130,17 +130,17 @@ public class MessagePopup : PopupController
 				this.title.text = pDef.GetAttributeValue("Title");
 				// Every text assignment is followed by GetFontTextrure with the current
 				// Localization instance, and the returned font replaces the label's font.
-				this.title.font = LocalizationUtil.GetFontTextrure(instance, this.title.font);
+				this.title.font = LocalizationUtil.GetFontTextrure(localization, this.title.font);
 			}
 			if (pDef.AttributeMap["TitlePosition"] != null)
 			{
-				string[] array3 = pDef.GetAttributeValue("TitlePosition").Split(new char[]
+				string[] titlePosition = pDef.GetAttributeValue("TitlePosition").Split(new char[]
 				{
 					','
 				});
-				if (array3.Length == 2)
+				if (titlePosition.Length == 2)
 				{
-					this.title.transform.localPosition = new Vector3(float.Parse(array3[0], CultureInfo.InvariantCulture), float.Parse(array3[1], CultureInfo.InvariantCulture), -3f);
+					this.title.transform.localPosition = new Vector3(float.Parse(titlePosition[0], CultureInfo.InvariantCulture), float.Parse(titlePosition[1], CultureInfo.InvariantCulture), -3f);
 				}
 			}
 			// A false value deactivates the title's parent and all its children, not just the
@@ -171,28 +171,28 @@ public class MessagePopup : PopupController
 			if (pDef.AttributeMap["Message"] != null)
 			{
 				this.message.text = pDef.GetAttributeValue("Message");
-				this.message.font = LocalizationUtil.GetFontTextrure(instance, this.message.font);
+				this.message.font = LocalizationUtil.GetFontTextrure(localization, this.message.font);
 			}
 			if (pDef.AttributeMap["MessagePosition"] != null)
 			{
-				string[] array4 = pDef.GetAttributeValue("MessagePosition").Split(new char[]
+				string[] messagePosition = pDef.GetAttributeValue("MessagePosition").Split(new char[]
 				{
 					','
 				});
-				if (array4.Length == 2)
+				if (messagePosition.Length == 2)
 				{
-					this.message.transform.localPosition = new Vector3(float.Parse(array4[0], CultureInfo.InvariantCulture), float.Parse(array4[1], CultureInfo.InvariantCulture), -3f);
+					this.message.transform.localPosition = new Vector3(float.Parse(messagePosition[0], CultureInfo.InvariantCulture), float.Parse(messagePosition[1], CultureInfo.InvariantCulture), -3f);
 				}
 			}
 			if (pDef.AttributeMap["MessageScale"] != null)
 			{
-				string[] array5 = pDef.GetAttributeValue("MessageScale").Split(new char[]
+				string[] messageScale = pDef.GetAttributeValue("MessageScale").Split(new char[]
 				{
 					','
 				});
-				if (array5.Length == 2)
+				if (messageScale.Length == 2)
 				{
-					this.message.transform.localScale = new Vector3(float.Parse(array5[0], CultureInfo.InvariantCulture), float.Parse(array5[1], CultureInfo.InvariantCulture), 1f);
+					this.message.transform.localScale = new Vector3(float.Parse(messageScale[0], CultureInfo.InvariantCulture), float.Parse(messageScale[1], CultureInfo.InvariantCulture), 1f);
 				}
 			}
 			if (pDef.AttributeMap["MessageLineWidth"] != null)
@@ -225,58 +225,58 @@ public class MessagePopup : PopupController
 			}
 			if (pDef.AttributeMap["ImageScale"] != null)
 			{
-				string[] array6 = pDef.GetAttributeValue("ImageScale").Split(new char[]
+				string[] imageScale = pDef.GetAttributeValue("ImageScale").Split(new char[]
 				{
 					','
 				});
-				if (array6.Length == 2)
+				if (imageScale.Length == 2)
 				{
-					this.image.transform.localScale = new Vector3(float.Parse(array6[0], CultureInfo.InvariantCulture), float.Parse(array6[1], CultureInfo.InvariantCulture), 1f);
+					this.image.transform.localScale = new Vector3(float.Parse(imageScale[0], CultureInfo.InvariantCulture), float.Parse(imageScale[1], CultureInfo.InvariantCulture), 1f);
 				}
 			}
 			if (pDef.AttributeMap["ImagePosition"] != null)
 			{
-				string[] array7 = pDef.GetAttributeValue("ImagePosition").Split(new char[]
+				string[] imagePosition = pDef.GetAttributeValue("ImagePosition").Split(new char[]
 				{
 					','
 				});
-				if (array7.Length == 2)
+				if (imagePosition.Length == 2)
 				{
 					// The same x,y places the image at z -3 and its background at z -2. A later
 					// ImageBGPosition key then overrides the background's position alone.
-					this.image.transform.localPosition = new Vector3(float.Parse(array7[0], CultureInfo.InvariantCulture), float.Parse(array7[1], CultureInfo.InvariantCulture), -3f);
+					this.image.transform.localPosition = new Vector3(float.Parse(imagePosition[0], CultureInfo.InvariantCulture), float.Parse(imagePosition[1], CultureInfo.InvariantCulture), -3f);
 					if (this.imageBG)
 					{
-						this.imageBG.transform.localPosition = new Vector3(float.Parse(array7[0], CultureInfo.InvariantCulture), float.Parse(array7[1], CultureInfo.InvariantCulture), -2f);
+						this.imageBG.transform.localPosition = new Vector3(float.Parse(imagePosition[0], CultureInfo.InvariantCulture), float.Parse(imagePosition[1], CultureInfo.InvariantCulture), -2f);
 					}
 				}
 			}
 			if (pDef.AttributeMap["ImageBGPosition"] != null)
 			{
-				string[] array8 = pDef.GetAttributeValue("ImageBGPosition").Split(new char[]
+				string[] imageBGPosition = pDef.GetAttributeValue("ImageBGPosition").Split(new char[]
 				{
 					','
 				});
-				if (array8.Length == 2)
+				if (imageBGPosition.Length == 2)
 				{
-					this.imageBG.transform.localPosition = new Vector3(float.Parse(array8[0], CultureInfo.InvariantCulture), float.Parse(array8[1], CultureInfo.InvariantCulture), -2f);
+					this.imageBG.transform.localPosition = new Vector3(float.Parse(imageBGPosition[0], CultureInfo.InvariantCulture), float.Parse(imageBGPosition[1], CultureInfo.InvariantCulture), -2f);
 				}
 			}
 			if (pDef.AttributeMap["ImageText"] != null)
 			{
 				this.imageText.text = pDef.GetAttributeValue("ImageText");
-				this.imageText.font = LocalizationUtil.GetFontTextrure(instance, this.imageText.font);
+				this.imageText.font = LocalizationUtil.GetFontTextrure(localization, this.imageText.font);
 				this.imageText.enabled = true;
 			}
 			if (pDef.AttributeMap["ImageTextPosition"] != null)
 			{
-				string[] array9 = pDef.GetAttributeValue("ImageTextPosition").Split(new char[]
+				string[] imageTextPosition = pDef.GetAttributeValue("ImageTextPosition").Split(new char[]
 				{
 					','
 				});
-				if (array9.Length == 2)
+				if (imageTextPosition.Length == 2)
 				{
-					this.imageText.transform.localPosition = new Vector3(float.Parse(array9[0], CultureInfo.InvariantCulture), float.Parse(array9[1], CultureInfo.InvariantCulture), -3f);
+					this.imageText.transform.localPosition = new Vector3(float.Parse(imageTextPosition[0], CultureInfo.InvariantCulture), float.Parse(imageTextPosition[1], CultureInfo.InvariantCulture), -3f);
 				}
 			}
 		}
@@ -297,7 +297,7 @@ public class MessagePopup : PopupController
 				if (pDef.AttributeMap["BannerText"] != null)
 				{
 					this.bannerText.text = pDef.GetAttributeValue("BannerText");
-					this.bannerText.font = LocalizationUtil.GetFontTextrure(instance, this.bannerText.font);
+					this.bannerText.font = LocalizationUtil.GetFontTextrure(localization, this.bannerText.font);
 					this.bannerText.enabled = true;
 				}
 			}
@@ -318,7 +318,7 @@ public class MessagePopup : PopupController
 			if (pDef.AttributeMap[KEY_OK_BTN_LABEL] != null)
 			{
 				this.okButtonLabel.text = pDef.GetAttributeValue(KEY_OK_BTN_LABEL);
-				this.okButtonLabel.font = LocalizationUtil.GetFontTextrure(instance, this.okButtonLabel.font);
+				this.okButtonLabel.font = LocalizationUtil.GetFontTextrure(localization, this.okButtonLabel.font);
 				this.okButton.transform.localPosition = Vector3.zero;
 				if (this.cancelButton != null)
 				{
@@ -331,19 +331,19 @@ public class MessagePopup : PopupController
 			{
 				// Activates or deactivates the whole OK button tree, and clears its label
 				// whichever value is given.
-				bool flag = bool.Parse((string)pDef.AttributeMap["OKButtonVisible"]);
-				ActiveRecursion.SetActiveRecursivelyLegacy(this.okButton.gameObject, flag);
+				bool okButtonVisible = bool.Parse((string)pDef.AttributeMap["OKButtonVisible"]);
+				ActiveRecursion.SetActiveRecursivelyLegacy(this.okButton.gameObject, okButtonVisible);
 				this.okButtonLabel.text = string.Empty;
 			}
 			if (pDef.AttributeMap["OKButtonPosition"] != null)
 			{
-				string[] array10 = pDef.GetAttributeValue("OKButtonPosition").Split(new char[]
+				string[] okButtonPosition = pDef.GetAttributeValue("OKButtonPosition").Split(new char[]
 				{
 					','
 				});
-				if (array10.Length == 2)
+				if (okButtonPosition.Length == 2)
 				{
-					this.okButton.transform.localPosition = new Vector3(float.Parse(array10[0], CultureInfo.InvariantCulture), float.Parse(array10[1], CultureInfo.InvariantCulture), 0f);
+					this.okButton.transform.localPosition = new Vector3(float.Parse(okButtonPosition[0], CultureInfo.InvariantCulture), float.Parse(okButtonPosition[1], CultureInfo.InvariantCulture), 0f);
 				}
 			}
 		}
@@ -354,7 +354,7 @@ public class MessagePopup : PopupController
 				this.cancelButton.target.enabled = true;
 				this.cancelButton.gameObject.SetActive(true);
 				this.cancelButtonLabel.text = pDef.GetAttributeValue("CancelButtonLabel");
-				this.cancelButtonLabel.font = LocalizationUtil.GetFontTextrure(instance, this.cancelButtonLabel.font);
+				this.cancelButtonLabel.font = LocalizationUtil.GetFontTextrure(localization, this.cancelButtonLabel.font);
 				this.okButton.transform.localPosition = new Vector3(240f, 28f, 0f);
 				this.cancelButton.transform.localPosition = new Vector3(-242f, 28f, 0f);
 			}
@@ -362,8 +362,8 @@ public class MessagePopup : PopupController
 			{
 				// Same rule for cancel: the label is emptied whenever CancelButtonVisible is
 				// present.
-				bool flag2 = bool.Parse((string)pDef.AttributeMap["CancelButtonVisible"]);
-				ActiveRecursion.SetActiveRecursivelyLegacy(this.cancelButton.gameObject, flag2);
+				bool cancelButtonVisible = bool.Parse((string)pDef.AttributeMap["CancelButtonVisible"]);
+				ActiveRecursion.SetActiveRecursivelyLegacy(this.cancelButton.gameObject, cancelButtonVisible);
 				this.cancelButtonLabel.text = string.Empty;
 			}
 		}
@@ -385,21 +385,21 @@ public class MessagePopup : PopupController
 	public override void SetupPopUp(PopupController.PopupHandler pHandler, Configuration pConfig, Definition pDef)
 	{
 		this.responseHandler = pHandler;
-		Localization instance = Localization.instance;
+		Localization localization = Localization.instance;
 		if (pDef.AttributeMap["Title"] != null)
 		{
 			this.title.text = pDef.GetAttributeValue("Title");
-			this.title.font = LocalizationUtil.GetFontTextrure(instance, this.title.font);
+			this.title.font = LocalizationUtil.GetFontTextrure(localization, this.title.font);
 		}
 		if (pDef.AttributeMap["Message"] != null)
 		{
 			this.message.text = pDef.GetAttributeValue("Message");
-			this.message.font = LocalizationUtil.GetFontTextrure(instance, this.message.font);
+			this.message.font = LocalizationUtil.GetFontTextrure(localization, this.message.font);
 		}
 		if (pDef.AttributeMap[KEY_OK_BTN_LABEL] != null)
 		{
 			this.okButtonLabel.text = pDef.GetAttributeValue(KEY_OK_BTN_LABEL);
-			this.okButtonLabel.font = LocalizationUtil.GetFontTextrure(instance, this.okButtonLabel.font);
+			this.okButtonLabel.font = LocalizationUtil.GetFontTextrure(localization, this.okButtonLabel.font);
 			this.okButton.transform.localPosition = new Vector3(0f, -168f, 0f);
 			this.closeButton.target.enabled = true;
 			this.closeButton.gameObject.SetActive(true);
@@ -416,7 +416,7 @@ public class MessagePopup : PopupController
 			this.cancelButton.target.enabled = true;
 			this.cancelButton.gameObject.SetActive(true);
 			this.cancelButtonLabel.text = pDef.GetAttributeValue("CancelButtonLabel");
-			this.cancelButtonLabel.font = LocalizationUtil.GetFontTextrure(instance, this.cancelButtonLabel.font);
+			this.cancelButtonLabel.font = LocalizationUtil.GetFontTextrure(localization, this.cancelButtonLabel.font);
 		}
 		this.isReady = true;
 	}
@@ -498,7 +498,7 @@ public class MessagePopup : PopupController
 
 	public override void CancelPressed()
 	{
-		// Checks activeSelf, the button's own flag, rather than its active state in the hierarchy.
+		// Checks activeSelf, the button's own okButtonVisible, rather than its active state in the hierarchy.
 		if (this.cancelButton != null && !this.cancelButton.gameObject.activeSelf)
 		{
 			return;

@@ -100,21 +100,21 @@ public class OptionPanel : MonoBehaviour {
         versionLabel.text = Manager.Version;
 
         // A button without a UIButtonEventDispatcher is left unwired instead of throwing.
-        UIButtonEventDispatcher dispatcher = backButton.GetComponent<UIButtonEventDispatcher>();
+        UIButtonEventDispatcher backDispatcher = backButton.GetComponent<UIButtonEventDispatcher>();
 
-        if (dispatcher != null) {
-            dispatcher.ClickHandler += HandleBackButtonClick;
+        if (backDispatcher != null) {
+            backDispatcher.ClickHandler += HandleBackButtonClick;
         }
 
-        UIButtonEventDispatcher dispatcher2 = tutorialButton.GetComponent<UIButtonEventDispatcher>();
+        UIButtonEventDispatcher tutorialDispatcher = tutorialButton.GetComponent<UIButtonEventDispatcher>();
 
-        if (dispatcher2 != null) {
-            dispatcher2.ClickHandler += HandleTutorialButtonClick;
+        if (tutorialDispatcher != null) {
+            tutorialDispatcher.ClickHandler += HandleTutorialButtonClick;
         }
 
-        UIButtonEventDispatcher dispatcher3 = csButton.GetComponent<UIButtonEventDispatcher>();
-        if (dispatcher3 != null) {
-            dispatcher3.ClickHandler += HandleCSButtonClick;
+        UIButtonEventDispatcher csDispatcher = csButton.GetComponent<UIButtonEventDispatcher>();
+        if (csDispatcher != null) {
+            csDispatcher.ClickHandler += HandleCSButtonClick;
         }
 
         // The sliders are reset after wiring, so the panel opens showing the stored volumes each

@@ -68,13 +68,12 @@ public class OptionPopup : PopupController
 	public override void SetupPopUp(PopupController.PopupHandler pHandler, Definition pDef)
 	{
 		this.responseHandler = pHandler;
-		List<string> list = new List<string>();
-		foreach (object obj in Enum.GetValues(typeof(GameLanguage)))
+		List<string> languageNames = new List<string>();
+		foreach (GameLanguage language in Enum.GetValues(typeof(GameLanguage)))
 		{
-			GameLanguage language = (GameLanguage)obj;
-			list.Add(Enum.GetName(typeof(GameLanguage), language));
+			languageNames.Add(Enum.GetName(typeof(GameLanguage), language));
 		}
-		this.languagePopupList.items.AddRange(list);
+		this.languagePopupList.items.AddRange(languageNames);
 		this.ResetUI();
 		this.isReady = true;
 	}
@@ -228,16 +227,16 @@ public class OptionPopup : PopupController
 		// Keys match those read by MessagePopup.SetupPopUp. Both button labels are given, so yes
 		// and no sit side by side, with a blank title and a caution icon. The answer goes to
 		// ResetDateResponse.
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Title", " ");
-		hashtable.Add("Message", Localization.instance.Get("txt_RestoreDataMsg"));
-		hashtable.Add(KEY_OK_BTN_LABEL, Localization.instance.Get("txt_Yes"));
-		hashtable.Add("CancelButtonLabel", Localization.instance.Get("txt_No"));
-		hashtable.Add("PopupIcon", "icon_caution");
+		Hashtable popupParams = new Hashtable();
+		popupParams.Add("Title", " ");
+		popupParams.Add("Message", Localization.instance.Get("txt_RestoreDataMsg"));
+		popupParams.Add(KEY_OK_BTN_LABEL, Localization.instance.Get("txt_Yes"));
+		popupParams.Add("CancelButtonLabel", Localization.instance.Get("txt_No"));
+		popupParams.Add("PopupIcon", "icon_caution");
 		string pID = ((int)PopupType.Massage).ToString();
 		Definition pDef = new Definition(pID)
 		{
-			AttributeMap = hashtable
+			AttributeMap = popupParams
 		};
 		Manager.PopupManager.ShowPopup(new PopupController.PopupHandler(this.ResetDateResponse), pDef);
 		UnityEngine.Debug.Log("ResetDatePressed");

@@ -232,11 +232,11 @@ public class ResultPopup : PopupController
 
                     // The instance's own UIPanel is removed so its widgets are drawn by a panel
                     // above it.
-                    UIPanel buttonEvent = resultItem.GetComponent<UIPanel>();
+                    UIPanel resultItemPanel = resultItem.GetComponent<UIPanel>();
 
-                    if (buttonEvent != null)
+                    if (resultItemPanel != null)
                     {
-                        Destroy(buttonEvent);
+                        Destroy(resultItemPanel);
                     }
 
                 }

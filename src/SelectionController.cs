@@ -768,9 +768,9 @@ public class SelectionController : MonoBehaviour
     /// </summary>
     public void CompleteCountDown()
     {
-        var bfCT = this.currentTab;
+        var tabBeforeNext = this.currentTab;
         this.HandleNextButtonClick(this.gameObject);
-        if (bfCT != SelectionTab.PVPItem)
+        if (tabBeforeNext != SelectionTab.PVPItem)
         {
             this.CompleteSelectInPVP();
         }

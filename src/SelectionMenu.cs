@@ -130,8 +130,8 @@ public class SelectionMenu : MonoBehaviour
             // The sound index is the hero number after the key's first four characters, minus one,
             // plus 9, so hero number 2 plays sound 10. Any clip still playing from an earlier
             // reveal is destroyed first.
-            int voidNum = int.Parse(currentProfile.IngameHeroKey.Substring(4)) - 1 + 9;
-            playingVO = Manager.Audio.SoundControl.PlaySFX(voidNum);
+            int voiceIndex = int.Parse(currentProfile.IngameHeroKey.Substring(4)) - 1 + 9;
+            playingVO = Manager.Audio.SoundControl.PlaySFX(voiceIndex);
         }
     }
 

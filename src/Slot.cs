@@ -42,10 +42,10 @@ public class Slot : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        UIButtonEventDispatcher component = this.slotButton.GetComponent<UIButtonEventDispatcher>();
-        if (component != null)
+        UIButtonEventDispatcher dispatcher = this.slotButton.GetComponent<UIButtonEventDispatcher>();
+        if (dispatcher != null)
         {
-            component.ClickHandler += this.HandleSlotButtonClick;
+            dispatcher.ClickHandler += this.HandleSlotButtonClick;
         }
     }
 

@@ -97,21 +97,21 @@ public class UIEnhancedLocalize : MonoBehaviour
         }
     }
 
-    private UIFont GetFontTextrure(Localization loc, UIFont originalAtlas)
+    private UIFont GetFontTextrure(Localization loc, UIFont originalFont)
     {
         try
         {
             // The font's own name is the localization key, and its value is a Resources path. If
             // the prefab is missing, go is null; the exception this causes is caught, and the
             // original font is kept.
-            GameObject go = Resources.Load(loc.Get(originalAtlas.name)) as GameObject;
+            GameObject go = Resources.Load(loc.Get(originalFont.name)) as GameObject;
             return go.GetComponent<UIFont>();
         }
         catch (Exception ex)
         {
-            Debug.Log("** Exception : fail to load Font, key: " + originalAtlas.name + ", value: " + loc.Get(originalAtlas.name) + ", " + ex.Message);
+            Debug.Log("** Exception : fail to load Font, key: " + originalFont.name + ", value: " + loc.Get(originalFont.name) + ", " + ex.Message);
         }
-        return originalAtlas;
+        return originalFont;
     }
 
     private UIAtlas GetAltasTextrure(Localization loc, UIAtlas originalAtlas)

@@ -179,9 +179,9 @@ public class UpgradeButton : MonoBehaviour
 		// Progress is the last dungeon and its last stage, mapped by DungeonConfig to a stage
 		// level. For example, a NextUnlockLevel of 12 against a stage level of 10 locks the entry
 		// and formats 12 into the lock message.
-		int curStage = curProfile.GetLastDungeon();
-		int curLevel = curProfile.GetLastStage(curStage);
-		int curStageLevel = Manager.DungeonConfig.GetStageLevel(curStage, curLevel);
+		int lastDungeon = curProfile.GetLastDungeon();
+		int lastStage = curProfile.GetLastStage(lastDungeon);
+		int curStageLevel = Manager.DungeonConfig.GetStageLevel(lastDungeon, lastStage);
 		if (Manager.UpgradeManager.NextUnlockLevel(purType, def) > curStageLevel)
 		{
 			isLocked = true;

@@ -54,8 +54,8 @@ public class UpgradeCreatureButton : UpgradeButton
 				// definition.
 				ObjectLevelDefinition specLevelDef = config.GetSpecificLevel(def.Key, currentLevel);
 
-				string text = specLevelDef.GetAttributeValue("maxLife");
-				if (text == null)
+				string maxLife = specLevelDef.GetAttributeValue("maxLife");
+				if (maxLife == null)
 				{
 					healthIcon.enabled = false;
 					healthText.enabled = false;
@@ -69,7 +69,7 @@ public class UpgradeCreatureButton : UpgradeButton
 				}
 				else
 				{
-					healthText.text = text;
+					healthText.text = maxLife;
 				}
 
 				// Attack source in order of priority: the attribute named by upgradeAttribute,
@@ -141,7 +141,7 @@ public class UpgradeCreatureButton : UpgradeButton
 			}
 
 			UISprite icon = null;
-			UILabel text1 = null;
+			UILabel label = null;
 
 			// Unity's implicit bool is false only for a missing or destroyed component, not for a
 			// disabled one, so the re-centering to x -40 and 20 applies only when a serialized
@@ -149,18 +149,18 @@ public class UpgradeCreatureButton : UpgradeButton
 			if (!atkIcon)
 			{
 				icon = healthIcon;
-				text1 = healthText;
+				label = healthText;
 			}
 			else if (!healthIcon)
 			{
 				icon = atkIcon;
-				text1 = atkText;
+				label = atkText;
 			}
 
-			if (icon != null && text1 != null)
+			if (icon != null && label != null)
 			{
 				icon.transform.localPosition = new Vector3(-40, icon.transform.localPosition.y, icon.transform.localPosition.z);
-				text1.transform.localPosition = new Vector3(20, text1.transform.localPosition.y, text1.transform.localPosition.z);
+				label.transform.localPosition = new Vector3(20, label.transform.localPosition.y, label.transform.localPosition.z);
 			}
 		}
 	}

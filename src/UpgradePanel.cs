@@ -12,11 +12,11 @@ public class UpgradePanel : MonoBehaviour {
     [SerializeField] private UILabel stageLabel;
 
     void Start () {
-        var _dungeonName = Manager.UserProfileManager.GetSelectedProfile().CurrentDungeon;
-        var _stageName = Manager.UserProfileManager.GetSelectedProfile().CurrentStage;
-        var _stageNum = Manager.DungeonConfig.GetStageLevel(_dungeonName, _stageName);
+        var dungeon = Manager.UserProfileManager.GetSelectedProfile().CurrentDungeon;
+        var stage = Manager.UserProfileManager.GetSelectedProfile().CurrentStage;
+        var stageLevel = Manager.DungeonConfig.GetStageLevel(dungeon, stage);
         if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE) {
-            stageLabel.text = Localization.instance.Get("txt_StageNum") + " " + _stageNum;
+            stageLabel.text = Localization.instance.Get("txt_StageNum") + " " + stageLevel;
         } else {
             stageLabel.enabled = false;
         }

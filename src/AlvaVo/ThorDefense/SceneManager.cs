@@ -51,9 +51,9 @@ namespace AlvaVo.ThorDefense {
     /// </summary>
     public Scene CurrentScene{
             get{
-		foreach(KeyValuePair<Scene, string> obj in sceneName){
-			if(obj.Value.Equals(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)){
-                		currentScene = obj.Key;
+		foreach(KeyValuePair<Scene, string> entry in sceneName){
+			if(entry.Value.Equals(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)){
+                		currentScene = entry.Key;
 			}
 		}
 
@@ -63,9 +63,9 @@ namespace AlvaVo.ThorDefense {
 
 	public Scene LastScene{
 		get{
-			foreach(KeyValuePair<Scene, string> obj in sceneName){
-				if(obj.Value.Equals(lastScene)){
-					return obj.Key;
+			foreach(KeyValuePair<Scene, string> entry in sceneName){
+				if(entry.Value.Equals(lastScene)){
+					return entry.Key;
 				}
 			}
 			return lastScene;
