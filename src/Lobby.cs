@@ -81,7 +81,7 @@ public class Lobby : MonoBehaviour
 	/// Nothing in this class sets this back to false, so the FailedToConnect warning popup appears
 	/// at most once for each Lobby instance.
 	/// </summary>
-	private bool showNetworkWarning;
+	private bool networkWarningShown;
 
 	/// <summary>
 	/// Set when Challenge is pressed; while it is true, each RoomListUpdate retries CreateRoom. It
@@ -356,9 +356,9 @@ public class Lobby : MonoBehaviour
 		case PhotonNetworkEvent.FailedToConnect:
 			// The warning popup is shown at most once, but every connection failure returns the
 			// player to the list and clears the room name being joined.
-			if (!showNetworkWarning) {
+			if (!networkWarningShown) {
 				ShowNetworkConnectionErrorPoup(loc.Get("txt_NetworkErrorMsg"));
-				showNetworkWarning = true;
+				networkWarningShown = true;
 			}
 			ShowLobby(true);
 			joiningRoomName = string.Empty;

@@ -229,11 +229,11 @@ public class MunerisController : MonoBehaviour {
 		// isPrecise tells whether the service reports an exact count, and without one the event is
 		// assumed to be available. Examples: precise with count 0 gives false, precise with count
 		// 2 gives true, and not precise gives true whatever the count.
-		TakeoverAvailability ta = Takeovers.checkAvailability(eventname);
-		bool hasTdqRecord = ta.isPrecise();
+		TakeoverAvailability availability = Takeovers.checkAvailability(eventname);
+		bool isPrecise = availability.isPrecise();
 
-		bool isAvailable = !hasTdqRecord || 
-						   (hasTdqRecord && ta.getAvailableCount() > 0);
+		bool isAvailable = !isPrecise || 
+						   (isPrecise && availability.getAvailableCount() > 0);
 
 		string yesOrNo = isAvailable ? "Yes" : "No";
 
@@ -310,15 +310,15 @@ public class MunerisController : MonoBehaviour {
 																Manager.UserProfileManager.GetSelectedProfile().CurrentStage);
 		
 		// Report PPA
-		Dictionary<string,string> ap = new Dictionary<string,string>();
+		Dictionary<string,string> reportParams = new Dictionary<string,string>();
 
-		ap.Add("ItemName", itemName);
-		ap.Add("Stage", currentStage.ToString());
-		ap.Add("SelectedHero", Manager.UserProfileManager.GetSelectedProfile().HeroKey);
-		ap.Add("HeroLevel", Manager.UserProfileManager.GetSelectedProfile().HeroLevel.ToString());
+		reportParams.Add("ItemName", itemName);
+		reportParams.Add("Stage", currentStage.ToString());
+		reportParams.Add("SelectedHero", Manager.UserProfileManager.GetSelectedProfile().HeroKey);
+		reportParams.Add("HeroLevel", Manager.UserProfileManager.GetSelectedProfile().HeroLevel.ToString());
 
 
-		AppEvents.report("[Reward] Video").setParameters(ap).execute();  
+		AppEvents.report("[Reward] Video").setParameters(reportParams).execute();  
 		
 		// Popup
 		Localization loc = Localization.instance;

@@ -317,7 +317,7 @@ public class ReviveManager :  MonoBehaviour
     /// </summary>
     void AddInvincibleBuff()
     {
-		float invisibleTime = float.Parse(Manager.ItemConfig.GetDefinitionByInternalKey("CI03").GetAttributeValue("affectedDuration"));
+		float invincibleTime = float.Parse(Manager.ItemConfig.GetDefinitionByInternalKey("CI03").GetAttributeValue("affectedDuration"));
 
 
         BuffData buff = new BuffData();
@@ -325,7 +325,7 @@ public class ReviveManager :  MonoBehaviour
         buff.value = 100000f;
 
 		buff.visualEffectName = "Invulnerable";
-        buff.length = invisibleTime;
+        buff.length = invincibleTime;
 		
 		// The fallen unit is healed first, whether it is the hero, the portal or another unit.
 		targetUnit.Hp = targetUnit.MaxHp;

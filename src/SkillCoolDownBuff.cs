@@ -16,7 +16,7 @@ public class SkillCoolDownBuff : Buff {
 	double originalCoolDown;
 	PlayMakerFSM fsm;
 	HutongGames.PlayMaker.FsmFloat coolDown;
-	Dictionary<string, string> originalDefList;
+	Dictionary<string, string> originalCoolDowns;
 
 	protected exSpriteAnimation effectAnimation;
 	ItemEffect itemEffect;
@@ -26,14 +26,14 @@ public class SkillCoolDownBuff : Buff {
 		base.Awake();
 		inGamePanel = GameObject.Find("InGamePanel").GetComponent<InGamePanel>();
 		hero = GetComponent<Hero>();
-		originalDefList = new Dictionary<string, string>();
+		originalCoolDowns = new Dictionary<string, string>();
 		foreach(Definition def in hero.SpDef)
 		{
 			var attr = def.AttributeMap;
 			if(attr.ContainsKey("attackCoolDown")){
 				// The raw string is kept so Reset can restore it unchanged, and a duplicate
 				// def.Key would make Dictionary.Add throw.
-				originalDefList.Add(def.Key, (string)attr["attackCoolDown"]);
+				originalCoolDowns.Add(def.Key, (string)attr["attackCoolDown"]);
 			}
 		}
 	}
@@ -45,19 +45,19 @@ public class SkillCoolDownBuff : Buff {
 		try{
 			// Any failure while building the icon is logged, and the buff added by the base call
 			// above stays in effect.
-			var itemEffect = (GameObject)Instantiate(Resources.Load(RESOURCE_EFFECT, typeof(GameObject)));
-			this.itemEffect = itemEffect.GetComponent<ItemEffect>();
+			var effectObject = (GameObject)Instantiate(Resources.Load(RESOURCE_EFFECT, typeof(GameObject)));
+			this.itemEffect = effectObject.GetComponent<ItemEffect>();
 			this.itemEffect.SetupEffect("CI_23");
 			
 			if(hero.UnitOwner == UnitOwner.Hero){
-				itemEffect.transform.parent = inGamePanel.HeroLife.transform;
+				effectObject.transform.parent = inGamePanel.HeroLife.transform;
 			}
 			else{
-				itemEffect.transform.parent = inGamePanel.EnemyLife.transform;
+				effectObject.transform.parent = inGamePanel.EnemyLife.transform;
 			}
 
-			itemEffect.transform.localPosition = new Vector3(70, -120, 1);
-			itemEffect.transform.localScale = Vector3.one;
+			effectObject.transform.localPosition = new Vector3(70, -120, 1);
+			effectObject.transform.localScale = Vector3.one;
 		}
 		catch(System.Exception ex){
 			Debug.LogWarning("SkillCoolDownBuff add buff " + ex.Message);
@@ -68,8 +68,8 @@ public class SkillCoolDownBuff : Buff {
 	{
 		foreach(Definition def in hero.SpDef)
 		{
-			if(originalDefList.ContainsKey(def.Key)){
-				def.AttributeMap["attackCoolDown"] = originalDefList[def.Key];
+			if(originalCoolDowns.ContainsKey(def.Key)){
+				def.AttributeMap["attackCoolDown"] = originalCoolDowns[def.Key];
 			}
 		}
 
@@ -88,7 +88,7 @@ public class SkillCoolDownBuff : Buff {
 			if(attr.ContainsKey("attackCoolDown")){
 				// With an original of 10 and a value of 20, the result is 10 - 10*20*0.01 = 8, and
 				// a value of 100 or more clamps it to 0.
-				var originalValue = float.Parse(originalDefList[def.Key]);
+				var originalValue = float.Parse(originalCoolDowns[def.Key]);
 
 				attr["attackCoolDown"] = Mathf.Max(0,
 				                                   originalValue - (originalValue * value * 0.01f)).ToString();

@@ -56,21 +56,21 @@ public class SpeedBuff : Buff {
 		
 		base.AddBuff(buff);    
 		try{
-			var itemEffect = (GameObject)Instantiate(Resources.Load(RESOURCE_EFFECT, typeof(GameObject)));
-			this.itemEffect = itemEffect.GetComponent<ItemEffect>();
+			var effectObject = (GameObject)Instantiate(Resources.Load(RESOURCE_EFFECT, typeof(GameObject)));
+			this.itemEffect = effectObject.GetComponent<ItemEffect>();
 			this.itemEffect.SetupEffect("CI_25");
 			
 			if(character.UnitOwner == UnitOwner.Hero){
-				itemEffect.transform.parent = inGamePanel.HeroLife.transform;
+				effectObject.transform.parent = inGamePanel.HeroLife.transform;
 			}
 			else{
-				itemEffect.transform.parent = inGamePanel.EnemyLife.transform;
+				effectObject.transform.parent = inGamePanel.EnemyLife.transform;
 			}
 			
 			// The icon is placed at x 260 under the side's life panel, where SkillCoolDownBuff
 			// places its own icon at x 70.
-			itemEffect.transform.localPosition = new Vector3(260, -120, 1);
-			itemEffect.transform.localScale = Vector3.one;
+			effectObject.transform.localPosition = new Vector3(260, -120, 1);
+			effectObject.transform.localScale = Vector3.one;
 				
 		}
 		catch(System.Exception ex){

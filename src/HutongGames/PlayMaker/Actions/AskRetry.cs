@@ -3,7 +3,7 @@
  * OnEnter shows a Yes/No popup, or the disconnect popup when a player has left. PressRetryPopup
  * turns the player's answer into one retry message, an analytics event and the FINISHED event.
  * HandleRetryRequest listens for the opponent's retry message and reopens the same popup when the
- * opponent wants a rematch. The sendRetryRequest flag is set once this side answers, so this side
+ * opponent wants a rematch. The retryRequestSent flag is set once this side answers, so this side
  * sends at most one answer.
  */
 using System.Collections;
@@ -37,7 +37,7 @@ namespace HutongGames.PlayMaker.Actions {
         /// Becomes true after this side sends its answer, and nothing resets it, so SendRetryRequest
         /// is called at most once per action instance.
         /// </summary>
-        private bool sendRetryRequest = false;
+        private bool retryRequestSent = false;
 
         /// <summary>
         /// Kept across calls so a second ShowRetryPoup call reuses the open popup and does not
@@ -101,13 +101,13 @@ namespace HutongGames.PlayMaker.Actions {
 
 
             // show poup to player and wait response
-            Localization text = Localization.instance;
+            Localization localization = Localization.instance;
             // Either way the same popup and the same PressRetryPopup callback are used; only the
             // message differs.
             if (receiveRetryRequest.Value) {
-                ShowRetryPoup(text.Get("txt_OpponentAskRetry"));
+                ShowRetryPoup(localization.Get("txt_OpponentAskRetry"));
             } else {
-                ShowRetryPoup(text.Get("txt_AskRetry"));
+                ShowRetryPoup(localization.Get("txt_AskRetry"));
                 // Only the player's own question is recorded on LevelManager.
                 levelManager.RetryPopupTicket = retryPopup.showTicket;
             }
@@ -148,13 +148,13 @@ namespace HutongGames.PlayMaker.Actions {
                     // Without enough PvP points the player cannot rematch, so this branch answers
                     // "no" to the opponent and shows a warning instead.
                     if (!Manager.UserProfileManager.EnoughPvpPoint()) {
-                        Localization text = Localization.instance;
+                        Localization localization = Localization.instance;
                         Manager.PopupManager.HidePopup(retryPopup.showTicket);
                         Hashtable definitionParamater = new Hashtable();
-                        definitionParamater.Add("Title", text.Get("txt_Warning"));
+                        definitionParamater.Add("Title", localization.Get("txt_Warning"));
 
                         Definition heroDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(Manager.UserProfileManager.GetSelectedProfile().IngameHeroKey);
-                        definitionParamater.Add("Message", string.Format(text.Get("txt_EnergyNotEnough"), text.Get((string)heroDef.AttributeMap["name"]), text.Get(energyDisplayKey)));
+                        definitionParamater.Add("Message", string.Format(localization.Get("txt_EnergyNotEnough"), localization.Get((string)heroDef.AttributeMap["name"]), localization.Get(energyDisplayKey)));
                         definitionParamater.Add("OKButtonLabel", "Close");
                         definitionParamater.Add("CloseButtonVisible", "false");
                         definitionParamater.Add("PopupIcon", "icon_caution");
@@ -167,37 +167,37 @@ namespace HutongGames.PlayMaker.Actions {
                         Manager.PopupManager.ShowPopup(PressEPWarningPopup, popupDef);
 
                         // send retry reqeust before leave room
-                        if (!sendRetryRequest) {
+                        if (!retryRequestSent) {
                             SendRetryRequest(false);
                         }
 
-                        Dictionary<string, string> appDict = new Dictionary<string, string>();
-                        appDict.Add("choice", "yes but not enough energy");
-                        Muneris.Appevent.AppEvents.report("pvp_retry").setParameters(appDict).execute();
+                        Dictionary<string, string> noEnergyChoice = new Dictionary<string, string>();
+                        noEnergyChoice.Add("choice", "yes but not enough energy");
+                        Muneris.Appevent.AppEvents.report("pvp_retry").setParameters(noEnergyChoice).execute();
                         return;
                     }
 
                     // Sends a "yes" only if this side has not yet sent or received a retry
                     // message.
-                    if (!sendRetryRequest) {
+                    if (!retryRequestSent) {
                         SendRetryRequest(true);
                     }
 
-                    Dictionary<string, string> appDict2 = new Dictionary<string, string>();
-                    appDict2.Add("choice", "yes");
-                    Muneris.Appevent.AppEvents.report("pvp_retry").setParameters(appDict2).execute();
+                    Dictionary<string, string> yesChoice = new Dictionary<string, string>();
+                    yesChoice.Add("choice", "yes");
+                    Muneris.Appevent.AppEvents.report("pvp_retry").setParameters(yesChoice).execute();
                     //count down and wait opponent reply
                     Fsm.Event(EVENT_NAME_FINISHED);
                     break;
                 // A "no" is sent, analytics are reported, and only then is the room left, so the
                 // message goes out while still in the room.
                 case PopupResponse.Cancel:
-                    if (!sendRetryRequest) {
+                    if (!retryRequestSent) {
                         SendRetryRequest(false);
                     }
-                    Dictionary<string, string> appDict3 = new Dictionary<string, string>();
-                    appDict3.Add("choice", "no");
-                    Muneris.Appevent.AppEvents.report("pvp_retry").setParameters(appDict3).execute();
+                    Dictionary<string, string> noChoice = new Dictionary<string, string>();
+                    noChoice.Add("choice", "no");
+                    Muneris.Appevent.AppEvents.report("pvp_retry").setParameters(noChoice).execute();
 
                     Manager.PhotonNetworkManager.EventHandler -= levelManager.HandleNetworkEvent;
                     Manager.PhotonNetworkManager.LeaveRoom();
@@ -230,7 +230,7 @@ namespace HutongGames.PlayMaker.Actions {
         /// already out.
         /// </summary>
         public void SendRetryRequest(bool retry) {
-            sendRetryRequest = true;
+            retryRequestSent = true;
 
             Hashtable ht = new Hashtable();
             ht.Add(ParamKeyRetry.Retry, retry);
@@ -256,7 +256,7 @@ namespace HutongGames.PlayMaker.Actions {
 
             // When this side has already answered, the opponent's message changes nothing here;
             // otherwise only a "yes" reopens the popup.
-            if (!sendRetryRequest) {
+            if (!retryRequestSent) {
                 if (retry) {
                     ShowRetryPoup(Localization.instance.Get("txt_OpponentAskRetry"));
                 }

@@ -128,7 +128,7 @@ namespace HutongGames.PlayMaker.Actions
             // Stays true only while no attack component reports an engaged target. True ends in
             // goForwardEvent and false in cooldownEvent. Example: a melee target with CanAttack
             // false sets it to false, so cooldownEvent is sent.
-            bool cooldown = true;
+            bool goForward = true;
 
             if (vision != null)
             {
@@ -186,7 +186,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     else
                     {
-                        cooldown = false;
+                        goForward = false;
                     }
                 }
             } else if (rangedAttack != null)
@@ -216,12 +216,12 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     else
                     {
-                        cooldown = false;
+                        goForward = false;
                     }
                 }
             }
   
-            if (cooldown) {
+            if (goForward) {
                 if (goForwardEvent != null)
                 {
                     Fsm.Event(goForwardEvent);

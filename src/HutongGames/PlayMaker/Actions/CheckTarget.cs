@@ -109,7 +109,7 @@ namespace HutongGames.PlayMaker.Actions
         { 
             // Set to false by any ability that has a target but is not ready, and by an IdleAction
             // with a target. At the end it picks between noTargetsEvent and cooldownEvent.
-            bool cooldown = true;
+            bool noTargets = true;
 
             // Healing has top priority. It fires only when there is a target, the spell needs to
             // be used, and CanAttack is true.
@@ -127,19 +127,19 @@ namespace HutongGames.PlayMaker.Actions
                         }
                         else
                         {
-                            cooldown = false;
+                            noTargets = false;
                         }
                     }
                     else if (healingSpell.IsBeingWatched)
                     {
                         // IsBeingWatched keeps the unit waiting instead of reporting no targets,
                         // whether or not the spell has a target.
-                        cooldown = false;
+                        noTargets = false;
                     }
                 }
                 else if (healingSpell.IsBeingWatched)
                 {
-                    cooldown = false;
+                    noTargets = false;
                 }
             }
 
@@ -148,7 +148,7 @@ namespace HutongGames.PlayMaker.Actions
 				if (mightyAttack.HasTarget)
 				{ 
 					// When CheckAirUnit is true or NeedToUse is false, the mighty target still
-					// counts as engaged, so cooldown turns false.
+					// counts as engaged, so noTargets turns false.
 					if (!mightyAttack.CheckAirUnit && mightyAttack.NeedToUse)
 					{
 						Fsm.Event(mightyAttackEvent);
@@ -157,7 +157,7 @@ namespace HutongGames.PlayMaker.Actions
 					}
 				    else
 				    {
-				        cooldown = false;
+				        noTargets = false;
 				    }
 				}
             }
@@ -195,7 +195,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     else
                     {
-                        cooldown = false;
+                        noTargets = false;
                     }
                 }
             } else if (rangedAttack != null)
@@ -214,7 +214,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     else
                     {
-                        cooldown = false;
+                        noTargets = false;
                     }
                 }
             }
@@ -225,13 +225,13 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (idleAction.HasTarget)
                 {
-                    cooldown = false;
+                    noTargets = false;
                 }
             }
   
             // With the chosen event unset, nothing is sent and the action stays active, so the
             // same result is evaluated again on the next fixed update.
-            if (cooldown) {
+            if (noTargets) {
                 if (noTargetsEvent != null)
                 {
                     Fsm.Event(noTargetsEvent);

@@ -54,9 +54,9 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            UnityEngine.Animation anim = go.GetComponent<UnityEngine.Animation>();
+            UnityEngine.Animation animation = go.GetComponent<UnityEngine.Animation>();
 
-            if (anim == null)
+            if (animation == null)
             {
                 LogWarning("Missing animation component!");
                 Finish();
@@ -84,11 +84,11 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             go.GetComponent<UnityEngine.Animation>().Play(this.anim.name, PlayMode.StopAll);
-            Character que = go.GetComponent<Character>();
+            Character character = go.GetComponent<Character>();
 
-            if (que != null)
+            if (character != null)
             {
-                que.LastAnimationName = this.anim.name;
+                character.LastAnimationName = this.anim.name;
             }
         }
 		
