@@ -83,7 +83,7 @@ public class MunerisController : MonoBehaviour {
 		    para.Add("OKButtonLabel", " ");
 		    para.Add("CancelButtonVisible", "False");
 			para.Add("CloseButtonVisible", "false");
-		    string popupId = ((int)PopupType.Massage).ToString();
+		    string popupId = 1.ToString();
 		    Definition definition = new Definition(popupId);
 		    definition.AttributeMap = para;
 		    Manager.PopupManager.ShowPopup(null, definition);
